@@ -1,0 +1,5 @@
+public struct ArmPosition
+{
+    public float xPosition;
+    public bool taken;
+}

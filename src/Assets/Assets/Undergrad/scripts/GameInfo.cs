@@ -1,0 +1,6 @@
+public enum GameInfoStates
+{
+    GameOverview = 0,
+    HowToPlay = 1,
+    Exam = 2,
+}

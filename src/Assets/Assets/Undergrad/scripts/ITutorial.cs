@@ -1,0 +1,11 @@
+public interface ITutorial
+{
+    TutorialHand HandInstance
+    {
+        get;
+        set;
+    }
+
+    void ActionComplete(int actionIndex);
+    void SectionComplete(int actionIndex, bool repeatComplete);
+}

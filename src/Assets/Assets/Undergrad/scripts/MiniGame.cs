@@ -1,0 +1,5 @@
+public interface iGameObjective
+{
+    void primeObjective();
+    void setDefaultState();
+}

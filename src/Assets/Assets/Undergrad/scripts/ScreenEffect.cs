@@ -1,0 +1,6 @@
+public enum FadeStates
+{
+    NotFading = 0,
+    FadingIn = 1,
+    FadingOut = 2,
+}

@@ -1,0 +1,6 @@
+public enum SectionRepeatTypes
+{
+    DontRepeat = 0,
+    Once = 1,
+    Continuous = 2,
+}

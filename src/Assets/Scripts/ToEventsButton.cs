@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ToEventsButton : SpriteButton {
+
+	protected override void OnButtonTouched()
+    {
+        base.OnButtonTouched();
+        NoticeBoardControl.NBCamera.ViewEvents();
+    }
+}

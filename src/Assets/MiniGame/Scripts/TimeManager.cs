@@ -1,6 +1,5 @@
 using UnityEngine;
 
-enum TimeOfDay { pm, am }
 	
 public class TimeManager : MonoBehaviour {
 

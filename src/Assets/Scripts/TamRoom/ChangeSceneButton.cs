@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// A button that fades the scene out and loads sceneToLoad when touched.
+/// </summary>
+public class ChangeSceneButton : SpriteButton
+{
+    #region Fields
+
+    [SerializeField]
+    private string sceneToLoad;
+
+    #endregion Fields
+
+    #region Methods
+
+    protected override void OnButtonTouched()
+    {
+        Scene scene = FindObjectOfType<Scene>();
+        if(scene != null)
+        {
+            scene.StartFadeOut(sceneToLoad);
+        }
+        else
+        {
+            Application.LoadLevel(sceneToLoad);
+        }
+    }
+
+    #endregion Methods
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// A card in the notice board's events section showing one of today's events.
+/// Touching it while the camera views the events starts its game from the board.
+/// </summary>
+public class EventCard : SpriteButton {
+
+	[SerializeField] private TextMesh eventNameText;
+
+	private GameEvent gameEvent;
+
+	public void Setup(GameEvent game)
+	{
+		gameEvent = game;
+
+		if(eventNameText == null)
+		{
+			eventNameText = GetComponentInChildren<TextMesh>();
+		}
+
+		if(eventNameText != null)
+		{
+			eventNameText.text = game != null ? game.EventName : string.Empty;
+		}
+	}
+
+	protected override void OnButtonTouched ()
+	{
+		base.OnButtonTouched();
+
+		if(gameEvent != null)
+		{
+			if(NoticeBoardControl.NBCamera.CameraTravelState == NoticeBoardCamera.TravelState.events)
+			{
+				NoticeBoardControl.Control.GameFromEventsSection = true;
+				NoticeBoardMessageManager.Instance.StartMiniGameFromEventCard(gameEvent);
+			}
+		}
+	}
+}

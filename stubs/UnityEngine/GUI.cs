@@ -1,0 +1,183 @@
+// Stand-in for the Unity engine (no Unity here): immediate-mode GUI. Nothing is drawn or laid out: each call
+// is recorded for the host, and a button returns true in the frame after the host clicks it by its text,
+// its image's name, or (for a button with no text) its style's name.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+
+	public class GUIStyleState
+	{
+		public Texture2D background;
+		public Color textColor = Color.black;
+	}
+
+	public class GUIStyle
+	{
+		public string name = "";
+		public GUIStyleState normal = new GUIStyleState();
+		public GUIStyleState hover = new GUIStyleState();
+		public GUIStyleState active = new GUIStyleState();
+		public int fontSize;
+		public TextAnchor alignment;
+		public bool wordWrap;
+		public float fixedWidth, fixedHeight;
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; fontSize = other.fontSize; alignment = other.alignment; }
+		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
+		public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
+	}
+
+	public class GUIContent
+	{
+		public string text = "";
+		public Texture image;
+		public string tooltip = "";
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+		public GUIContent(Texture image) { this.image = image; }
+		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+	}
+
+	public class GUISkin : Object
+	{
+		public GUIStyle box = new GUIStyle { name = "box" };
+		public GUIStyle button = new GUIStyle { name = "button" };
+		public GUIStyle label = new GUIStyle { name = "label" };
+		public GUIStyle window = new GUIStyle { name = "window" };
+		public GUIStyle[] customStyles = new GUIStyle[0];
+		/// <summary>The named style; one the skin lacks is made and kept, so a host need not list every style.</summary>
+		public GUIStyle GetStyle(string styleName)
+		{
+			foreach (var s in new[] { box, button, label, window }.Concat(customStyles))
+				if (s != null && string.Equals(s.name, styleName, System.StringComparison.OrdinalIgnoreCase)) return s;
+			var style = new GUIStyle { name = styleName };
+			customStyles = customStyles.Concat(new[] { style }).ToArray();
+			return style;
+		}
+	}
+
+	public sealed class GUILayoutOption { }
+
+	public static class GUI
+	{
+		/// <summary>One thing OnGUI drew: its kind (Button, Label, Box, Texture), text, style, image name, rectangle, and whether GUI.enabled was on.</summary>
+		public class Drawn
+		{
+			public string Kind, Text, Style, Image;
+			public Rect Rect;
+			public bool Enabled;
+			public override string ToString() { return Kind + " \"" + Text + "\"" + (Style != "" ? " [" + Style + "]" : "") + (Enabled ? "" : " (disabled)"); }
+		}
+
+		private static GUISkin current;
+		private static readonly GUISkin defaultSkin = new GUISkin { name = "Default" };
+		internal static readonly List<string> pendingClicks = new List<string>();
+		private static List<string> clicksThisFrame = new List<string>();
+		private static List<Drawn> drawing = new List<Drawn>();
+		internal static List<Drawn> lastFrame = new List<Drawn>();
+
+		public static GUISkin skin { get { return current ?? defaultSkin; } set { current = value; } }
+		public static Color color = Color.white;
+		public static Color backgroundColor = Color.white;
+		public static Color contentColor = Color.white;
+		public static bool enabled = true;
+		public static int depth;
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+
+		internal static void Reset()
+		{
+			pendingClicks.Clear(); clicksThisFrame.Clear(); drawing.Clear(); lastFrame = new List<Drawn>();
+			current = null; color = Color.white; enabled = true; matrix = Matrix4x4.identity;
+		}
+		internal static void BeginFrame()
+		{
+			clicksThisFrame = pendingClicks.ToList();
+			pendingClicks.Clear();
+			drawing = new List<Drawn>();
+		}
+		internal static void EndFrame()
+		{
+			foreach (var c in clicksThisFrame) Debug.Log("The host clicked \"" + c + "\" but no such button was drawn");
+			clicksThisFrame.Clear();
+			lastFrame = drawing;
+		}
+
+		internal static void Record(string kind, Rect rect, string text, Texture image, GUIStyle style)
+		{
+			drawing.Add(new Drawn { Kind = kind, Rect = rect, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "", Enabled = enabled });
+		}
+		internal static bool Pressed(Rect rect, string text, Texture image, GUIStyle style)
+		{
+			Record("Button", rect, text, image, style);
+			if (!enabled) return false;
+			string hit = clicksThisFrame.FirstOrDefault(c => (!string.IsNullOrEmpty(text) && c == text) || (image != null && c == image.name)
+				|| (string.IsNullOrEmpty(text) && style != null && c == style.name));
+			if (hit == null) return false;
+			clicksThisFrame.Remove(hit);
+			return true;
+		}
+
+		public static bool Button(Rect position, string text) { return Pressed(position, text, null, skin.button); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, text, null, style); }
+		public static bool Button(Rect position, Texture image) { return Pressed(position, "", image, skin.button); }
+		public static bool Button(Rect position, Texture image, GUIStyle style) { return Pressed(position, "", image, style); }
+		public static bool Button(Rect position, GUIContent content) { return Pressed(position, content.text, content.image, skin.button); }
+		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Pressed(position, content.text, content.image, style); }
+		public static void Label(Rect position, string text) { Record("Label", position, text, null, skin.label); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
+		public static void Label(Rect position, Texture image) { Record("Label", position, "", image, skin.label); }
+		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, "", image, style); }
+		public static void Box(Rect position, string text) { Record("Box", position, text, null, skin.box); }
+		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, null, style); }
+		public static void Box(Rect position, Texture image) { Record("Box", position, "", image, skin.box); }
+		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, "", image, null); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", position, "", image, null); }
+		public static void BeginGroup(Rect position) { }
+		public static void BeginGroup(Rect position, GUIStyle style) { }
+		public static void EndGroup() { }
+	}
+
+	public static class GUILayout
+	{
+		private static readonly Rect none = new Rect(0, 0, 0, 0);
+
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, GUI.skin.button); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, style); }
+		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed(none, "", image, GUI.skin.button); }
+		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, "", image, style); }
+		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Pressed(none, content.text, content.image, GUI.skin.button); }
+		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, content.text, content.image, style); }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, GUI.skin.label); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, style); }
+		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", none, "", image, GUI.skin.label); }
+		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", none, "", image, style); }
+		public static void Box(string text, params GUILayoutOption[] options) { GUI.Record("Box", none, text, null, GUI.skin.box); }
+		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", none, text, null, style); }
+		public static void Box(Texture image, params GUILayoutOption[] options) { GUI.Record("Box", none, "", image, GUI.skin.box); }
+		public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", none, "", image, style); }
+		public static void Space(float pixels) { }
+		public static void FlexibleSpace() { }
+		public static void BeginArea(Rect screenRect) { }
+		public static void BeginArea(Rect screenRect, string text, GUIStyle style) { }
+		public static void EndArea() { }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static void EndScrollView() { }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinWidth(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinHeight(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption MaxHeight(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
+	}
+}

@@ -145,6 +145,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
         GameEnded = false;
         EndGameMessage = null;
 
+        if (NoticeBoardControl.Control == null) return;
         NoticeBoardControl.NBCamera.ViewGameInfo();
         NoticeBoardControl.Control.SetupMiniGameInfo();
     }

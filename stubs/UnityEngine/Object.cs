@@ -123,6 +123,7 @@ namespace UnityEngine
 				foreach (var t in req.Types)
 					if (GetComponent(t) == null) AddComponent(t.IsAbstract ? (t == typeof(Collider2D) ? typeof(BoxCollider2D) : t) : t);
 			var c = (Component)System.Activator.CreateInstance(type, true);
+			if (type.Assembly != typeof(Object).Assembly) Cloner.SerializedDefaults(c, 0);
 			c.gameObject = this;
 			components.Add(c);
 			if (!isAsset && Player.Ready && activeInHierarchy) Player.Wake(c);

@@ -164,6 +164,28 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 
+		/// <summary>As a scene authored in Unity's editor holds them: serialized arrays, lists and strings are never null, nor are serializable classes.</summary>
+		internal static void SerializedDefaults(object target, int depth)
+		{
+			if (depth > 7) return;
+			for (var t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(target) != null) continue;
+					var ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(target, "");
+					else if (ft.IsArray) f.SetValue(target, System.Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, System.Activator.CreateInstance(ft));
+					else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(System.SerializableAttribute), false)
+						&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null) != null)
+					{
+						var value = System.Activator.CreateInstance(ft, true);
+						SerializedDefaults(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+		}
+
 		internal static void CopyFields(object source, object target, Dictionary<Object, Object> map, bool engine)
 		{
 			for (var t = source.GetType(); t != null && t != typeof(object); t = t.BaseType)

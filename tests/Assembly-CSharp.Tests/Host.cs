@@ -19,4 +19,27 @@ public static class Host
 
 	/// <summary>The texts of the buttons drawn in the last frame.</summary>
 	public static string[] Buttons() { return Player.Buttons.ToArray(); }
+
+	/// <summary>
+	/// Starts a mini-game as the main menu's Free Play does: the set-up scene (the objects that live for the
+	/// whole game), then NoticeBoardMessageManager.PlayFreePlay, which loads the game's scene.
+	/// </summary>
+	public static void FreePlay(GameEvent game, System.Action buildScene)
+	{
+		Player.RegisterScene(game.SceneToLoad, buildScene);
+		Player.LoadScene("SetUpScene");
+		Player.Step();
+		NoticeBoardMessageManager.Instance.PlayFreePlay(game);
+		Player.Step();
+	}
+
+	/// <summary>What every mini-game scene holds: the main camera, the touch manager and the game's tutorial card.</summary>
+	public static GameTutorial MiniGameBasics(float tutorialDelay = 0f)
+	{
+		Opening.MainCamera();
+		new GameObject("TouchManager").AddComponent<TouchManager2D>();
+		var tutorial = new GameObject("GameTutorial").AddComponent<GameTutorial>();
+		Player.Set(tutorial, "minigameDelayTime", tutorialDelay);
+		return tutorial;
+	}
 }

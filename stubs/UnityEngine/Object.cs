@@ -73,7 +73,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c) && !c.destroyed && (!(c is Behaviour b) || b.enabled)) found.Add(c);
 			}
-			return found.ToArray();
+			var array = (Object[])System.Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
 		}
 	}
 

@@ -161,7 +161,15 @@ namespace UnityEngine
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(System.NonSerializedAttribute), false)) return false;
 			if (f.FieldType.IsSubclassOf(typeof(System.Delegate))) return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType);
+		}
+		/// <summary>The types Unity serializes: primitives, strings, enums, its own objects and structs, [Serializable] classes, and arrays and lists of them.</summary>
+		private static bool Serializable(System.Type t)
+		{
+			if (t.IsArray) return Serializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+				|| (t.IsValueType && t.Assembly == typeof(Object).Assembly) || t.IsDefined(typeof(System.SerializableAttribute), false);
 		}
 
 		/// <summary>As a scene authored in Unity's editor holds them: serialized arrays, lists and strings are never null, nor are serializable classes.</summary>

@@ -121,7 +121,7 @@ public class MainMenu : Scene
                             {
                                 if (GUILayout.Button("Continue Studies", GUILayout.MaxWidth(buttonArea.width / 2 - buttonArea.width / 50 / 2)))
                                 {
-                                    StartFadeOut("SetupScene");
+                                    StartFadeOut("TamRoom");
                                 }
                             }
                             else

@@ -164,6 +164,7 @@ public static class NewStudentScenes
 			skin.GetStyle(button).normal.background = new Texture2D(128, 128) { name = button };
 		}
 		Player.Set(room, "guiSkin", skin);
+		Player.Set(room, "backgroundMusic", Opening.Music("RoomMusic"));
 		Player.Set(room, "customStudentScript", student.AddComponent<LoadCustomStudent>());
 		Player.Set(room, "buttonBanner", new Texture2D(1920, 200) { name = "Banner" });
 		Player.Set(room, "noticeBoard", new GameObject("NoticeBoard", typeof(BoxCollider2D)).AddComponent<BubbleStartGame>());
@@ -188,4 +189,162 @@ public static class NewStudentScenes
 
 public class NewStudentTests
 {
+	private static Vector2 Screen(GameObject go) { return Camera.main.WorldToScreenPoint(go.transform.position); }
+
+	[Fact]
+	public void ANewStudentGoesFromTheSlidesThroughCreationToTheRoomWearingWhatWasChosen()
+	{
+		string data = Host.Start();
+		NewStudentScenes.Register();
+		Player.LoadScene("SetUpScene");
+		Player.Run(2);
+		Player.Click("Begin New Course");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "IntroTutorial", 2f));
+		Player.Run(2);
+		Assert.Contains(Player.Drawn, d => d.Text == "Welcome");
+		Player.Click("Next"); Player.Run(2);
+		Player.Click("Previous"); Player.Run(2);
+		Assert.Contains(Player.Drawn, d => d.Text == "Welcome");
+		Player.Click("Next"); Player.Run(2);
+		Player.Click("Next"); Player.Run(2);
+		Assert.Contains(Player.Drawn, d => d.Text == "Stay safe");
+		Player.Click("Continue");
+		Player.Run(2);
+		Assert.Equal("CharacterCreation", Application.loadedLevelName);
+
+		// The tutorial hand walks through a tap, swipes and a colour; input waits for it.
+		var room = Object.FindObjectOfType<NewCustomisationRoom>();
+		Assert.False(room.AllowInput);
+		Assert.True(Player.RunUntil(() => room.AllowInput, 20f));
+		var top = GameObject.Find("Top").GetComponent<SpriteRenderer>();
+		Assert.Equal(NewStudentScenes.Yellow, top.color);
+
+		// The player picks the bottom, swipes to the next item and tints it.
+		Player.Tap(Screen(GameObject.Find("Bottom")));
+		Player.Swipe(new Vector2(400, 300), new Vector2(700, 300));
+		Player.RunFor(1f);
+		Player.Click("ColourSelection");
+		Player.Run(2);
+		Player.Click("FinishButton");
+		Player.Run(2);
+		Assert.Contains(Player.Drawn, d => d.Text.StartsWith("Are you sure this is how you"));
+		Player.Click("YES");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Intro", 2f));
+
+		var saved = NewStudentScenes.Saved().CurrentValues;
+		Assert.Equal(1, PlayerPrefs.GetInt("CharacterCustomised"));
+		Assert.Equal("Skirt B", saved.NameOfBottomItem);
+		Assert.Equal(NewStudentScenes.Red, saved.ColorOfBottomItems);
+		Assert.Equal(NewStudentScenes.Yellow, saved.ColorOfTopItem);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 5f));
+		Player.Run(2);
+		NewStudentScenes.AssertRoomStudentWears(saved.NameOfTopItem, NewStudentScenes.Yellow);
+		Assert.Equal(85f, TamControl.Stats.Hunger);
+		Assert.Empty(Player.Errors);
+	}
+
+	private static NewCustomisationRoom ReturningStudentsWardrobe()
+	{
+		Host.Start();
+		NewStudentScenes.SaveStudent();
+		PlayerPrefs.SetInt("CharacterCustomised", 1);
+		NewStudentScenes.Register();
+		Player.LoadScene("SetUpScene");
+		Player.Run(2);
+		Player.LoadScene("CharacterCreation");
+		Player.Run(2);
+		return Object.FindObjectOfType<NewCustomisationRoom>();
+	}
+
+	private static string Part(string name)
+	{
+		var part = GameObject.Find(name).GetComponent<SpriteRenderer>();
+		return part.sprite.name + " " + part.color;
+	}
+
+	private static string Front(NewCustomisationRoom room) { return room.SpinningItems[0].GetComponent<SpriteRenderer>().sprite.name; }
+
+	[Fact]
+	public void AReturningStudentsWardrobeShowsTheSavedOutfitAndGoesBackToTheRoom()
+	{
+		var room = ReturningStudentsWardrobe();
+		Assert.True(room.AllowInput);
+		Assert.Null(Object.FindObjectOfType<TutorialHand>());
+		Assert.Equal("Hair A " + NewStudentScenes.Red, Part("Head"));
+		Assert.Equal("Pants A " + NewStudentScenes.Green, Part("Bottom"));
+		Assert.Equal("Top (Long)", Front(room));
+		Assert.Equal(NewStudentScenes.Blue, room.SpinningItems[0].GetComponent<SpriteRenderer>().color);
+
+		Player.Click("FinishButton");
+		Player.Run(2);
+		Player.Click("YES");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
+		Player.Run(2);
+		NewStudentScenes.AssertRoomStudentWears("Top (Long)", NewStudentScenes.Blue);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void TheHeadCarouselRunsFromHairIntoHatsAndLockedColoursOnlySoundLocked()
+	{
+		var room = ReturningStudentsWardrobe();
+		Player.Tap(Screen(GameObject.Find("Head")));
+		Assert.Equal("Hair A", Front(room));
+		var fronts = new List<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			Player.Swipe(new Vector2(700, 300), new Vector2(400, 300));
+			Player.RunFor(1f);
+			fronts.Add(Front(room));
+		}
+		Assert.Equal(new[] { "Hair B", "Hat A", "Hat B" }, fronts);
+
+		string head = Part("Head");
+		Player.Click("ColourLocked");
+		Player.Step();
+		Assert.Equal(head, Part("Head"));
+		Assert.Equal(new[] { "LockedSound(Clone)" }, Object.FindObjectsOfType<SoundEffect>().Select(e => e.name));
+
+		// Randomise dresses the student anew but keeps a returning student's skin colour.
+		string before = Part("Head") + Part("Top") + Part("Bottom");
+		Player.Click("RandomButton");
+		Player.Step();
+		Assert.NotEqual(before, Part("Head") + Part("Top") + Part("Bottom"));
+		Assert.Equal(NewStudentScenes.Yellow, GameObject.Find("Skin").GetComponent<SpriteRenderer>().color);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AFirstStudentIsDressedInTheOnlyUnlockedColours()
+	{
+		Host.Start();
+		NewStudentScenes.Register();
+		Player.LoadScene("CharacterCreation");
+		var room = Object.FindObjectOfType<NewCustomisationRoom>();
+		room.ClothesColors = new[] { new CustomisationColor { ColorForItem = NewStudentScenes.Green, Unlocked = true }, new CustomisationColor { ColorForItem = NewStudentScenes.Red } };
+		room.HairColors = new[] { new CustomisationColor { ColorForItem = NewStudentScenes.Blue, Unlocked = true } };
+		Player.Run(2);
+		Assert.Empty(Player.Errors);
+		Assert.Equal(NewStudentScenes.Green, NewStudentScenes.Saved().CurrentValues.ColorOfTopItem);
+		Assert.Equal(NewStudentScenes.Green, NewStudentScenes.Saved().CurrentValues.ColorOfBottomItems);
+	}
+
+	[Fact]
+	public void AGameUnlocksItsItemEvenWhenEveryColourIsUnlocked()
+	{
+		Host.Start();
+		NewStudentScenes.SaveStudent();
+		var collection = NewStudentScenes.Saved();
+		collection.ClothesGroup.TopItemsInGroup[2].Unlocked = false;
+		collection.ClothesGroup.TopItemsInGroup[2].UnlockedFrom = "Cloud Ninja";
+		foreach (var colour in collection.ClothesGroup.ColorsForGroup)
+		{
+			colour.Unlocked = true;
+		}
+		collection.Save();
+
+		Assert.Equal("Top (No)", collection.UnlockItemAndColor("Cloud Ninja").Key);
+		Assert.True(NewStudentScenes.Saved().ClothesGroup.TopItemsInGroup[2].Unlocked);
+		Assert.Equal(string.Empty, collection.UnlockItemAndColor("Cloud Ninja").Key);
+	}
 }

@@ -212,7 +212,7 @@ public class CustomisationCollection : BaseCollection
 				return colorsToChooseFrom[i];				
 			}
 		}
-		return null;
+		return new CustomisationColor();
 	}
 
 	private CustomisationItem getRandomLockedItem(ref CustomisationItem[] itemsToChooseFrom)

@@ -232,7 +232,7 @@ public class NewCustomisationRoom : MonoBehaviour {
 				unlockedColors.Add(colors[i].ColorForItem);
 			}
 		}
-		return unlockedColors[Random.Range(1, unlockedColors.Count)];
+		return unlockedColors[Random.Range(0, unlockedColors.Count)];
 	}
 
 	#endregion

@@ -5,13 +5,12 @@ using Xunit;
 
 public class MenuTests
 {
-	private static string MainMenu()
+	private static void MainMenu()
 	{
-		string data = Host.Start();
+		Host.Start();
 		NewStudentScenes.Register();
 		Player.LoadScene("SetUpScene");
 		Player.Run(2);
-		return data;
 	}
 
 	private static void Click(string button)

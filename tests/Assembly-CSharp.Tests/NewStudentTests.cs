@@ -194,7 +194,7 @@ public class NewStudentTests
 	[Fact]
 	public void ANewStudentGoesFromTheSlidesThroughCreationToTheRoomWearingWhatWasChosen()
 	{
-		string data = Host.Start();
+		Host.Start();
 		NewStudentScenes.Register();
 		Player.LoadScene("SetUpScene");
 		Player.Run(2);

@@ -52,9 +52,14 @@ namespace UnityEngine
 		public float drag;
 		public bool isKinematic;
 		public bool fixedAngle;
+		internal bool sleeping;
+		/// <summary>A sleeping body stands still (velocity zeroed) until woken or pushed.</summary>
+		public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
+		public void WakeUp() { sleeping = false; }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
+			sleeping = false;
 			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 		}
 		public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
@@ -160,7 +165,7 @@ namespace UnityEngine
 			var colliders = All(-1).ToList();
 			foreach (var body in Player.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
 			{
-				if (body.isKinematic) continue;
+				if (body.isKinematic || body.sleeping) continue;
 				body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
 				Vector3 before = body.transform.position;
 				body.transform.position = before + (Vector3)(body.velocity * Time.fixedDeltaTime);

@@ -474,7 +474,7 @@ public class CookingGame : TimedMiniGame
         {
             timerExtenderAmount = Mathf.Round(timerExtenderAmount);
         }
-        levelOverTimer.AddToTicker(levelOverTimer.TimerLength);
+        levelOverTimer.AddToTicker(timerExtenderAmount);
         Score += (int)(finalscoreReward * percentOfMealComplete);
 
         // Clear meal
@@ -558,6 +558,7 @@ public class CookingGame : TimedMiniGame
                 DrawGameGUI();
                 break;
             case State.end:
+                DrawGameOverGUI();
                 break;
             default:
                 break;

@@ -82,6 +82,7 @@ public class PartyPeople : TimedMiniGame {
 			break;
 		case MiniGame.State.end:
 
+            determineScore();
             if(totalThugs + totalFriends == totalPeople)
             {
                 finishMiniGame();

@@ -86,7 +86,7 @@ public class CookingTests
 		var spawner = game.GetComponent<SpawnControl>();
 		Player.Set(spawner, "left", Hand("LeftHand", new Vector3(0f, 7f, 0f), new Vector3(2f, 3.5f, 0f)));
 		Player.Set(spawner, "right", Hand("RightHand", new Vector3(8f, 7f, 0f), new Vector3(3.85f, 3.5f, 0f)));
-		Player.Set(spawner, "timeBetweenSpawns", 3f);
+		Player.Set(spawner, "timeBetweenSpawns", 4f);
 		Player.Set(spawner, "minimumTimeBetweenSpawns", 1f);
 		Player.Set(spawner, "minGravity", 0.3f);
 		Player.Set(spawner, "maxGravity", 0.6f);
@@ -132,9 +132,8 @@ public class CookingTests
 		Assert.Equal(20, cook.Score);
 		Assert.Equal(ticker - 94 / 60f + 2f, cook.levelOverTimer.GetTicker(), 2);
 		Assert.Contains(Player.Drawn, d => d.Image == "Cheesy Chips");
-		Player.RunFor(1f);
-		Assert.False(cheese.gameObject.activeSelf || potatoes.gameObject.activeSelf);
-		Assert.True(meat.gameObject.activeSelf);
+		Assert.True(cheese.renderer.material.color.a < 1f && potatoes.renderer.material.color.a < 1f);
+		Assert.Equal(1f, meat.renderer.material.color.a);
 		Assert.Empty(Player.Errors);
 	}
 

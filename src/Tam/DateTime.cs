@@ -112,7 +112,7 @@ public class DateTime : MonoBehaviour
 	{
 		time.Hour += hours;
 		timeRollovers();
-		gameObject.SendMessage("updateStatistics", hours);
+		gameObject.SendMessage("updateStatistics", (float)hours);
 	}
 
 	public void DrawGUI()

@@ -43,7 +43,8 @@ public class Events : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{		
-		
+		examResults = new float[numberOfWeeks];
+		eventChoicesForToday = new GameEvent[numberOfEventsPerDay];
 	}
 	
 	// Update is called once per frame

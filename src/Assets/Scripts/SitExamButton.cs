@@ -3,8 +3,8 @@ using UnityEngine;
 public class SitExamButton : SpriteButton {
 
     protected override void OnButtonTouched() {
-        TamControl.Events.SitExam();
         NoticeBoardControl.Control.sceneToLoad = "ExamScene";
+        TamControl.Events.SitExam();
         NoticeBoardControl.Control.StartFadeOut();
         NoticeBoardMessageManager.Instance.NullifyCurrentGame();
     }

@@ -110,8 +110,8 @@ public class ExamControl : MonoBehaviour {
 			playButtonGO.SetActive(true);
 		}
 
-		if(examText.text != examStringsUsed[TamControl.Events.ExamsTaken] && 
-		   NoticeBoardControl.Control.CurrentFadeState != Scene.FadeState.blackOut)
+		if(NoticeBoardControl.Control.CurrentFadeState != Scene.FadeState.blackOut && 
+		   examText.text != examStringsUsed[TamControl.Events.ExamsTaken])
 		{
 			examText.text = examStringsUsed[TamControl.Events.ExamsTaken];
 		}

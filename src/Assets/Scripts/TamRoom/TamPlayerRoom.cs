@@ -198,15 +198,16 @@ public class TamPlayerRoom : Scene
 
         sceneToLoad = scene;
 
-        StartFadeOut();
+        StartFadeOut(sceneToLoad);
     }
 
     public void FadeIntoScene(GameEvent game)
     {
         gameToLoad = game;
         gameNotScene = true;
+        NoticeBoardMessageManager.Instance.QueueGameEvent(gameToLoad);
 
-        StartFadeOut();
+        StartFadeOut(gameToLoad.SceneToLoad);
     }
 
     private void setUpButtonRectangles()
@@ -387,6 +388,8 @@ public class TamPlayerRoom : Scene
             goToCredits = true;
 			StartFadeOut("Credits");
 		}
+
+		TamControl.DateTime.DrawGUI();
 
 		OnBlackOutGUI();
     }

@@ -269,6 +269,7 @@ public class MiniGame : Scene
 		{
 			finish = true;
 			moveToNoticeBoard();
+			TamControl.DateTime.AddGameTime(hoursForGame);
 
 			if ( NoticeBoardMessageManager.Instance.PlayingChallenge )
 			{

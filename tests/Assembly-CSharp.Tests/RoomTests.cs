@@ -63,6 +63,14 @@ public static class Room
 		Player.Set(board, "sceneToLoad", "NoticeBoard");
 		Player.Set(board, "glowSpriteRenderer", board.GetComponent<SpriteRenderer>());
 		Button<SettingsButton>("SettingsButton", SettingsAt);
+		var tutorial = new GameObject("RoomTutorial", typeof(SpriteRenderer));
+		var hand = tutorial.AddComponent<TutorialHand>();
+		var tap = new TutorialHandAction { HandAction = TutorialHandActions.Tap, ActionPosition = NoticeBoardAt, ReleaseDelay = 0.4f, EndDelay = 1f };
+		Player.Set(hand, "actionList", new[] { new TutorialSection { RepeatType = SectionRepeatTypes.Continuous, SectionActions = new[] { tap } } });
+		Player.Set(hand, "tapUpSprite", Sprite.Blank("Hand"));
+		Player.Set(hand, "tapDownSprite", Sprite.Blank("Hand"));
+		tutorial.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Hand");
+		tutorial.AddComponent<TamRoomTutorial>();
 
 		var stats = new GameObject("Statistics").AddComponent<Statistics>();
 		foreach (var bar in new[] { "educationBar", "educationLimit", "sleepBar", "foodBar", "happinessBar" })
@@ -211,8 +219,10 @@ public class RoomTests
 		Room.Enter();
 		var music = Object.FindObjectsOfType<BackgroundMusic>().Single();
 		Assert.True(music.IsPlaying());
+		Assert.Contains(Player.Drawn, d => d.Image == "Hand");
 		Player.TapWorld(Room.SettingsAt);
 		Player.Step();
+		Assert.DoesNotContain(Player.Drawn, d => d.Image == "Hand");
 		Assert.Equal(new[] { "Music: On", "Sound Effects: On", "Tutorials: On", "Internet: On", "Credits", "Close" }, Host.Buttons().Where(b => b != "").ToArray());
 
 		foreach (var flag in new[] { "Music: On", "Sound Effects: On", "Tutorials: On", "Internet: On" }) { Player.Click(flag); Player.Step(); }

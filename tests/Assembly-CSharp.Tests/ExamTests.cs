@@ -181,6 +181,13 @@ public class ExamTests
 		Player.TapWorld(ExamBoard.ExitAt);
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "NoticeBoard", 2f));
 		Assert.Equal(NoticeBoardCamera.TravelState.stats, NoticeBoardMessageManager.Instance.CameraView);
+
+		Room.Register();
+		Player.RunFor(1f);
+		Player.Click("BackButton");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
+		Player.Step();
+		Assert.Equal("D", Room.Text("LastResult"));
 		Assert.Empty(Player.Errors);
 	}
 

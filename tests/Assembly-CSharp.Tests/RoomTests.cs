@@ -19,13 +19,18 @@ public static class Room
 	public static TamPlayerRoom Enter()
 	{
 		foreach (var name in new[] { "NoticeBoard", "menus", "SafetyTips" }) Player.RegisterScene(name, () => Opening.MainCamera());
-		Player.RegisterScene("TamRoom", Build);
-		Player.RegisterScene("Credits", BuildCredits);
+		Register();
 		Player.LoadScene("SetUpScene");
 		Player.Step();
 		Player.LoadScene("TamRoom");
 		Player.RunFor(0.5f);
 		return TamPlayerRoom.Instance;
+	}
+
+	public static void Register()
+	{
+		Player.RegisterScene("TamRoom", Build);
+		Player.RegisterScene("Credits", BuildCredits);
 	}
 
 	private static T Button<T>(string name, Vector3 at) where T : Component
@@ -165,9 +170,14 @@ public class RoomTests
 	public void TheStudentWalksToTheOtherSideAndIdlesAgain()
 	{
 		Host.Start();
+		var look = new CustomisationCollection();
+		look.Load();
+		look.CurrentValues.ColorOfSkinItem = new Color(0.8f, 0.6f, 0.4f);
+		look.Save();
 		var room = Room.Enter();
 		var skin = room.transform.Find("Skin").GetComponent<Animator>();
 		Assert.Equal(0, skin.GetInteger("IdleState"));
+		Assert.Equal(look.CurrentValues.ColorOfSkinItem, skin.GetComponent<SpriteRenderer>().color);
 
 		skin.CurrentState = "Walk";
 		Player.Step();

@@ -217,6 +217,7 @@ namespace UnityEngine
 		private bool playing = true;
 		public Color startColor = Color.white;
 		public float startLifetime = 1f;
+		public float gravityModifier;
 		public bool isPlaying { get { return playing; } }
 		public bool isStopped { get { return !playing; } }
 		public int EmittedCount { get; private set; }

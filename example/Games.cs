@@ -22,7 +22,7 @@ public static class Games
 	}
 
 	public static readonly GameEvent Happiness = Make("Party Door", "PartyDoor", 60, 0, 10, 20, 30, 40, 50);
-	public static readonly GameEvent Sleeping = Make("Whack-a-Sheep", "WhackASheep", 0, 0, 5, 10, 20, 30, 40);
+	public static readonly GameEvent Sleeping = Make("Whack-a-Sheep", "WhackASheep", 60, 0, 5, 10, 20, 30, 40);
 	public static readonly GameEvent Study = Make("Cloud Ninja", "CloudNinja", 60, 0, 20, 40, 60, 80, 100);
 	public static readonly GameEvent Cooking = Make("Cooking", "Cooking", 60, 0, 50, 100, 150, 200, 250);
 	public static readonly GameEvent[] Maintenance =

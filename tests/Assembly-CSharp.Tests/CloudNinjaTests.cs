@@ -83,6 +83,23 @@ public class CloudNinjaTests
 		Player.Step();
 	}
 
+	/// <summary>A challenge of this one game, queued from a challenge card as the notice board does.</summary>
+	private static void StartChallenge()
+	{
+		Host.Start();
+		Player.RegisterScene("SafetyTips", () => Opening.MainCamera());
+		Player.RegisterScene(Games.Study.SceneToLoad, BuildScene);
+		Player.LoadScene("SetUpScene");
+		var card = new GameObject("Challenge", typeof(SpriteRenderer), typeof(TextMesh));
+		new GameObject("GradCapScore").transform.parent = card.transform;
+		var challenge = card.AddComponent<GameChallenge>();
+		Player.Step();
+		challenge.AddGame(Games.Study);
+		NoticeBoardMessageManager.Instance.QueueChallenge(challenge);
+		Application.LoadLevel(Games.Study.SceneToLoad);
+		Player.Run(2);
+	}
+
 	private static int Lives() { return (int)Player.Get(Object.FindObjectOfType<CloudLifeBar>(), "currentLives"); }
 
 	private static T Flying<T>(System.Func<T, bool> which) where T : BubbleBase
@@ -93,13 +110,13 @@ public class CloudNinjaTests
 	}
 
 	/// <summary>A quick swipe up through where the bubble is as the finger crosses it.</summary>
-	private static void SwipeThrough(BubbleBase bubble)
+	private static void SwipeThrough(BubbleBase bubble, int frames = 2)
 	{
 		Vector3 before = bubble.transform.position;
 		Player.Step();
 		Vector3 now = bubble.transform.position;
 		Vector2 at = Camera.main.WorldToScreenPoint(now + (now - before) * 1.5f);
-		Player.Swipe(at - new Vector2(0, 150), at + new Vector2(0, 150), 2);
+		Player.Swipe(at - new Vector2(0, 150), at + new Vector2(0, 150), frames);
 	}
 
 	[Fact]
@@ -123,5 +140,54 @@ public class CloudNinjaTests
 		Assert.Equal("You got a score of 20\nYou got 1 Grad Cap", NoticeBoardMessageManager.Instance.EndGameMessage.Message);
 		Assert.Equal(1, NoticeBoardMessageManager.Instance.EndGameMessage.MortarBoards);
 		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void SwipingAWhiteBubbleCostsALifeAndScoresNothing()
+	{
+		Start();
+		var white = Flying<Bubble>(b => b.IsPositiveBubble);
+		SwipeThrough(white);
+		Assert.Equal(2, Lives());
+		Assert.Equal(0, MiniGame.miniGame.Score);
+		Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.text == "-LIFE" && t.color == Color.red);
+		Player.RunFor(0.3f);
+		Assert.Equal(new Color(0.4f, 0.4f, 0.4f, 0.8f), GameObject.Find("LifeCloud2").GetComponent<SpriteRenderer>().color);
+	}
+
+	[Fact]
+	public void SplitPiecesIgnoreTheSplittingSwipeAndAReusedBubbleStillTakesTwoHits()
+	{
+		Start();
+		var grey = Flying<Bubble>(b => !b.IsPositiveBubble);
+		SwipeThrough(grey);
+		var piece = Object.FindObjectsOfType<SplitBubble>().First();
+		SwipeThrough(piece);
+		Assert.Equal(GreyScore, MiniGame.miniGame.Score);
+		Player.RunFor(0.5f);
+		SwipeThrough(piece);
+		SwipeThrough(piece);
+		Assert.False(piece.gameObject.activeSelf);
+		Assert.Equal(GreyScore + SplitScore, MiniGame.miniGame.Score);
+
+		Assert.True(Player.RunUntil(() => grey.gameObject.activeSelf, 30f));
+		SwipeThrough(grey, 1);
+		Assert.True(grey.gameObject.activeSelf);
+		SwipeThrough(grey, 1);
+		Assert.False(grey.gameObject.activeSelf);
+		Assert.Equal(2 * GreyScore + SplitScore, MiniGame.miniGame.Score);
+	}
+
+	[Fact]
+	public void AChallengeScoresFourfoldAndEndsAtTheFirstLifeLost()
+	{
+		StartChallenge();
+		Assert.False(GameObject.Find("LifeCloud1"));
+		SwipeThrough(Flying<Bubble>(b => !b.IsPositiveBubble));
+		Assert.Equal(4 * GreyScore, MiniGame.miniGame.Score);
+		Assert.True(Player.RunUntil(() => MiniGame.CurrentState == MiniGame.State.end, 30f));
+		Assert.Equal(0, Lives());
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 1f));
+		Assert.Equal(2, NoticeBoardMessageManager.Instance.EndGameMessage.MortarBoards);
 	}
 }

@@ -105,6 +105,7 @@ public class BubbleBase : MonoBehaviour
 		}
 		else
 		{
+			firstTouch = false;
 			Split(touchPosition);
 			return true;
 		}

@@ -25,7 +25,7 @@ public class CloudNinjaTests
 	}
 
 	/// <summary>The Cloud Ninja scene: the life clouds, the game, the spawners and the bubble prefabs.</summary>
-	public static void BuildScene()
+	internal static void BuildScene()
 	{
 		Host.MiniGameBasics();
 		Camera.main.transform.position = new Vector3(0, 3, -10);

@@ -7,7 +7,7 @@ using Xunit;
 public class WhackASheepTests
 {
 	/// <summary>The Whack-a-Sheep scene: the game with its sounds, and four spawners on the left whose sheep run right.</summary>
-	public static void BuildScene()
+	internal static void BuildScene()
 	{
 		Host.MiniGameBasics();
 		var sheep = Player.Prefab("Sheep");
@@ -42,19 +42,27 @@ public class WhackASheepTests
 		Player.Set(game, "blackScreen", new Texture2D(4, 4) { name = "Black" });
 	}
 
-	private static void Start()
+	private static void Start(bool soundEffects = true)
 	{
 		Host.Start();
+		PlayerPrefs.SetInt("PlaySoundEffects", soundEffects ? 1 : 0);
 		Player.RegisterScene("SafetyTips", () => Opening.MainCamera());
 		Host.FreePlay(Games.Sleeping, BuildScene);
 		Player.Step();
 	}
 
-	private static Sheep Running()
+	private static Sheep Running(float fromX = 0f)
 	{
 		Sheep found = null;
-		Player.RunUntil(() => (found = Object.FindObjectsOfType<Sheep>().FirstOrDefault(s => s.transform.position.x < 0)) != null, 10f);
+		Player.RunUntil(() => (found = Object.FindObjectsOfType<Sheep>().FirstOrDefault(s => s.transform.position.x < fromX)) != null, 10f);
 		return found;
+	}
+
+	private static float Speed(Sheep sheep)
+	{
+		float x = sheep.transform.position.x;
+		Player.Step();
+		return (sheep.transform.position.x - x) / Time.deltaTime;
 	}
 
 	[Fact]
@@ -75,5 +83,34 @@ public class WhackASheepTests
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 3f));
 		Assert.Equal("You got a score of 5\nYou got 1 Grad Cap", NoticeBoardMessageManager.Instance.EndGameMessage.Message);
 		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AHitPlaysTheHitSoundThenABaaWhenSoundEffectsAreOn()
+	{
+		Start();
+		Player.TapWorld(Running().transform.position);
+		var sound = Object.FindObjectOfType<AudioSource>();
+		Assert.Equal("Hit", sound.clip.name);
+		Player.RunFor(0.3f);
+		Assert.Equal("Baa", sound.clip.name);
+		Assert.True(sound.isPlaying);
+		Player.RunFor(0.5f);
+		Assert.False(sound);
+
+		Start(soundEffects: false);
+		Player.TapWorld(Running().transform.position);
+		Assert.Equal(1, MiniGame.miniGame.Score);
+		Assert.Null(Object.FindObjectOfType<AudioSource>());
+	}
+
+	[Fact]
+	public void LaterSheepRunFaster()
+	{
+		Start();
+		float first = Speed(Running(-8.5f));
+		Player.RunFor(2f);
+		float later = Speed(Running(-8.5f));
+		Assert.True(later > first + 0.5f, first + " then " + later);
 	}
 }

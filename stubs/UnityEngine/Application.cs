@@ -51,7 +51,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, R, A, D, W, S, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { None, Escape, Space, Return, R, A, D, W, S, LeftArrow, RightArrow, UpArrow, DownArrow, J }
 
 	public static class Input
 	{

@@ -209,6 +209,7 @@ namespace UnityEngine
 			if (end > playingUntil) playingUntil = end;
 		}
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 	}
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 		public TextAnchor alignment;
 		public bool wordWrap;
 		public float fixedWidth, fixedHeight;
+		public RectOffset margin = new RectOffset();
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; fontSize = other.fontSize; alignment = other.alignment; }
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
@@ -59,7 +60,23 @@ namespace UnityEngine
 		}
 	}
 
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+	}
+
 	public sealed class GUILayoutOption { }
+
+	public static class GUIUtility
+	{
+		/// <summary>Turns GUI.matrix about a point on the screen.</summary>
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+		{
+			GUI.matrix = Matrix4x4.TRS(pivotPoint, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one) * GUI.matrix;
+		}
+	}
 
 	public static class GUI
 	{

@@ -59,6 +59,9 @@ namespace UnityEngine
 		}
 		public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
 		public void MovePosition(Vector2 position) { transform.position = position; }
+		internal bool sleeping;
+		public void Sleep() { sleeping = true; }
+		public void WakeUp() { sleeping = false; }
 	}
 
 	public class SpringJoint2D : Behaviour
@@ -160,7 +163,7 @@ namespace UnityEngine
 			var colliders = All(-1).ToList();
 			foreach (var body in Player.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
 			{
-				if (body.isKinematic) continue;
+				if (body.isKinematic || body.sleeping) continue;
 				body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
 				Vector3 before = body.transform.position;
 				body.transform.position = before + (Vector3)(body.velocity * Time.fixedDeltaTime);

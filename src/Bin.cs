@@ -29,6 +29,7 @@ public class Bin : DragableObject, iGameObjective
 			if(UpdateDragging())
 			{
 				setDefaultState();
+				hint.setToFound ();
 			}
 		}
 
@@ -43,7 +44,6 @@ public class Bin : DragableObject, iGameObjective
 		complete = true;
 		
 		GetComponent<BoxCollider2D>().enabled = false;
-		hint.setToFound ();
 
 		ghost.hideSprite ();
 	}

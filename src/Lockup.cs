@@ -141,6 +141,7 @@ public class Lockup : TimedMiniGame
 				numberOfCompleteObjectives +=1;
 			}
 		}
+		Score = numberOfCompleteObjectives;
 
 
 		if (UnityEngine.Random.Range (0, 101) <= theifChance) {

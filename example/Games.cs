@@ -30,7 +30,7 @@ public static class Games
 		Make("Lock-up", "Lockup", 30, 0, 1, 2, 3, 4, 5),
 		Make("Knock Knock", "KnockKnock", 60, 0, 1, 2, 3, 4, 5),
 		Make("Bike Lock", "BikeLock", 60, 0, 20, 40, 60, 80, 100),
-		Make("Key", "Keyhole", 0, 0, 1, 1, 1, 1, 1),
+		Make("Key", "Keyhole", 30, 0, 1, 1, 1, 1, 1),
 	};
 	public static readonly GameEvent[] Social =
 	{

@@ -133,6 +133,7 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { Record("Box", position, text, null, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, null, style); }
 		public static void Box(Rect position, Texture image) { Record("Box", position, "", image, skin.box); }
+		public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", position, "", image, style); }
 		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, "", image, null); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", position, "", image, null); }
 		public static void BeginGroup(Rect position) { }

@@ -317,7 +317,7 @@ public class BikeLockChallenge : TimedMiniGame
 	void OnGUI() //GUI OPERATION!!!!!
 	{
 
-		if (!GameStarted || MiniGame.CurrentState == MiniGame.State.end) //not in the minigame, or ending
+		if (!GameStarted) //not in the minigame
 		{
 			return;
 		}

@@ -79,23 +79,69 @@ public static class BikeLockScene
 
 public class BikeLockTests
 {
-	[Fact]
-	public void Explore()
+	static string Text() { return Player.Drawn.Last(d => d.Style == "Text").Text; }
+	static int AnimState() { return (int)Object.FindObjectOfType<Animator>().GetInteger("AnimState"); }
+
+	static void Play(float length)
 	{
 		Host.Start();
-		Host.FreePlay(Games.Maintenance[2], BikeLockScene.Build);
-		Player.RunFor(1f);
-		System.Console.WriteLine(string.Join("\n", Player.Drawn));
+		Player.RegisterScene("SafetyTips", RoundScenes.BuildSafetyTips);
+		Host.FreePlay(Games.Make("Bike Lock", "BikeLock", length, 0, 20, 40, 60, 80, 100), BikeLockScene.Build);
+	}
+
+	[Fact]
+	public void RightAndWrongLocksMoveTheScoreAndAFailedRoundEndsWithItsTextAndCaps()
+	{
+		Play(14f);
+		var robber = Object.FindObjectOfType<Robber>();
+		Player.RunFor(2f);
+		Assert.True(robber.IsMoving && robber.transform.position.x > -4f && robber.transform.position.x < 0f);
+		Assert.Equal(0, (int)MiniGame.miniGame.Score);
 		BikeLockScene.Pick(true);
-		System.Console.WriteLine(MiniGame.miniGame.Score + " " + string.Join("\n", Player.Drawn));
-		Player.RunFor(4f);
+		Assert.Equal(10, (int)MiniGame.miniGame.Score);
+		Assert.StartsWith("Correct! ", Text());
+		Player.RunFor(3f);
 		BikeLockScene.Pick(false);
-		System.Console.WriteLine(MiniGame.miniGame.Score + " " + string.Join("\n", Player.Drawn));
-		Player.RunUntil(() => MiniGame.CurrentState == MiniGame.State.end, 70f);
-		Player.Run(10);
-		System.Console.WriteLine(MiniGame.miniGame.Score + " " + string.Join("\n", Player.Drawn));
-		Player.RunFor(5f);
-		System.Console.WriteLine(string.Join(",", Player.LoadedScenes));
-		System.Console.WriteLine(string.Join("\n", Player.Errors));
+		Assert.Equal(0, (int)MiniGame.miniGame.Score);
+		Assert.StartsWith("Wrong! You should have chosen ", Text());
+		Player.RunFor(3f);
+		BikeLockScene.Pick(false);
+		Assert.Equal(0, (int)MiniGame.miniGame.Score);
+
+		Assert.True(Player.RunUntil(() => MiniGame.CurrentState == MiniGame.State.end, 5f));
+		Player.Run(2);
+		Assert.Equal("You Failed. The robber has stolen your bike.", Text());
+		Assert.Equal(6, AnimState());
+		Assert.True(Player.RunUntil(() => Player.Drawn.Any(d => d.Image == "Black"), 3f));
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 1f));
+		Player.RunFor(1f);
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.Equal("You got a score of 0\nYou got 0 Grad Caps", GameObject.Find("Message").GetComponent<TextMesh>().text);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void ASlowAnswerCostsTenAndMostlyRightStopsTheRobber()
+	{
+		Play(24f);
+		for (int i = 0; i < 3; i++)
+		{
+			BikeLockScene.Pick(true);
+			Player.RunFor(3f);
+		}
+		Assert.True(Player.RunUntil(() => Text().StartsWith("Too Slow... you should have chosen "), 5f));
+		Assert.Equal(20, (int)MiniGame.miniGame.Score);
+		Player.RunFor(3f);
+		BikeLockScene.Pick(true);
+		Assert.True(Player.RunUntil(() => MiniGame.CurrentState == MiniGame.State.end, 5f));
+		Player.Run(2);
+		Assert.Equal("Well done! You stopped the robber!", Text());
+		Assert.Equal(5, AnimState());
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 3f));
+		Player.RunFor(1f);
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.Equal("You got a score of 30\nYou got 1 Grad Cap", GameObject.Find("Message").GetComponent<TextMesh>().text);
 	}
 }

@@ -123,35 +123,199 @@ public static class RoundScenes
 
 public class RoundTests
 {
-	[Fact]
-	public void Explore()
+	// Bike lock, shorter and easier than the real card so a round plays in a few seconds.
+	static GameEvent ShortBikeLock(float length) { return Games.Make("Bike Lock", "BikeLock", length, 0, 10, 20, 30, 40, 50); }
+
+	static void SetUp(System.Action noticeBoard)
 	{
-		Host.Start();
 		Player.RegisterScene("SafetyTips", RoundScenes.BuildSafetyTips);
-		var bike = Games.Maintenance[2];
-		Player.RegisterScene("NoticeBoard", RoundScenes.NoticeBoard("Safe at home", new[] { 1f, 1f, 1f }, bike, Games.Maintenance[0], Games.Maintenance[1]));
-		Player.RegisterScene("BikeLock", BikeLockScene.Build);
+		Player.RegisterScene("NoticeBoard", noticeBoard);
 		Player.LoadScene("SetUpScene");
 		Player.Step();
 		Player.LoadScene("NoticeBoard");
 		Player.Step();
-		System.Console.WriteLine("caps " + RoundScenes.CapsShown(RoundScenes.Cards[0]));
+	}
+
+	static void PlayOut(bool right)
+	{
+		string scene = Application.loadedLevelName;
+		while (MiniGame.CurrentState == MiniGame.State.game && Application.loadedLevelName == scene && BikeLockScene.Pick(right)) Player.RunFor(3.1f);
+	}
+
+	static string Shown(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+	static bool On(int screen) { return RoundScenes.Screens[screen].activeSelf; }
+
+	[Fact]
+	public void AGameFromTheBoardEndsOnTheSafetyTipsWithCapsHighScoreAndUnlocksThenNextReachesTheBoard()
+	{
+		string data = Host.Start();
+		var bike = ShortBikeLock(20);
+		Player.RegisterScene("BikeLock", BikeLockScene.Build);
+		SetUp(RoundScenes.NoticeBoard("Home safe", new[] { 1f, 1f, 1f }, bike, Games.Maintenance[0], Games.Maintenance[1]));
+		Assert.Equal(0, RoundScenes.CapsShown(RoundScenes.Cards[0]));
+		// the wardrobe's saved data: an item and a colour Bike lock unlocks, and the costume for five caps everywhere
+		var wardrobe = new CustomisationCollection();
+		wardrobe.Load();
+		wardrobe.ClothesGroup.HatItemsInGroup = new[] { new CustomisationItem { ItemName = "BikeHelmet_0", UnlockedFrom = "Bike Lock" } };
+		wardrobe.ClothesGroup.ColorsForGroup = new[] { new CustomisationColor { ColorForItem = Color.red } };
+		wardrobe.Costumes = new[] { new UnlockableCostume { HeadPartName = "", TopPartName = "Jersey", BottomPartName = "Shorts", MiniGameToUnlockFrom = "All Games" } };
+		wardrobe.Save();
+		foreach (var other in new[] { Games.Happiness, Games.Sleeping, Games.Study, Games.Cooking }.Concat(Games.Maintenance).Concat(Games.Social))
+			if (other.SceneToLoad != "BikeLock") TamControl.Achievements.GetEntry(other.SceneToLoad).HighestRating = 5;
+
 		NoticeBoardMessageManager.Instance.QueueGameEvent(bike);
 		Application.LoadLevel(bike.SceneToLoad);
 		Player.Run(2);
-		System.Console.WriteLine("state " + MiniGame.CurrentState);
-		while (MiniGame.CurrentState == MiniGame.State.game && BikeLockScene.Pick(true)) { Player.RunFor(3.1f); System.Console.WriteLine("score " + MiniGame.miniGame.Score); }
-		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 70f));
-		Player.RunFor(1);
-		for (int k = 0; k < 4 && Application.loadedLevelName == "SafetyTips"; k++)
+		PlayOut(true);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 5f));
+		Player.RunFor(1f);
+
+		Assert.True(On(0));
+		Assert.Equal("Stay safe: Bike Lock.", Shown("TipText"));
+		Player.TapWorld(RoundScenes.Link);
+		Assert.Equal("http://www.campus.example/wellbeing/needhelpwithaproblem/studentwelfare/toptips/", Application.OpenedURLs.Last());
+
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(4f);
+		Assert.True(On(1));
+		Assert.Equal("You got a score of 50\nYou got 5 Grad Caps", Shown("Message"));
+		Assert.Equal("Your  New High Score is 50", Shown("HighScore"));
+		Assert.All(RoundScenes.Result.GetComponentsInChildren<SpriteRenderer>(), hat => Assert.Equal("GradCap", hat.sprite.name));
+
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.True(On(2));
+		Assert.Equal("BikeHelmet", RoundScenes.Unlocks[0].transform.FindChild("HeadItemRenderer").GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal(Color.red, RoundScenes.Unlocks[0].transform.FindChild("ColorSprite").GetComponent<SpriteRenderer>().color);
+
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.True(On(4));
+		Assert.False(RoundScenes.Unlocks[2].transform.FindChild("HeadItemRenderer").gameObject.activeSelf);
+
+		Player.TapWorld(RoundScenes.Next);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Noticeboard", 2f));
+		Player.Step();
+		Assert.Equal(5, RoundScenes.CapsShown(RoundScenes.Cards[0]));
+		Assert.Equal(0, PlayerPrefs.GetInt("BikeLockCount"));
+		string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "Achievements.xml"));
+		Assert.Contains("<Name>BikeLock</Name>\n      <InChallenge>false</InChallenge>\n      <Highscore>50</Highscore>\n      <HighestRating>5</HighestRating>", saved.Replace("\r", ""));
+		wardrobe.Load();
+		Assert.True(wardrobe.ClothesGroup.HatItemsInGroup[0].Unlocked && wardrobe.ClothesGroup.ColorsForGroup[0].Unlocked && wardrobe.Costumes[0].Unlocked);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void TheTutorialCardDelaysTheStartThenTheMessageAndHudFollowThePlay()
+	{
+		Host.Start();
+		Host.FreePlay(ShortBikeLock(20), () => BikeLockScene.Build(2f));
+		Player.RunFor(1.5f);
+		Assert.False(MiniGame.miniGame.GameStarted);
+		Assert.NotNull(Object.FindObjectOfType<GameTutorial>());
+		Player.RunFor(1f);
+		Assert.True(MiniGame.miniGame.GameStarted);
+		Assert.Equal("Start", Object.FindObjectOfType<StartEndMessage>().GetComponent<SpriteRenderer>().sprite.name);
+		Player.RunFor(1.5f);
+		Assert.Null(Object.FindObjectOfType<GameTutorial>());
+
+		BikeLockScene.Pick(true);
+		Player.RunFor(1f);
+		Assert.Equal("Score: 10", Shown("ScoreText"));
+		Assert.InRange(GameObject.Find("TimerBar").transform.localScale.x, 0.5f, 0.8f);
+
+		Player.SetKey(KeyCode.Escape, true);
+		Player.Step();
+		Player.SetKey(KeyCode.Escape, false);
+		Assert.True(Player.RunUntil(() => Player.LoadedScenes.Last() == "NoticeBoard", 1f));
+	}
+
+	[Fact]
+	public void WithTutorialsOffTheGameStartsAtOnce()
+	{
+		Host.Start();
+		PlayerPrefs.SetInt("ShowTutorials", 0);
+		Host.FreePlay(ShortBikeLock(20), () => BikeLockScene.Build(2f));
+		Player.Run(3);
+		Assert.True(MiniGame.miniGame.GameStarted);
+		Assert.Null(Object.FindObjectOfType<GameTutorial>());
+	}
+
+	[Fact]
+	public void AFreePlayRoundCountsItsPlaysSkipsUnlocksAndReplays()
+	{
+		Host.Start();
+		var bike = ShortBikeLock(7);
+		Player.RegisterScene("SafetyTips", RoundScenes.BuildSafetyTips);
+		Player.RegisterScene("NoticeBoard", () => Opening.MainCamera());
+		Host.FreePlay(bike, () => { BikeLockScene.Build(); Player.Set(Object.FindObjectOfType<BikeLockChallenge>(), "maximumScore", 100f); });
+		BikeLockScene.Pick(true);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 10f));
+		Player.RunFor(1f);
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.Equal("You got a score of 10 out of 100\nYou got 1 Grad Cap", Shown("Message"));
+		Assert.Equal(0, PlayerPrefs.GetInt("BikeLockCount"));
+
+		Player.TapWorld(RoundScenes.Replay);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "BikeLock", 1f));
+		Player.Run(2);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 10f));
+		Player.RunFor(1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("BikeLockCount"));
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.Equal("Your High Score is 10", Shown("HighScore").Replace("  ", " "));
+		Player.TapWorld(RoundScenes.Next);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Noticeboard", 2f));
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AThreeGameChallengePlaysThroughToItsResultAndTheFinalOneToTheOutro()
+	{
+		string data = Host.Start();
+		var games = new[] { "BikeLock", "BikeLock2", "BikeLock3" }.Select(s => Games.Make("Bike Lock " + s, s, 20, 0, 10, 20, 30, 40, 50)).ToArray();
+		foreach (var g in games) Player.RegisterScene(g.SceneToLoad, BikeLockScene.Build);
+		Player.RegisterScene("Outro", () => { });
+		SetUp(RoundScenes.NoticeBoard("Final Challenge", new[] { 1f, 1.5f, 2f }, games));
+		NoticeBoardMessageManager.Instance.QueueChallenge(RoundScenes.Challenge);
+		Application.LoadLevel(NoticeBoardMessageManager.Instance.Game.SceneToLoad);
+		Player.Run(2);
+
+		var starts = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 3; i++)
 		{
-			System.Console.WriteLine(string.Join(",", RoundScenes.Screens.Select(s => s.name + s.activeSelf)));
-			System.Console.WriteLine(string.Join("|", Object.FindObjectsOfType<TextMesh>().Select(t => t.name + ":" + t.text)));
-			Player.TapWorld(RoundScenes.Next);
-			Player.RunFor(2);
+			Assert.Equal(games[i].SceneToLoad, Application.loadedLevelName);
+			Assert.Equal(new[] { 1f, 1.5f, 2f }[i], MiniGame.miniGame.DifficultyModifier);
+			Assert.Null(Object.FindObjectOfType<GameTutorial>());
+			var message = Object.FindObjectOfType<StartEndMessage>().GetComponent<SpriteRenderer>();
+			Player.Run(3);
+			starts.Add(message.sprite.name);
+			PlayOut(i != 1);
+			Assert.True(Player.RunUntil(() => Application.loadedLevelName != games[i].SceneToLoad, 2f));
+			Player.Run(2);
 		}
-		System.Console.WriteLine(string.Join(",", Player.LoadedScenes));
-		System.Console.WriteLine("caps " + RoundScenes.CapsShown(RoundScenes.Cards[0]));
-		System.Console.WriteLine(string.Join("\n", Player.Errors));
+		Assert.Equal(new[] { "Start", "NextGame", "LastGame" }, starts);
+		Player.RunFor(1f);
+		Player.TapWorld(RoundScenes.Next);
+		Player.RunFor(1f);
+		Assert.True(On(1));
+		int[] caps = games.Select(g => g.RecentCapScore).ToArray();
+		Assert.True(caps[0] >= 4 && caps[1] == 0 && caps[2] >= 4);
+		var bars = RoundScenes.Result.GetComponentsInChildren<ChallengeResultBar>();
+		Assert.Equal(caps, bars.Select(b => b.GetComponentInChildren<GradCapDisplay>().transform.Cast<Transform>().Count(c => c.gameObject.activeSelf)));
+		int challengeCaps = Mathf.RoundToInt(caps.Sum() / 15f * 5);
+		Assert.Equal("Challenge Score: " + challengeCaps, Shown("HighScore"));
+
+		Player.TapWorld(RoundScenes.Next);
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Outro", 2f));
+		Assert.Equal(1, PlayerPrefs.GetInt("GameCompleted"));
+		Player.Quit();
+		var saved = new AchievementCollection();
+		saved.Load();
+		Assert.Equal(challengeCaps, saved.Entries.Single(e => e.Name == "Final Challenge").HighestRating);
+		Assert.Equal(games[0].RecentHighscore, saved.Entries.Single(e => e.Name == "BikeLock" && e.InChallenge).Highscore);
+		Assert.Empty(Player.Errors);
 	}
 }

@@ -12,7 +12,11 @@ public static class BikeLockScene
 
 	public static void Build(float tutorialDelay)
 	{
-		Host.MiniGameBasics(tutorialDelay);
+		var card = Host.MiniGameBasics(tutorialDelay);
+		var howTo = new GameObject("HowToPlay");
+		howTo.AddComponent<TextMesh>().text = "Pick the lock that beats the robber's tool.";
+		howTo.AddComponent<GameTutorialText>();
+		howTo.transform.parent = card.transform;
 		var skin = new GUISkin { name = "BikeLockSkin" };
 		skin.customStyles = new[] { "Weapon_Box", "Bottom_Box" }.Concat(Locks).Concat(new[] { "Text" })
 			.Select(n => new GUIStyle { name = n }).ToArray();
@@ -54,6 +58,7 @@ public static class BikeLockScene
 		barSprite.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Bar");
 		barSprite.transform.parent = bar.transform;
 		var text = new GameObject("ScoreText").AddComponent<TextMesh>();
+		text.gameObject.AddComponent<UITimerLabel>();
 		text.transform.parent = hud.transform;
 		Player.Set(hud.AddComponent<UITimerScore>(), "textRenderer", text);
 	}

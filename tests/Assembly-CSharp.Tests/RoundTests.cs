@@ -213,9 +213,11 @@ public class RoundTests
 		Player.RunFor(1.5f);
 		Assert.False(MiniGame.miniGame.GameStarted);
 		Assert.NotNull(Object.FindObjectOfType<GameTutorial>());
+		var howTo = GameObject.Find("HowToPlay").GetComponent<MeshRenderer>();
 		Player.RunFor(1f);
 		Assert.True(MiniGame.miniGame.GameStarted);
 		Assert.Equal("Start", Object.FindObjectOfType<StartEndMessage>().GetComponent<SpriteRenderer>().sprite.name);
+		Assert.InRange(howTo.material.color.a, 0.1f, 0.9f);
 		Player.RunFor(1.5f);
 		Assert.Null(Object.FindObjectOfType<GameTutorial>());
 

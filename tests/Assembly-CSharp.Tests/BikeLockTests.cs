@@ -117,6 +117,8 @@ public class BikeLockTests
 		Player.Run(2);
 		Assert.Equal("You Failed. The robber has stolen your bike.", Text());
 		Assert.Equal(6, AnimState());
+		Assert.False(robber.IsMoving);
+		Assert.Equal(Vector3.one, robber.transform.localScale);
 		Assert.True(Player.RunUntil(() => Player.Drawn.Any(d => d.Image == "Black"), 3f));
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 1f));
 		Player.RunFor(1f);

@@ -13,6 +13,7 @@ public static class Opening
 		Player.RegisterScene(SplashScene, BuildSplash);
 		Player.RegisterScene("TitleScreen", BuildTitle);
 		Player.RegisterScene("SetUpScene", BuildSetUp);
+		Player.RegisterScene("menus", BuildMenu);
 	}
 
 	public static GameObject MainCamera()
@@ -60,8 +61,14 @@ public static class Opening
 
 	private static void BuildSetUp()
 	{
-		MainCamera();
 		GameControl();
+		BuildMenu();
+	}
+
+	/// <summary>The main menu, where the room's back button leads.</summary>
+	private static void BuildMenu()
+	{
+		MainCamera();
 		var menu = new GameObject("MainMenu").AddComponent<MainMenu>();
 		Player.Set(menu, "logoSeltevex", Art("Logo Seltevex"));
 		Player.Set(menu, "logoDivider", Art("Divider"));

@@ -18,7 +18,7 @@ public static class Room
 	/// <summary>The set-up scene (the objects that live for the whole game), then the room; the blank scenes it leads to.</summary>
 	public static TamPlayerRoom Enter()
 	{
-		foreach (var name in new[] { "NoticeBoard", "menus", "SafetyTips" }) Player.RegisterScene(name, () => Opening.MainCamera());
+		foreach (var name in new[] { "NoticeBoard", "SafetyTips" }) Player.RegisterScene(name, () => Opening.MainCamera());
 		Register();
 		Player.LoadScene("SetUpScene");
 		Player.Step();
@@ -220,6 +220,8 @@ public class RoomTests
 		Player.Click("BackButton");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "menus", 2f));
 		Assert.Equal(60f, PlayerPrefs.GetFloat("Hunger"));
+		Player.Run(2);
+		Assert.Contains("Continue Studies", Host.Buttons());
 	}
 
 	[Fact]

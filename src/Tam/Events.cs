@@ -40,6 +40,11 @@ public class Events : MonoBehaviour
 
 	private int day = 1;
 
+	void Awake()
+	{
+		eventChoicesForToday = new GameEvent[numberOfEventsPerDay];
+	}
+
 	// Use this for initialization
 	void Start () 
 	{		

@@ -24,7 +24,7 @@ public class GameChallenge : SpriteButton {
 	private Timer flashNoteTimer;
 	
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		
 
 		spriteRenderer = GetComponent<SpriteRenderer>();
@@ -55,7 +55,7 @@ public class GameChallenge : SpriteButton {
 				flashCharges--;
 				if(flashCharges <= 0)
 				{
-				
+					flashNote = false;
 				}
 			}
 			else

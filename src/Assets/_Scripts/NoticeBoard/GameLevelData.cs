@@ -49,7 +49,7 @@ public class GameLevelData : SpriteButton {
 				flashCharges--;
 				if(flashCharges <= 0)
 				{
-
+					flashNote = false;
 				}
 			}
 			else

@@ -1,0 +1,299 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The "NoticeBoard" scene as Unity's scene file held it: the camera over four quarters (safety top-left,
+/// stats top-right, events bottom-left, game info bottom-right), two levels of game cards with their challenges,
+/// the game info section with its buttons, today's event cards and the safety corner.
+/// </summary>
+public static class NoticeBoardScene
+{
+	public static readonly GameEvent[][] Levels =
+	{
+		new[] { Games.Happiness, Games.Sleeping, Games.Study },
+		new[] { Games.Cooking, Games.Maintenance[0], Games.Maintenance[1] },
+	};
+	public static readonly Vector3 Safety = new Vector3(-4f, 2.25f), Stats = new Vector3(4f, 2.25f);
+	public static readonly Vector3 EventsView = new Vector3(-4f, -2.25f), GameInfo = new Vector3(4f, -2.25f);
+
+	public static DynamicGameInfoItem DefaultDisplay, StatsHelp, EventsHelp, SafetyHelp;
+
+	public static void Register()
+	{
+		Player.RegisterScene("NoticeBoard", Build);
+		Player.RegisterScene("TamRoom", () => Opening.MainCamera());
+	}
+
+	/// <summary>The set-up scene (what lives for the whole game), then the board; internet off unless asked.</summary>
+	public static void Open(bool tutorialDone = true, bool internet = false)
+	{
+		PlayerPrefs.SetInt("UseInternet", internet ? 1 : 0);
+		PlayerPrefs.SetInt("CompletedTutorial", tutorialDone ? 1 : 0);
+		Register();
+		Player.LoadScene("SetUpScene");
+		Player.Step();
+	}
+
+	public static void Load(NoticeBoardCamera.TravelState view)
+	{
+		NoticeBoardMessageManager.Instance.CameraView = view;
+		Player.LoadScene("NoticeBoard");
+		Player.RunFor(0.5f);
+	}
+
+	public static T Find<T>(string name) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().Single(c => c.name == name);
+	}
+
+	public static TextMesh Text(string name) { return Find<TextMesh>(name); }
+
+	private static GameObject Go(string name, Transform parent, Vector3 position)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		go.transform.position = position;
+		return go;
+	}
+
+	private static TextMesh Label(string name, Transform parent, Vector3 position)
+	{
+		return Go(name, parent, position).AddComponent<TextMesh>();
+	}
+
+	private static T Button<T>(string name, Transform parent, Vector3 position) where T : Component
+	{
+		var go = Go(name, parent, position);
+		go.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<T>();
+	}
+
+	private static GameObject[] Caps(string name, Transform parent)
+	{
+		var caps = Go(name, parent, parent.position).transform;
+		return Enumerable.Range(0, 5).Select(i => Go("Cap" + i, caps, parent.position)).ToArray();
+	}
+
+	private static T Card<T>(string name, Transform level, Vector3 position) where T : Component
+	{
+		var card = Button<T>(name, level, position);
+		Label(name + " Name", card.transform, position);
+		Player.Set(card, "gradCaps", Caps("GradCapScore", card.transform));
+		Player.Set(card, "cardVisibleColor", Color.white);
+		Player.Set(card, "cardShadowColor", Color.grey);
+		return card;
+	}
+
+	private static DynamicGameInfoItem Info(string name, int pages)
+	{
+		return new DynamicGameInfoItem
+		{
+			Instructions = Enumerable.Range(1, pages).Select(i => Sprite.Blank(name + " " + i)).ToArray(),
+			DisplayTips = true,
+			Tips = name + " tips",
+			LongTextExplaination = name + " explained",
+		};
+	}
+
+	private static void Build()
+	{
+		var camera = Opening.MainCamera();
+		var cameraControl = camera.AddComponent<NoticeBoardCamera>();
+		Player.Set(cameraControl, "bounds", new Bounds(Safety.x, Safety.y, Stats.x, EventsView.y));
+		Player.Set(cameraControl, "border", Go("Border", null, Vector3.zero));
+		var arrows = new GameObject("SwipeArrows").AddComponent<SwipeArrowControl>();
+		foreach (var side in new[] { "up", "down", "left", "right" })
+		{
+			var arrow = Go("Arrow " + side, arrows.transform, Vector3.zero);
+			arrow.AddComponent<SpriteRenderer>();
+			var swipe = arrow.AddComponent<SwipeArrow>();
+			Player.Set(swipe, "side", System.Enum.Parse(Player.Get(swipe, "side").GetType(), side));
+			Player.Set(swipe, "arrowLabel", Label("Label " + side, arrow.transform, Vector3.zero));
+			Player.Set(arrows, side, swipe);
+		}
+		Player.Set(cameraControl, "swipeArrowControl", arrows);
+		new GameObject("TouchManager").AddComponent<TouchManager2D>();
+
+		var control = new GameObject("NoticeBoardControl").AddComponent<NoticeBoardControl>();
+		control.BlackScreen = Opening.Art("Black");
+
+		// stats: the level cards
+		var levels = new GameObject("GameLevels").AddComponent<GameLevelControl>();
+		var levelType = typeof(GameLevelControl).GetNestedType("GameLevel", System.Reflection.BindingFlags.NonPublic);
+		var gameLevels = System.Array.CreateInstance(levelType, Levels.Length);
+		for (int l = 0; l < Levels.Length; l++)
+		{
+			var level = Go("Level " + (l + 1), levels.transform, new Vector3(0f, 3f - 1.5f * l)).transform;
+			for (int g = 0; g < Levels[l].Length; g++)
+			{
+				var card = Card<GameLevelData>(Levels[l][g].EventName, level, new Vector3(1.5f + 1.5f * g, level.position.y));
+				Player.Set(card, "gameNameText", card.GetComponentInChildren<TextMesh>());
+			}
+			var challenge = Card<GameChallenge>("Challenge " + (l + 1), level, new Vector3(6f, level.position.y));
+			Player.Set(challenge, "challengeName", "Challenge " + (l + 1));
+			Player.Set(challenge, "challengeDifficultyModifiers", new[] { 1f, 1.2f, 1.4f });
+			var gameLevel = System.Activator.CreateInstance(levelType, true);
+			Player.Set(gameLevel, "levelGames", Levels[l]);
+			gameLevels.SetValue(gameLevel, l);
+		}
+		Player.Set(levels, "gameLevels", gameLevels);
+		Player.Set(Button<NoticeBoardArrow>("Stats Help", null, Stats + new Vector3(3.5f, 2f)), "methodToCall", "StatHelp");
+
+		// game info
+		var info = new GameObject("GameInfo").AddComponent<DynamicGameSection>();
+		DefaultDisplay = Info("How to play", 3);
+		StatsHelp = Info("Stats help", 1);
+		EventsHelp = Info("Events help", 1);
+		SafetyHelp = Info("Safety help", 1);
+		Player.Set(info, "defaultDisplay", DefaultDisplay);
+		Player.Set(info, "statsHelp", StatsHelp);
+		Player.Set(info, "eventsHelp", EventsHelp);
+		Player.Set(info, "safetyHelp", SafetyHelp);
+		Player.Set(info, "gameNotFoundDisplay", Info("Game not found", 1));
+		Player.Set(info, "titleMesh", Label("Title", info.transform, GameInfo + Vector3.up));
+		Player.Set(info, "tips", Label("Tips", info.transform, GameInfo));
+		Player.Set(info, "longTextExplaination", Label("Explanation", info.transform, GameInfo));
+		var overview = Go("Game Overview", info.transform, GameInfo).AddComponent<GameOverview>();
+		Player.Set(overview, "titleText", Label("Overview Title", overview.transform, GameInfo));
+		Player.Set(overview, "highscoreText", Label("Highscore", overview.transform, GameInfo));
+		Player.Set(overview, "lengthText", Label("Length", overview.transform, GameInfo));
+		Player.Set(overview, "descriptionText", Label("Description", overview.transform, GameInfo));
+		Player.Set(overview, "gradCapKeys", Enumerable.Range(1, 5).Select(i => Label("Cap Key " + i, overview.transform, GameInfo)).ToArray());
+		var overviewCaps = Go("Overview Caps", overview.transform, GameInfo).AddComponent<GradCapDisplay>();
+		Player.Set(overviewCaps, "gradCapObjects", Caps("Caps", overviewCaps.transform));
+		Player.Set(overview, "gradCapDisplay", overviewCaps);
+		var challengeOverview = Go("Challenge Overview", info.transform, GameInfo).AddComponent<ChallengeOverview>();
+		Player.Set(challengeOverview, "titleText", Label("Challenge Title", challengeOverview.transform, GameInfo));
+		Player.Set(challengeOverview, "gameTitles", Enumerable.Range(1, 3).Select(i => Label("Challenge Game " + i, challengeOverview.transform, GameInfo)).ToArray());
+		Player.Set(challengeOverview, "gameHighscores", Enumerable.Range(1, 3).Select(i => Label("Challenge Highscore " + i, challengeOverview.transform, GameInfo)).ToArray());
+		var capDisplays = Enumerable.Range(0, 4).Select(i => Go("Challenge Caps " + i, challengeOverview.transform, GameInfo).AddComponent<GradCapDisplay>()).ToArray();
+		foreach (var d in capDisplays) Player.Set(d, "gradCapObjects", Caps("Caps", d.transform));
+		Player.Set(challengeOverview, "challengeCapDisplay", capDisplays[0]);
+		Player.Set(challengeOverview, "gameCapDisplays", capDisplays.Skip(1).ToArray());
+		challengeOverview.gameObject.SetActive(false);
+		var howToPlay = Go("How To Play", info.transform, GameInfo);
+		howToPlay.AddComponent<SpriteRenderer>();
+		Player.Set(info, "gameOverviewGO", overview.gameObject);
+		Player.Set(info, "challengeOverviewGO", challengeOverview.gameObject);
+		Player.Set(info, "howToPlayGO", howToPlay);
+		Player.Set(info, "examsGO", Go("Exam", info.transform, GameInfo));
+		foreach (var (field, method, x) in new[] { ("previousButton", "Previous", 1.5f), ("nextButton", "Next", 6.5f), ("leftEndButton", "End", 1.5f), ("rightEndButton", "End", 6.5f) })
+		{
+			var arrow = Button<NoticeBoardArrow>(field, info.transform, new Vector3(x, GameInfo.y));
+			Player.Set(arrow, "methodToCall", method);
+			Player.Set(info, field, arrow.gameObject);
+		}
+		var play = Button<NoticeBoardPlay>("Play", info.transform, GameInfo + new Vector3(1.5f, -1.8f));
+		Player.Set(info, "playButton", play.gameObject);
+		Button<NoticeBoardCancel>("Cancel", info.transform, GameInfo + new Vector3(-1.5f, -1.8f));
+		Button<ToEventsButton>("To Events", info.transform, GameInfo + new Vector3(-3.5f, -1.8f));
+		var help = Button<GameInfoHelpButton>("Help", info.transform, GameInfo + new Vector3(0f, -1.8f));
+		Player.Set(help, "methodToCall", "Help");
+		Player.Set(help, "noGameMethodToCall", "GameHelp");
+		Player.Set(help, "noGameTarget", info.gameObject);
+		Player.Set(control, "dynamicGameInfo", info);
+
+		// events
+		var events = new GameObject("Events").AddComponent<NoticeBoardEvents>();
+		Player.Set(events, "currentDay", Label("Current Day", events.transform, EventsView + Vector3.up * 1.8f));
+		Player.Set(events, "nextExamDay", Label("Next Exam Day", events.transform, EventsView + Vector3.up * 1.5f));
+		Player.Set(events, "eventCards", Enumerable.Range(0, 4).Select(i =>
+		{
+			var card = Button<EventCard>("Event Card " + (i + 1), events.transform, EventsView + new Vector3(-2.4f + 1.6f * i, 0f));
+			Label("Event Name " + (i + 1), card.transform, card.transform.position);
+			return card;
+		}).ToArray());
+		Player.Set(control, "noticeBoardEvents", events);
+		var cooking = Button<TamRoomGameButtons>("Cooking Button", events.transform, EventsView + new Vector3(0f, -1.6f));
+		Player.Set(cooking, "sceneToLoad", Games.Cooking.SceneToLoad);
+		Player.Set(Button<NoticeBoardArrow>("Events Help", events.transform, EventsView + new Vector3(3.5f, -2f)), "methodToCall", "EventHelp");
+
+		// safety corner
+		var safety = new GameObject("SafetyInfo").AddComponent<SafetyInfo>();
+		var posters = new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 400, 600, -1.5f, 2.25f) };
+		foreach (var (field, w, h, x, y) in posters)
+		{
+			var poster = Go(field, safety.transform, new Vector3(x, y)).AddComponent<SpriteRenderer>();
+			poster.sprite = Sprite.Blank("Placeholder " + field, w, h);
+			Player.Set(safety, field, poster);
+		}
+		var feed = Go("Safety Feed", null, Safety).AddComponent<SafetyDataDownload>();
+		feed.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3f, 4f);
+		Player.Set(feed, "textMesh", Label("Feed Text", feed.transform, Safety));
+		Player.Set(feed, "charactersPerLineTillNextWordSearch", 20);
+		Player.Set(feed, "maxCharactersPerLine", 28);
+		Player.Set(feed, "linesDisplayedAtOnce", 4);
+		var bar = Go("Scroll Bar", feed.transform, Safety + Vector3.right * 1.6f).AddComponent<SafetyScrollBar>();
+		Player.Set(bar, "top", Go("Top", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
+		Player.Set(bar, "bottom", Go("Bottom", bar.transform, Safety + new Vector3(1.6f, -1.8f)).transform);
+		Player.Set(bar, "scroller", Go("Scroller", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
+		Player.Set(feed, "scrollerBar", bar);
+		Player.Set(Button<NoticeBoardArrow>("Safety Help", safety.transform, Safety + new Vector3(3.5f, 2f)), "methodToCall", "SafetyHelp");
+		foreach (var arrow in Object.FindObjectsOfType<NoticeBoardArrow>()) Player.Set(arrow, "target", info.gameObject);
+	}
+}
+
+public class NoticeBoardTests
+{
+	private static NoticeBoardCamera.TravelState View { get { return NoticeBoardControl.NBCamera.CameraTravelState; } }
+	private static string[] Arrows() { return Object.FindObjectsOfType<SwipeArrow>().Where(a => a.ArrowLabel.gameObject.activeSelf).Select(a => a.ArrowLabel.text).OrderBy(t => t).ToArray(); }
+	private static void NoErrors() { Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors)); }
+
+	[Fact]
+	public void TheFirstVisitOpensOnGameInfoAndSwipesReachEachViewWithItsArrows()
+	{
+		Host.Start();
+		NoticeBoardScene.Open(tutorialDone: false);
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.safety);
+		Assert.Equal(NoticeBoardCamera.TravelState.gameInfo, View);
+		Assert.True(TamControl.Stats.CompletedTutorial);
+		Player.RunFor(1f);
+
+		var swipes = new (Vector2 from, Vector2 to, NoticeBoardCamera.TravelState view, Vector3 at, string[] arrows)[]
+		{
+			(new Vector2(200, 360), new Vector2(900, 360), NoticeBoardCamera.TravelState.events, NoticeBoardScene.EventsView, new[] { "INFO", "SAFETY" }),
+			(new Vector2(100, 600), new Vector2(100, 150), NoticeBoardCamera.TravelState.safety, NoticeBoardScene.Safety, new[] { "GAMES", "LINKS" }),
+			(new Vector2(900, 700), new Vector2(200, 700), NoticeBoardCamera.TravelState.stats, NoticeBoardScene.Stats, new[] { "INFO", "SAFETY" }),
+			(new Vector2(100, 150), new Vector2(100, 600), NoticeBoardCamera.TravelState.gameInfo, NoticeBoardScene.GameInfo, new[] { "GAMES", "LINKS" }),
+		};
+		foreach (var swipe in swipes)
+		{
+			float before = Vector2.Distance(Camera.main.transform.position, swipe.at);
+			Player.Swipe(swipe.from, swipe.to);
+			Assert.Equal(swipe.view, View);
+			Player.RunFor(1.5f);
+			Assert.Equal(swipe.arrows, Arrows());
+			Assert.True(Vector2.Distance(Camera.main.transform.position, swipe.at) < before / 2f);
+		}
+		NoErrors();
+	}
+
+	private static int CapsShown(Component card) { return card.transform.FindChild("GradCapScore").Cast<Transform>().Count(c => c.gameObject.activeInHierarchy); }
+
+	[Fact]
+	public void LevelCardsShowSavedCapsAndUnlockInTurnAndTheNextCardFlashesUntilItsChargesRunOut()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		foreach (var (name, caps) in new[] { ("PartyDoor", 3), ("WhackASheep", 1), ("CloudNinja", 5), ("Challenge 1", 2), ("Cooking", 4), ("Lockup", 1) })
+			TamControl.Achievements.GetEntry(name).HighestRating = (byte)caps;
+		TamControl.Achievements.SaveAchievements();
+		TamControl.Achievements.LoadAchievements();
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+
+		var cards = Object.FindObjectsOfType<SpriteButton>().Where(c => c is GameLevelData || c is GameChallenge).OrderByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x).ToArray();
+		Assert.Equal(new[] { "Party Door", "Whack-a-Sheep", "Cloud Ninja", "Challenge 1", "Cooking", "Lock-up", "Knock Knock", "Challenge 2" }, cards.Select(c => c.GetComponentInChildren<TextMesh>().text));
+		Assert.Equal(new[] { 3, 1, 5, 2, 4, 1, 0, 0 }, cards.Select(CapsShown));
+		Assert.Equal(new[] { false, false, false, false, false, false, false, true }, cards.Select(c => c is GameChallenge ch ? ch.IsLocked : ((GameLevelData)c).IsLocked));
+		var next = cards[6].GetComponent<SpriteRenderer>();
+		var alphas = Enumerable.Range(0, 40).Select(i => { Player.Step(); return next.color.a; }).ToArray();
+		Assert.True(alphas.Min() < 0.5f && alphas.Max() > 0.9f);
+		Player.RunFor(4f);
+		float stopped = next.color.a;
+		Player.RunFor(0.5f);
+		Assert.Equal(stopped, next.color.a);
+		NoErrors();
+	}
+}

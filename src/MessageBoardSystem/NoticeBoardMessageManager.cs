@@ -50,6 +50,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
 	public void NullifyCurrentGame()
 	{
 		GameEnded = false;
+		ClearGameQueue();
 	}
 
 	private void Awake() 

@@ -22,7 +22,8 @@ public static class NoticeBoardScene
 	public static void Register()
 	{
 		Player.RegisterScene("NoticeBoard", Build);
-		Player.RegisterScene("TamRoom", () => Opening.MainCamera());
+		foreach (var scene in Levels.SelectMany(l => l).Select(g => g.SceneToLoad).Append("TamRoom"))
+			Player.RegisterScene(scene, () => Opening.MainCamera());
 	}
 
 	/// <summary>The set-up scene (what lives for the whole game), then the board; internet off unless asked.</summary>
@@ -42,12 +43,9 @@ public static class NoticeBoardScene
 		Player.RunFor(0.5f);
 	}
 
-	public static T Find<T>(string name) where T : Component
-	{
-		return Object.FindObjectsOfType<T>().Single(c => c.name == name);
-	}
-
-	public static TextMesh Text(string name) { return Find<TextMesh>(name); }
+	/// <summary>The scene's labels and buttons by name, active or not.</summary>
+	public static readonly System.Collections.Generic.Dictionary<string, Component> Named = new System.Collections.Generic.Dictionary<string, Component>();
+	public static TextMesh Text(string name) { return (TextMesh)Named[name]; }
 
 	private static GameObject Go(string name, Transform parent, Vector3 position)
 	{
@@ -59,7 +57,7 @@ public static class NoticeBoardScene
 
 	private static TextMesh Label(string name, Transform parent, Vector3 position)
 	{
-		return Go(name, parent, position).AddComponent<TextMesh>();
+		return (TextMesh)(Named[name] = Go(name, parent, position).AddComponent<TextMesh>());
 	}
 
 	private static T Button<T>(string name, Transform parent, Vector3 position) where T : Component
@@ -67,7 +65,7 @@ public static class NoticeBoardScene
 		var go = Go(name, parent, position);
 		go.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
 		go.AddComponent<BoxCollider2D>();
-		return go.AddComponent<T>();
+		return (T)(Named[name] = go.AddComponent<T>());
 	}
 
 	private static GameObject[] Caps(string name, Transform parent)
@@ -99,6 +97,7 @@ public static class NoticeBoardScene
 
 	private static void Build()
 	{
+		Named.Clear();
 		var camera = Opening.MainCamera();
 		var cameraControl = camera.AddComponent<NoticeBoardCamera>();
 		Player.Set(cameraControl, "bounds", new Bounds(Safety.x, Safety.y, Stats.x, EventsView.y));
@@ -161,7 +160,7 @@ public static class NoticeBoardScene
 		Player.Set(overview, "lengthText", Label("Length", overview.transform, GameInfo));
 		Player.Set(overview, "descriptionText", Label("Description", overview.transform, GameInfo));
 		Player.Set(overview, "gradCapKeys", Enumerable.Range(1, 5).Select(i => Label("Cap Key " + i, overview.transform, GameInfo)).ToArray());
-		var overviewCaps = Go("Overview Caps", overview.transform, GameInfo).AddComponent<GradCapDisplay>();
+		var overviewCaps = (GradCapDisplay)(Named["Overview Caps"] = Go("Overview Caps", overview.transform, GameInfo).AddComponent<GradCapDisplay>());
 		Player.Set(overviewCaps, "gradCapObjects", Caps("Caps", overviewCaps.transform));
 		Player.Set(overview, "gradCapDisplay", overviewCaps);
 		var challengeOverview = Go("Challenge Overview", info.transform, GameInfo).AddComponent<ChallengeOverview>();
@@ -174,7 +173,7 @@ public static class NoticeBoardScene
 		Player.Set(challengeOverview, "gameCapDisplays", capDisplays.Skip(1).ToArray());
 		challengeOverview.gameObject.SetActive(false);
 		var howToPlay = Go("How To Play", info.transform, GameInfo);
-		howToPlay.AddComponent<SpriteRenderer>();
+		Named["How To Play"] = howToPlay.AddComponent<SpriteRenderer>();
 		Player.Set(info, "gameOverviewGO", overview.gameObject);
 		Player.Set(info, "challengeOverviewGO", challengeOverview.gameObject);
 		Player.Set(info, "howToPlayGO", howToPlay);
@@ -270,7 +269,7 @@ public class NoticeBoardTests
 		NoErrors();
 	}
 
-	private static int CapsShown(Component card) { return card.transform.FindChild("GradCapScore").Cast<Transform>().Count(c => c.gameObject.activeInHierarchy); }
+	private static int CapsShown(Component card) { return card.transform.FindChild(card is GradCapDisplay ? "Caps" : "GradCapScore").Cast<Transform>().Count(c => c.gameObject.activeInHierarchy); }
 
 	[Fact]
 	public void LevelCardsShowSavedCapsAndUnlockInTurnAndTheNextCardFlashesUntilItsChargesRunOut()
@@ -294,6 +293,56 @@ public class NoticeBoardTests
 		float stopped = next.color.a;
 		Player.RunFor(0.5f);
 		Assert.Equal(stopped, next.color.a);
+		NoErrors();
+	}
+
+	private static void Touch(string name) { Player.TapWorld(NoticeBoardScene.Named[name].transform.position); }
+
+	[Fact]
+	public void TouchingAnUnlockedCardShowsItsOverviewAndPlayLoadsIt()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		var entry = TamControl.Achievements.GetEntry("PartyDoor");
+		entry.HighestRating = 2;
+		entry.Highscore = 25;
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+		Touch("Party Door");
+		Assert.Same(Games.Happiness, NoticeBoardMessageManager.Instance.Game);
+		Assert.Equal(NoticeBoardCamera.TravelState.gameInfo, View);
+		Assert.Equal(new[] { "Party Door", "Highscore: 25", "Length: 60 sec.", "Party Door: play it safe." },
+			new[] { "Overview Title", "Highscore", "Length", "Description" }.Select(t => NoticeBoardScene.Text(t).text));
+		Assert.Equal(new[] { "10", "20", "30", "40", "50" }, Enumerable.Range(1, 5).Select(i => NoticeBoardScene.Text("Cap Key " + i).text));
+		Assert.Equal(2, CapsShown(NoticeBoardScene.Named["Overview Caps"]));
+		Player.RunFor(2f);
+		Player.Swipe(new Vector2(100, 600), new Vector2(100, 150));
+		Player.RunFor(2f);
+		Touch("Whack-a-Sheep");
+		Assert.Equal("Length: N/A", NoticeBoardScene.Text("Length").text);
+		Touch("Play");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "WhackASheep", 2f));
+		NoErrors();
+	}
+
+	[Fact]
+	public void CancelShowsTheDefaultDisplayOverTheWholeBoardWhereATapPicksAQuarterAndBackGoesToTheRoom()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+		Touch("Party Door");
+		Touch("Cancel");
+		Player.Step();
+		Assert.Equal(NoticeBoardCamera.TravelState.backToNormal, View);
+		Assert.False(NoticeBoardScene.Text("Overview Title").gameObject.activeInHierarchy);
+		Assert.Equal("How to play 1", ((SpriteRenderer)NoticeBoardScene.Named["How To Play"]).sprite.name);
+		Assert.Equal("How to play tips", NoticeBoardScene.Text("Tips").text);
+		Assert.Null(NoticeBoardMessageManager.Instance.Game);
+		Player.RunFor(2f);
+		Player.TapWorld(new Vector3(-5f, 0.5f));
+		Assert.Equal(NoticeBoardCamera.TravelState.safety, View);
+		Player.Click("BackButton");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
 		NoErrors();
 	}
 }

@@ -88,7 +88,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
             return;
         }
 
-        prepNoticeBoardForGame();
+        QueueGameEvent(game);
 
         NoticeBoardControl.Control.SetupMiniGameInfo();
         NoticeBoardControl.NBCamera.ViewGameInfo();

@@ -22,7 +22,7 @@ public static class NoticeBoardScene
 	public static void Register()
 	{
 		Player.RegisterScene("NoticeBoard", Build);
-		foreach (var scene in Levels.SelectMany(l => l).Select(g => g.SceneToLoad).Append("TamRoom"))
+		foreach (var scene in Levels.SelectMany(l => l).Concat(Games.Maintenance).Concat(Games.Social).Select(g => g.SceneToLoad).Append("TamRoom"))
 			Player.RegisterScene(scene, () => Opening.MainCamera());
 	}
 
@@ -138,7 +138,7 @@ public static class NoticeBoardScene
 			gameLevels.SetValue(gameLevel, l);
 		}
 		Player.Set(levels, "gameLevels", gameLevels);
-		Player.Set(Button<NoticeBoardArrow>("Stats Help", null, Stats + new Vector3(3.5f, 2f)), "methodToCall", "StatHelp");
+		Player.Set(Button<NoticeBoardArrow>("Stats Help", null, Stats + new Vector3(2.5f, 1.3f)), "methodToCall", "StatHelp");
 
 		// game info
 		var info = new GameObject("GameInfo").AddComponent<DynamicGameSection>();
@@ -207,7 +207,7 @@ public static class NoticeBoardScene
 		Player.Set(control, "noticeBoardEvents", events);
 		var cooking = Button<TamRoomGameButtons>("Cooking Button", events.transform, EventsView + new Vector3(0f, -1.6f));
 		Player.Set(cooking, "sceneToLoad", Games.Cooking.SceneToLoad);
-		Player.Set(Button<NoticeBoardArrow>("Events Help", events.transform, EventsView + new Vector3(3.5f, -2f)), "methodToCall", "EventHelp");
+		Player.Set(Button<NoticeBoardArrow>("Events Help", events.transform, EventsView + new Vector3(-2.5f, -1.3f)), "methodToCall", "EventHelp");
 
 		// safety corner
 		var safety = new GameObject("SafetyInfo").AddComponent<SafetyInfo>();
@@ -229,7 +229,7 @@ public static class NoticeBoardScene
 		Player.Set(bar, "bottom", Go("Bottom", bar.transform, Safety + new Vector3(1.6f, -1.8f)).transform);
 		Player.Set(bar, "scroller", Go("Scroller", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
 		Player.Set(feed, "scrollerBar", bar);
-		Player.Set(Button<NoticeBoardArrow>("Safety Help", safety.transform, Safety + new Vector3(3.5f, 2f)), "methodToCall", "SafetyHelp");
+		Player.Set(Button<NoticeBoardArrow>("Safety Help", safety.transform, Safety + new Vector3(2.5f, 1.3f)), "methodToCall", "SafetyHelp");
 		foreach (var arrow in Object.FindObjectsOfType<NoticeBoardArrow>()) Player.Set(arrow, "target", info.gameObject);
 	}
 }
@@ -343,6 +343,76 @@ public class NoticeBoardTests
 		Assert.Equal(NoticeBoardCamera.TravelState.safety, View);
 		Player.Click("BackButton");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnUnlockedChallengeShowsItsThreeGamesAndPlayStartsTheFirst()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		foreach (var game in NoticeBoardScene.Levels[0])
+		{
+			TamControl.Achievements.GetEntry(game.SceneToLoad).HighestRating = 1;
+			TamControl.Achievements.GetEntry(game.SceneToLoad, true).Highscore = game.EventName.Length;
+		}
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+		Touch("Challenge 1");
+		Assert.True(NoticeBoardMessageManager.Instance.PlayingChallenge);
+		Assert.Equal(NoticeBoardScene.Levels[0], NoticeBoardMessageManager.Instance.QueuedGameEvents);
+		Assert.Equal(new[] { "Challenge 1", "Party Door", "Whack-a-Sheep", "Cloud Ninja", "10", "13", "11" },
+			new[] { "Challenge Title", "Challenge Game 1", "Challenge Game 2", "Challenge Game 3", "Challenge Highscore 1", "Challenge Highscore 2", "Challenge Highscore 3" }.Select(t => NoticeBoardScene.Text(t).text));
+		Touch("Play");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "PartyDoor", 2f));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheArrowsTurnTheHowToPlayPagesAndTheHelpButtonsShowTheirHelp()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.gameInfo);
+		var page = (SpriteRenderer)NoticeBoardScene.Named["How To Play"];
+		var pages = new System.Collections.Generic.List<string> { page.sprite.name };
+		foreach (var arrow in new[] { "nextButton", "nextButton", "previousButton" })
+		{
+			Touch(arrow);
+			pages.Add(page.sprite.name);
+		}
+		Assert.Equal(new[] { "How to play 1", "How to play 2", "How to play 3", "How to play 2" }, pages);
+		foreach (var (help, shown) in new[] { ("Stats Help", "Stats help 1"), ("Events Help", "Events help 1"), ("Safety Help", "Safety help 1"), ("Help", "How to play 1") })
+		{
+			Touch(help);
+			Assert.Equal(shown, page.sprite.name);
+			Assert.Equal(NoticeBoardCamera.TravelState.gameInfo, View);
+		}
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheEventsViewListsTheDaysGamesAndACardStartsItsGame()
+	{
+		Host.Start();
+		NoticeBoardScene.Open();
+		TamControl.Events.NewDay(1);
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.events);
+		var today = TamControl.Events.EventChoicesForToday;
+		Assert.Equal(4, today.Distinct().Count());
+		Assert.Equal(today.Select(g => g.EventName), Enumerable.Range(1, 4).Select(i => NoticeBoardScene.Text("Event Name " + i).text));
+		Assert.Equal("1", NoticeBoardScene.Text("Current Day").text);
+		Assert.Equal("7", NoticeBoardScene.Text("Next Exam Day").text);
+		Touch("Cooking Button");
+		Assert.Same(Games.Cooking, NoticeBoardMessageManager.Instance.Game);
+		Player.RunFor(2f);
+		Touch("To Events");
+		Player.RunFor(2f);
+		Touch("Event Card 2");
+		Assert.Same(today[1], NoticeBoardMessageManager.Instance.Game);
+		Assert.Equal(today[1].EventName, NoticeBoardScene.Text("Overview Title").text);
+		Player.RunFor(2f);
+		Touch("Play");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == today[1].SceneToLoad, 2f));
 		NoErrors();
 	}
 }

@@ -224,6 +224,7 @@ public static class NoticeBoardScene
 		Player.Set(feed, "charactersPerLineTillNextWordSearch", 20);
 		Player.Set(feed, "maxCharactersPerLine", 28);
 		Player.Set(feed, "linesDisplayedAtOnce", 4);
+		Player.Set(feed, "slideSpeed", 1f);
 		var bar = Go("Scroll Bar", feed.transform, Safety + Vector3.right * 1.6f).AddComponent<SafetyScrollBar>();
 		Player.Set(bar, "top", Go("Top", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
 		Player.Set(bar, "bottom", Go("Bottom", bar.transform, Safety + new Vector3(1.6f, -1.8f)).transform);

@@ -52,7 +52,10 @@ public class SafetyDataDownload : MonoBehaviour {
             while (SafetyTextDownloader.Instance.DownloadingMessage) {
                 yield return null;
             }
-            stringToUse = SafetyTextDownloader.Instance.DownloadedMessage;
+            if (SafetyTextDownloader.Instance.DownloadedMessage != string.Empty) {
+                stringToUse = SafetyTextDownloader.Instance.DownloadedMessage;
+                PlayerPrefs.SetString("savedWebData", stringToUse);
+            }
         }
         stringToUse = stringToUse.Replace("[DHR]", "=======================");
         stringToUse = stringToUse.Replace("[HR]", "-----------------------");

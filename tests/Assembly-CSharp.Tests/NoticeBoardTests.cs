@@ -17,8 +17,6 @@ public static class NoticeBoardScene
 	public static readonly Vector3 Safety = new Vector3(-4f, 2.25f), Stats = new Vector3(4f, 2.25f);
 	public static readonly Vector3 EventsView = new Vector3(-4f, -2.25f), GameInfo = new Vector3(4f, -2.25f);
 
-	public static DynamicGameInfoItem DefaultDisplay, StatsHelp, EventsHelp, SafetyHelp;
-
 	public static void Register()
 	{
 		Player.RegisterScene("NoticeBoard", Build);
@@ -142,15 +140,8 @@ public static class NoticeBoardScene
 
 		// game info
 		var info = new GameObject("GameInfo").AddComponent<DynamicGameSection>();
-		DefaultDisplay = Info("How to play", 3);
-		StatsHelp = Info("Stats help", 1);
-		EventsHelp = Info("Events help", 1);
-		SafetyHelp = Info("Safety help", 1);
-		Player.Set(info, "defaultDisplay", DefaultDisplay);
-		Player.Set(info, "statsHelp", StatsHelp);
-		Player.Set(info, "eventsHelp", EventsHelp);
-		Player.Set(info, "safetyHelp", SafetyHelp);
-		Player.Set(info, "gameNotFoundDisplay", Info("Game not found", 1));
+		foreach (var (field, name) in new[] { ("defaultDisplay", "How to play"), ("statsHelp", "Stats help"), ("eventsHelp", "Events help"), ("safetyHelp", "Safety help"), ("gameNotFoundDisplay", "Game not found") })
+			Player.Set(info, field, Info(name, field == "defaultDisplay" ? 3 : 1));
 		Player.Set(info, "titleMesh", Label("Title", info.transform, GameInfo + Vector3.up));
 		Player.Set(info, "tips", Label("Tips", info.transform, GameInfo));
 		Player.Set(info, "longTextExplaination", Label("Explanation", info.transform, GameInfo));
@@ -211,12 +202,11 @@ public static class NoticeBoardScene
 
 		// safety corner
 		var safety = new GameObject("SafetyInfo").AddComponent<SafetyInfo>();
-		var posters = new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 400, 600, -1.5f, 2.25f) };
-		foreach (var (field, w, h, x, y) in posters)
+		foreach (var (field, w, h, x, y) in new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 400, 600, -1.5f, 2.25f) })
 		{
 			var poster = Go(field, safety.transform, new Vector3(x, y)).AddComponent<SpriteRenderer>();
 			poster.sprite = Sprite.Blank("Placeholder " + field, w, h);
-			Player.Set(safety, field, poster);
+			Player.Set(safety, field, Named[field] = poster);
 		}
 		var feed = Go("Safety Feed", null, Safety).AddComponent<SafetyDataDownload>();
 		feed.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3f, 4f);
@@ -228,7 +218,7 @@ public static class NoticeBoardScene
 		var bar = Go("Scroll Bar", feed.transform, Safety + Vector3.right * 1.6f).AddComponent<SafetyScrollBar>();
 		Player.Set(bar, "top", Go("Top", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
 		Player.Set(bar, "bottom", Go("Bottom", bar.transform, Safety + new Vector3(1.6f, -1.8f)).transform);
-		Player.Set(bar, "scroller", Go("Scroller", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
+		Player.Set(bar, "scroller", Named["Scroller"] = Go("Scroller", bar.transform, Safety + new Vector3(1.6f, 1.8f)).transform);
 		Player.Set(feed, "scrollerBar", bar);
 		Player.Set(Button<NoticeBoardArrow>("Safety Help", safety.transform, Safety + new Vector3(2.5f, 1.3f)), "methodToCall", "SafetyHelp");
 		foreach (var arrow in Object.FindObjectsOfType<NoticeBoardArrow>()) Player.Set(arrow, "target", info.gameObject);

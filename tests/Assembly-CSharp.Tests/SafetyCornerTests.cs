@@ -89,7 +89,7 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 
 		foreach (var (field, name, width, height) in new[] { ("smallPoster1", "SpritePoster1", 200, 300), ("smallPoster2", "SpritePoster2", 200, 300), ("largePoster", "LargePoster1", 400, 600) })
 		{
-			var poster = Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == field);
+			var poster = (SpriteRenderer)NoticeBoardScene.Named[field];
 			Assert.Equal(name, poster.sprite.name);
 			Assert.Equal(width, poster.sprite.texture.width * poster.transform.localScale.x, 3);
 			Assert.Equal(height, poster.sprite.texture.height * poster.transform.localScale.y, 3);
@@ -97,7 +97,7 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 		Assert.Equal("Stand-in safety news feed\n=======================\nWalk home with friends\nafter a night out and\n", Shown());
 		Assert.Equal(System.IO.File.ReadAllText(System.IO.Path.Combine(server.Folder, "feed.html")), PlayerPrefs.GetString("savedWebData"));
 
-		var scroller = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Scroller");
+		var scroller = NoticeBoardScene.Named["Scroller"].transform;
 		float top = scroller.position.y;
 		Vector2 feed = Camera.main.WorldToScreenPoint(NoticeBoardScene.Safety);
 		Player.Swipe(feed - Vector2.up * 50f, feed + Vector2.up * 50f);
@@ -128,14 +128,12 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 	public void WithTheServerStoppedOrTheInternetOffTheSavedTextShows(bool internet)
 	{
 		Host.Start();
-		Player.HostMap[Feed] = "http://127.0.0.1:" + SafetyFeedServer.FreePort();
-		Games.PosterHost = Player.HostMap[Feed];
+		Player.HostMap[Feed] = Player.HostMap[server.Url] = "http://127.0.0.1:" + SafetyFeedServer.FreePort();
 		PlayerPrefs.SetString("savedWebData", "Saved news");
 		OpenSafetyView(internet, () => true);
-		Games.PosterHost = server.Url;
 		Player.RunFor(0.5f);
 		Assert.Equal("Saved news\n", Shown());
-		Assert.Equal("Placeholder largePoster", Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "largePoster").sprite.name);
+		Assert.Equal("Placeholder largePoster", ((SpriteRenderer)NoticeBoardScene.Named["largePoster"]).sprite.name);
 		Assert.Empty(Player.Errors);
 	}
 }

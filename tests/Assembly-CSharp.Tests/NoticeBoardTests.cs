@@ -267,7 +267,7 @@ public class NoticeBoardTests
 	{
 		Host.Start();
 		NoticeBoardScene.Open();
-		foreach (var (name, caps) in new[] { ("PartyDoor", 3), ("WhackASheep", 1), ("CloudNinja", 5), ("Challenge 1", 2), ("Cooking", 4), ("Lockup", 1) })
+		foreach (var (name, caps) in new[] { ("PartyDoor", 3), ("WhackASheep", 1), ("CloudNinja", 5), ("Challenge 1", 2), ("Cooking", 4) })
 			TamControl.Achievements.GetEntry(name).HighestRating = (byte)caps;
 		TamControl.Achievements.SaveAchievements();
 		TamControl.Achievements.LoadAchievements();
@@ -275,9 +275,9 @@ public class NoticeBoardTests
 
 		var cards = Object.FindObjectsOfType<SpriteButton>().Where(c => c is GameLevelData || c is GameChallenge).OrderByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x).ToArray();
 		Assert.Equal(new[] { "Party Door", "Whack-a-Sheep", "Cloud Ninja", "Challenge 1", "Cooking", "Lock-up", "Knock Knock", "Challenge 2" }, cards.Select(c => c.GetComponentInChildren<TextMesh>().text));
-		Assert.Equal(new[] { 3, 1, 5, 2, 4, 1, 0, 0 }, cards.Select(CapsShown));
-		Assert.Equal(new[] { false, false, false, false, false, false, false, true }, cards.Select(c => c is GameChallenge ch ? ch.IsLocked : ((GameLevelData)c).IsLocked));
-		var next = cards[6].GetComponent<SpriteRenderer>();
+		Assert.Equal(new[] { 3, 1, 5, 2, 4, 0, 0, 0 }, cards.Select(CapsShown));
+		Assert.Equal(new[] { false, false, false, false, false, false, true, true }, cards.Select(c => c is GameChallenge ch ? ch.IsLocked : ((GameLevelData)c).IsLocked));
+		var next = cards[5].GetComponent<SpriteRenderer>();
 		var alphas = Enumerable.Range(0, 40).Select(i => { Player.Step(); return next.color.a; }).ToArray();
 		Assert.True(alphas.Min() < 0.5f && alphas.Max() > 0.9f);
 		Player.RunFor(4f);
@@ -298,6 +298,8 @@ public class NoticeBoardTests
 		entry.HighestRating = 2;
 		entry.Highscore = 25;
 		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+		Touch("Cloud Ninja");
+		Assert.Null(NoticeBoardMessageManager.Instance.Game);
 		Touch("Party Door");
 		Assert.Same(Games.Happiness, NoticeBoardMessageManager.Instance.Game);
 		Assert.Equal(NoticeBoardCamera.TravelState.gameInfo, View);

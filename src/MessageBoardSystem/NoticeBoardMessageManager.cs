@@ -50,6 +50,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
 	public void NullifyCurrentGame()
 	{
 		GameEnded = false;
+		ClearGameQueue();
 	}
 
 	private void Awake() 
@@ -87,7 +88,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
             return;
         }
 
-        prepNoticeBoardForGame();
+        QueueGameEvent(game);
 
         NoticeBoardControl.Control.SetupMiniGameInfo();
         NoticeBoardControl.NBCamera.ViewGameInfo();

@@ -55,7 +55,7 @@ public class GameChallenge : SpriteButton {
 				flashCharges--;
 				if(flashCharges <= 0)
 				{
-				
+					flashNote = false;
 				}
 			}
 			else

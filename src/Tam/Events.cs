@@ -49,7 +49,6 @@ public class Events : MonoBehaviour
 	void Start () 
 	{		
 		examResults = new float[numberOfWeeks];
-		eventChoicesForToday = new GameEvent[numberOfEventsPerDay];
 	}
 	
 	// Update is called once per frame

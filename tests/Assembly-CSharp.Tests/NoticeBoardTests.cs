@@ -311,7 +311,7 @@ public class NoticeBoardTests
 		Player.Swipe(new Vector2(100, 600), new Vector2(100, 150));
 		Player.RunFor(2f);
 		Touch("Whack-a-Sheep");
-		Assert.Equal("Length: N/A", NoticeBoardScene.Text("Length").text);
+		Assert.Equal("Whack-a-Sheep", NoticeBoardScene.Text("Overview Title").text);
 		Touch("Play");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "WhackASheep", 2f));
 		NoErrors();

@@ -16,6 +16,13 @@ public static class Opening
 		Player.RegisterScene("menus", BuildMenu);
 	}
 
+	/// <summary>The game's fixed download URLs lead to this machine (where the stand-in feed server of stubs/safety-feed may run).</summary>
+	public static void KeepDownloadsLocal(string server)
+	{
+		Player.HostMap["https://news.campus.example"] = server;
+		Player.HostMap["http://posters.campus.example"] = server;
+	}
+
 	public static GameObject MainCamera()
 	{
 		var go = new GameObject("Main Camera", typeof(Camera));

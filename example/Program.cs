@@ -11,6 +11,7 @@ public static class Program
 		Player.Reset(data);
 		Player.SceneLoaded += name => System.Console.WriteLine("Scene loaded: " + name);
 		Opening.Register();
+		Opening.KeepDownloadsLocal("http://127.0.0.1:8765");
 		Player.LoadScene(Opening.SplashScene);
 		Player.RunFor(1f);
 		while (Application.loadedLevelName == Opening.SplashScene)

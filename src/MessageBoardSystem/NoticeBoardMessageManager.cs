@@ -145,6 +145,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
     {
         GameEnded = false;
         EndGameMessage = null;
+        FreePlay = false;
 
         if (NoticeBoardControl.Control == null) return;
         NoticeBoardControl.NBCamera.ViewGameInfo();
@@ -267,8 +268,8 @@ public class NoticeBoardMessageManager : MonoBehaviour
 
 	public void PlayFreePlay(GameEvent game)
 	{
-		FreePlay = true;
 		QueueGameEvent(game);
+		FreePlay = true;
 		Application.LoadLevel(game.SceneToLoad);
 	}
 

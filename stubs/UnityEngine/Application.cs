@@ -181,8 +181,8 @@ namespace UnityEngine
 		{
 			this.url = url;
 			string target = url;
-			foreach (var pair in Player.HostMap)
-				if (url.StartsWith(pair.Key, System.StringComparison.OrdinalIgnoreCase)) { target = pair.Value + url.Substring(pair.Key.Length); break; }
+			var mapped = Player.HostMap.Where(p => url.StartsWith(p.Key, System.StringComparison.OrdinalIgnoreCase)).OrderByDescending(p => p.Key.Length);
+			foreach (var pair in mapped.Take(1)) target = pair.Value + url.Substring(pair.Key.Length);
 			request = Get(target);
 		}
 		private static async System.Threading.Tasks.Task<(byte[], string)> Get(string target)

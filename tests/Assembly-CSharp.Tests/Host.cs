@@ -14,6 +14,7 @@ public static class Host
 		System.IO.Directory.CreateDirectory(data);
 		Player.Reset(data);
 		Opening.Register();
+		Opening.KeepDownloadsLocal("http://127.0.0.1:9");
 		return data;
 	}
 

@@ -270,6 +270,8 @@ public class RoundTests
 		Assert.Equal("Your High Score is 10", Shown("HighScore").Replace("  ", " "));
 		Player.TapWorld(RoundScenes.Next);
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Noticeboard", 2f));
+		NoticeBoardMessageManager.Instance.QueueGameEvent(bike);
+		Assert.False(NoticeBoardMessageManager.Instance.FreePlay);
 		Assert.Empty(Player.Errors);
 	}
 

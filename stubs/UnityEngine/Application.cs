@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return 1f / 60f; } }
 		public static float smoothDeltaTime { get { return 1f / 60f; } }
 		public static float fixedDeltaTime { get { return 1f / 60f; } }
-		public static float timeScale = 1f;
 		public static float time { get; private set; }
 		public static int frameCount { get; private set; }
 		internal static void Reset() { time = 0f; frameCount = 0; }
@@ -46,12 +45,11 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, R, A, D, W, S, LeftArrow, RightArrow, UpArrow, DownArrow, J }
+	public enum KeyCode { Escape, Return, R, J }
 
 	public static class Input
 	{
@@ -66,15 +64,11 @@ namespace UnityEngine
 		public static Vector3 acceleration { get; internal set; }
 		public static Touch[] touches { get; internal set; } = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static bool anyKeyDown { get { return keysThisFrame.Except(keysLastFrame).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown); } }
-		public static Touch GetTouch(int index) { return touches[index]; }
 
 		public static bool GetMouseButton(int button) { return buttonsThisFrame[button]; }
 		public static bool GetMouseButtonDown(int button) { return buttonsThisFrame[button] && !buttonsLastFrame[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttonsThisFrame[button] && buttonsLastFrame[button]; }
-		public static bool GetKey(KeyCode key) { return keysThisFrame.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysThisFrame.Contains(key) && !keysLastFrame.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keysThisFrame.Contains(key) && keysLastFrame.Contains(key); }
 
 		internal static void Reset()
 		{
@@ -97,10 +91,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(message); }
-		public static void Log(object message, Object context) { Write(message); }
 		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Player.Errors.Add(message + ""); Write(message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		private static void Write(object message)
 		{
 			Player.Log.Add(message + "");
@@ -123,7 +115,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save()
 		{
@@ -144,14 +135,12 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, System.Type type)
 		{
 			var found = Player.Resource(path)?.FirstOrDefault(type.IsInstanceOfType);
 			return found ?? Placeholder(path, type);
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, System.Type type)
 		{

@@ -41,7 +41,6 @@ namespace UnityEngine
 				return new Bounds(center, size);
 			}
 		}
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			return Create(texture, rect, pivot, pixelsPerUnit, texture != null ? texture.name : "");
@@ -68,7 +67,6 @@ namespace UnityEngine
 		private bool enabledFlag = true;
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public string sortingLayerName = "Default";
 		public int sortingLayerID;
 		public int sortingOrder;
@@ -106,11 +104,7 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 5f; }
-	public class LineRenderer : Renderer { }
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
+	public class TrailRenderer : Renderer { }
 
 	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
@@ -118,19 +112,13 @@ namespace UnityEngine
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
-		public float characterSize = 1f;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public Color backgroundColor = Color.black;
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		/// <summary>The enabled camera tagged "MainCamera".</summary>
 		public static Camera main
 		{
@@ -148,9 +136,6 @@ namespace UnityEngine
 			return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
 				((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -173,11 +158,8 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value) { Parameters[name] = value; }
 		public void SetBool(string name, bool value) { Parameters[name] = value; }
-		public void SetFloat(string name, float value) { Parameters[name] = value; }
-		public void SetTrigger(string name) { Parameters[name] = true; }
 		public int GetInteger(string name) { return Parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
 		public bool GetBool(string name) { return Parameters.TryGetValue(name, out var v) && v is bool b && b; }
-		public float GetFloat(string name) { return Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState }; }
 		public void Play(string state) { CurrentState = state; }
 	}
@@ -192,23 +174,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		private float playingUntil = -1f;
 
 		public bool isPlaying { get { return playingUntil >= 0f && (loop || Time.time < playingUntil); } }
 		public void Play() { playingUntil = Time.time + (clip != null ? clip.length : 0f); }
 		public void Stop() { playingUntil = -1f; }
-		public void Pause() { playingUntil = -1f; }
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale)
-		{
-			float end = Time.time + (oneShot != null ? oneShot.length : 0f);
-			if (end > playingUntil) playingUntil = end;
-		}
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 	}
@@ -217,22 +189,17 @@ namespace UnityEngine
 	{
 		private bool playing = true;
 		public Color startColor = Color.white;
-		public float startLifetime = 1f;
 		public float gravityModifier;
 		public bool isPlaying { get { return playing; } }
 		public bool isStopped { get { return !playing; } }
-		public int EmittedCount { get; private set; }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Clear() { EmittedCount = 0; }
-		public void Emit(int count) { EmittedCount += count; }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public class ScriptableObject : Object
@@ -245,6 +212,5 @@ namespace UnityEngine
 		/// <summary>The layers the game names, in a fixed order.</summary>
 		private static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "TouchObject", "Person", "Phone", "Sheep" };
 		public static int NameToLayer(string layerName) { return System.Array.IndexOf(layers, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Length ? layers[layer] : ""; }
 	}
 }

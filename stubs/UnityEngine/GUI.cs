@@ -6,40 +6,22 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = Color.black;
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
-		public int fontSize;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public float fixedWidth, fixedHeight;
+		public float fixedWidth;
 		public RectOffset margin = new RectOffset();
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; fontSize = other.fontSize; alignment = other.alignment; }
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 		public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
-	}
-
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public string tooltip = "";
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
 	}
 
 	public class GUISkin : Object
@@ -62,9 +44,8 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int left;
 		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
 	}
 
 	public sealed class GUILayoutOption { }
@@ -98,10 +79,7 @@ namespace UnityEngine
 
 		public static GUISkin skin { get { return current ?? defaultSkin; } set { current = value; } }
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
-		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 
 		internal static void Reset()
@@ -136,25 +114,15 @@ namespace UnityEngine
 			clicksThisFrame.Remove(hit);
 			return true;
 		}
-
-		public static bool Button(Rect position, string text) { return Pressed(position, text, null, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, text, null, style); }
-		public static bool Button(Rect position, Texture image) { return Pressed(position, "", image, skin.button); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Pressed(position, "", image, style); }
-		public static bool Button(Rect position, GUIContent content) { return Pressed(position, content.text, content.image, skin.button); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Pressed(position, content.text, content.image, style); }
-		public static void Label(Rect position, string text) { Record("Label", position, text, null, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
-		public static void Label(Rect position, Texture image) { Record("Label", position, "", image, skin.label); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, "", image, style); }
 		public static void Box(Rect position, string text) { Record("Box", position, text, null, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, null, style); }
-		public static void Box(Rect position, Texture image) { Record("Box", position, "", image, skin.box); }
 		public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", position, "", image, style); }
 		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, "", image, null); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", position, "", image, null); }
 		public static void BeginGroup(Rect position) { }
-		public static void BeginGroup(Rect position, GUIStyle style) { }
 		public static void EndGroup() { }
 	}
 
@@ -165,17 +133,10 @@ namespace UnityEngine
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, GUI.skin.button); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, style); }
 		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed(none, "", image, GUI.skin.button); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, "", image, style); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Pressed(none, content.text, content.image, GUI.skin.button); }
-		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, content.text, content.image, style); }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, GUI.skin.label); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, style); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", none, "", image, GUI.skin.label); }
-		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", none, "", image, style); }
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.Record("Box", none, text, null, GUI.skin.box); }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", none, text, null, style); }
-		public static void Box(Texture image, params GUILayoutOption[] options) { GUI.Record("Box", none, "", image, GUI.skin.box); }
-		public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", none, "", image, style); }
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 		public static void BeginArea(Rect screenRect) { }
@@ -185,13 +146,11 @@ namespace UnityEngine
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-		public static GUILayoutOption MinWidth(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption MinHeight(float height) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxHeight(float height) { return new GUILayoutOption(); }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	[System.AttributeUsage(System.AttributeTargets.Field)] public class SerializeField : System.Attribute { }
 	[System.AttributeUsage(System.AttributeTargets.Field)] public class HideInInspector : System.Attribute { }
-	[System.AttributeUsage(System.AttributeTargets.Field)] public class MultilineAttribute : System.Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+	[System.AttributeUsage(System.AttributeTargets.Field)] public class MultilineAttribute : System.Attribute { public MultilineAttribute() { } }
 	[System.AttributeUsage(System.AttributeTargets.Field)] public class RangeAttribute : System.Attribute { public RangeAttribute(float min, float max) { } }
 	[System.AttributeUsage(System.AttributeTargets.Class)] public class ExecuteInEditMode : System.Attribute { }
 	[System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public System.Type[] Types;
 		public RequireComponent(System.Type type) { Types = new[] { type }; }
-		public RequireComponent(System.Type type, System.Type type2) { Types = new[] { type, type2 }; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -42,8 +41,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
@@ -53,7 +50,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Player.ScheduleDestroy(obj, Time.time + t);
 		}
-		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -61,7 +57,6 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(System.Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
@@ -88,8 +83,6 @@ namespace UnityEngine
 		internal bool awoken;
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params System.Type[] types)
 		{
 			this.name = name;
@@ -115,8 +108,6 @@ namespace UnityEngine
 			if (!wasActive && activeInHierarchy) Player.Activate(this);
 			else if (wasActive && !activeInHierarchy) Player.Deactivate(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(System.Type type)
@@ -168,7 +159,6 @@ namespace UnityEngine
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -185,8 +175,6 @@ namespace UnityEngine
 			}
 			return Player.Live().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Player.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -206,10 +194,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Messages.Send(mb, methodName, value, true);
-		}
 	}
 
 	public class Component : Object
@@ -218,27 +202,18 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(System.Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
 		public Collider2D collider2D { get { return gameObject.collider2D; } }
 		public Camera camera { get { return gameObject.camera; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
 		internal virtual void EngineAwake() { }
 		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map) { Cloner.CopyFields(source, this, map, true); }
@@ -258,7 +233,6 @@ namespace UnityEngine
 					Messages.Send(this, value ? "OnEnable" : "OnDisable", null, false);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -274,8 +248,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public class MonoBehaviour : Behaviour
 	{
@@ -290,21 +262,6 @@ namespace UnityEngine
 			Player.StepCoroutine(co);
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var co in coroutines) if (co.stack.Contains(routine)) co.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { foreach (var co in coroutines) co.done = true; }
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		private IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Send(this, methodName, null, false);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Finds and calls a script's message method (Awake, Update, OnTriggerEnter2D, SendMessage targets) by name, as Unity does.</summary>
@@ -322,8 +279,6 @@ namespace UnityEngine
 						list.Add(m);
 			return cache[(type, name)] = list.ToArray();
 		}
-
-		internal static bool Has(object target, string name) { return Find(target.GetType(), name).Length > 0; }
 
 		/// <summary>Calls the method; strict as Unity: an argument must fit the parameter's type, and a missing argument is refused.</summary>
 		internal static bool Send(Component target, string name, object value, bool strict)
@@ -347,9 +302,4 @@ namespace UnityEngine
 			return true;
 		}
 	}
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-	public enum TimeScope { Today, Week, AllTime }
 }

@@ -11,9 +11,7 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public Vector2 center { get { return offset; } set { offset = value; } }
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-		public Bounds bounds { get { return new Bounds(WorldCenter, (Vector3)(Extents * 2f)); } }
 		internal Vector2 WorldCenter { get { return transform.TransformPoint(offset); } }
 		internal abstract Vector2 Extents { get; }
 		internal abstract bool Contains(Vector2 p);
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float gravityScale = 1f;
 		public float mass = 1f;
-		public float drag;
 		public bool isKinematic;
 		public bool fixedAngle;
 		internal bool sleeping;
@@ -62,18 +59,11 @@ namespace UnityEngine
 			sleeping = false;
 			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 		}
-		public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
-		public void MovePosition(Vector2 position) { transform.position = position; }
 	}
 
 	public class SpringJoint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public Vector2 anchor;
-		public Vector2 connectedAnchor;
-		public float distance;
-		public float frequency;
-		public float dampingRatio;
 	}
 
 	public struct RaycastHit2D
@@ -81,16 +71,11 @@ namespace UnityEngine
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics2D
@@ -105,8 +90,6 @@ namespace UnityEngine
 			return Player.Live().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
 				.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.Live);
 		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = -5) { return OverlapPointAll(point, layerMask).FirstOrDefault(); }
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = -5) { return All(layerMask).Where(c => c.Contains(point)).ToArray(); }
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -5)
 		{

@@ -19,7 +19,6 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -56,8 +55,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform other) { for (var t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
-		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
 
 		public Vector3 position
 		{
@@ -71,10 +68,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Mul(parentTransform.lossyScale, localScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
-		public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
-		public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Mul(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -83,7 +76,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -91,7 +83,6 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -100,7 +91,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)

@@ -36,7 +36,7 @@ public static class Opening
 	public static BackgroundMusic Music(string name)
 	{
 		var go = new GameObject(name, typeof(AudioSource));
-		go.GetComponent<AudioSource>().clip = new AudioClip { name = name, length = 120f };
+		go.GetComponent<AudioSource>().clip = Player.Clip(name, 120f);
 		go.GetComponent<AudioSource>().playOnAwake = false;
 		return go.AddComponent<BackgroundMusic>();
 	}

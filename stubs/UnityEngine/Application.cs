@@ -11,14 +11,10 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isEditor { get { return false; } }
-		/// <summary>Set when the game asked to quit.</summary>
-		public static bool QuitRequested { get; internal set; }
-		/// <summary>The URLs the game asked to open.</summary>
-		public static readonly List<string> OpenedURLs = new List<string>();
 
 		public static void LoadLevel(string name) { Player.RequestLevel(name); }
-		public static void Quit() { QuitRequested = true; }
-		public static void OpenURL(string url) { OpenedURLs.Add(url); }
+		public static void Quit() { Player.QuitRequested = true; }
+		public static void OpenURL(string url) { Player.OpenedURLs.Add(url); }
 	}
 
 	public static class Screen

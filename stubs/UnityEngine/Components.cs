@@ -49,8 +49,7 @@ namespace UnityEngine
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = name };
 		}
-		/// <summary>A blank sprite of a size in pixels (100 pixels a unit), for a host's art.</summary>
-		public static Sprite Blank(string name, int width = 100, int height = 100)
+		internal static Sprite Blank(string name, int width, int height)
 		{
 			return Create(new Texture2D(width, height) { name = name }, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 100f, name);
 		}
@@ -152,9 +151,9 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		/// <summary>The parameters as the game set them.</summary>
-		public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
+		private readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
 		/// <summary>The state the host says layer 0 is in.</summary>
-		public string CurrentState = "";
+		internal string CurrentState = "";
 
 		public void SetInteger(string name, int value) { Parameters[name] = value; }
 		public void SetBool(string name, bool value) { Parameters[name] = value; }
@@ -166,7 +165,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
+		internal float seconds = 1f;
+		public float length { get { return seconds; } }
 	}
 
 	/// <summary>Plays for the clip's length of game time.</summary>
@@ -179,7 +179,7 @@ namespace UnityEngine
 		private float playingUntil = -1f;
 
 		public bool isPlaying { get { return playingUntil >= 0f && (loop || Time.time < playingUntil); } }
-		public void Play() { playingUntil = Time.time + (clip != null ? clip.length : 0f); }
+		public void Play() { playingUntil = Time.time + (clip != null ? clip.seconds : 0f); }
 		public void Stop() { playingUntil = -1f; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }

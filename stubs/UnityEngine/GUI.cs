@@ -61,21 +61,12 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		/// <summary>One thing OnGUI drew: its kind (Button, Label, Box, Texture), text, style, image name, rectangle, and whether GUI.enabled was on.</summary>
-		public class Drawn
-		{
-			public string Kind, Text, Style, Image;
-			public Rect Rect;
-			public bool Enabled;
-			public override string ToString() { return Kind + " \"" + Text + "\"" + (Style != "" ? " [" + Style + "]" : "") + (Enabled ? "" : " (disabled)"); }
-		}
-
 		private static GUISkin current;
 		private static readonly GUISkin defaultSkin = new GUISkin { name = "Default" };
 		internal static readonly List<string> pendingClicks = new List<string>();
 		private static List<string> clicksThisFrame = new List<string>();
-		private static List<Drawn> drawing = new List<Drawn>();
-		internal static List<Drawn> lastFrame = new List<Drawn>();
+		private static List<Player.Drawing> drawing = new List<Player.Drawing>();
+		internal static List<Player.Drawing> lastFrame = new List<Player.Drawing>();
 
 		public static GUISkin skin { get { return current ?? defaultSkin; } set { current = value; } }
 		public static Color color = Color.white;
@@ -84,14 +75,14 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			pendingClicks.Clear(); clicksThisFrame.Clear(); drawing.Clear(); lastFrame = new List<Drawn>();
+			pendingClicks.Clear(); clicksThisFrame.Clear(); drawing.Clear(); lastFrame = new List<Player.Drawing>();
 			current = null; color = Color.white; enabled = true; matrix = Matrix4x4.identity;
 		}
 		internal static void BeginFrame()
 		{
 			clicksThisFrame = pendingClicks.ToList();
 			pendingClicks.Clear();
-			drawing = new List<Drawn>();
+			drawing = new List<Player.Drawing>();
 		}
 		internal static void EndFrame()
 		{
@@ -102,7 +93,7 @@ namespace UnityEngine
 
 		internal static void Record(string kind, Rect rect, string text, Texture image, GUIStyle style)
 		{
-			drawing.Add(new Drawn { Kind = kind, Rect = rect, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "", Enabled = enabled });
+			drawing.Add(new Player.Drawing { Kind = kind, Rect = rect, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "", Enabled = enabled });
 		}
 		internal static bool Pressed(Rect rect, string text, Texture image, GUIStyle style)
 		{

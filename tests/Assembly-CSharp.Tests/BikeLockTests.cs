@@ -43,19 +43,19 @@ public static class BikeLockScene
 		robber.transform.position = start.transform.position;
 
 		var message = new GameObject("StartEndMessage").AddComponent<StartEndMessage>();
-		var sprites = new GameMessageSprites { Start = Sprite.Blank("Start"), TimeUp = Sprite.Blank("TimeUp"), GameOver = Sprite.Blank("GameOver"),
-			NextGame = Sprite.Blank("NextGame"), LastGame = Sprite.Blank("LastGame"), ChallengeComplete = Sprite.Blank("ChallengeComplete") };
+		var sprites = new GameMessageSprites { Start = Player.BlankSprite("Start"), TimeUp = Player.BlankSprite("TimeUp"), GameOver = Player.BlankSprite("GameOver"),
+			NextGame = Player.BlankSprite("NextGame"), LastGame = Player.BlankSprite("LastGame"), ChallengeComplete = Player.BlankSprite("ChallengeComplete") };
 		Player.Set(message, "messageSprites", sprites);
 		message.TimeUp = true;
 
 		var hud = new GameObject("UITimerScore");
 		var ui = new GameObject("Game_UI", typeof(SpriteRenderer));
-		ui.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Game_UI");
+		ui.GetComponent<SpriteRenderer>().sprite = Player.BlankSprite("Game_UI");
 		ui.transform.parent = hud.transform;
 		var bar = new GameObject("TimerBar");
 		bar.transform.parent = hud.transform;
 		var barSprite = new GameObject("Bar", typeof(SpriteRenderer));
-		barSprite.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Bar");
+		barSprite.GetComponent<SpriteRenderer>().sprite = Player.BlankSprite("Bar");
 		barSprite.transform.parent = bar.transform;
 		var text = new GameObject("ScoreText").AddComponent<TextMesh>();
 		text.gameObject.AddComponent<UITimerLabel>();

@@ -11,7 +11,7 @@ public class CloudNinjaTests
 	private static GameObject BubblePrefab(string name, GameObject prefab, int score)
 	{
 		prefab.layer = LayerMask.NameToLayer("TouchObject");
-		prefab.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		prefab.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite(name);
 		prefab.AddComponent<CircleCollider2D>().radius = 0.6f;
 		Player.Set(prefab.GetComponent<BubbleBase>(), "scoreValue", score);
 		return prefab;

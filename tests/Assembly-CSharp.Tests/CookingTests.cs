@@ -12,7 +12,7 @@ public class CookingTests
 	private static GameObject Ingredient(string name)
 	{
 		var prefab = Player.Prefab(name);
-		prefab.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		prefab.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite(name);
 		prefab.AddComponent<Rigidbody2D>();
 		prefab.AddComponent<BoxCollider2D>();
 		var glow = Player.Prefab(name + "Glow");
@@ -50,10 +50,10 @@ public class CookingTests
 		Player.Set(h, "target", target);
 		Player.Set(h, "armRenderer", hand.GetComponent<SpriteRenderer>());
 		Player.Set(h, "sleeveRenderer", sleeve.GetComponent<SpriteRenderer>());
-		Player.Set(h, "closedHandSprite", Sprite.Blank("ClosedHand"));
-		Player.Set(h, "openHandSprite", Sprite.Blank("OpenHand"));
-		Player.Set(h, "longSleeveSprite", Sprite.Blank("LongSleeve"));
-		Player.Set(h, "shortSleeveSprite", Sprite.Blank("ShortSleeve"));
+		Player.Set(h, "closedHandSprite", Player.BlankSprite("ClosedHand"));
+		Player.Set(h, "openHandSprite", Player.BlankSprite("OpenHand"));
+		Player.Set(h, "longSleeveSprite", Player.BlankSprite("LongSleeve"));
+		Player.Set(h, "shortSleeveSprite", Player.BlankSprite("ShortSleeve"));
 		return h;
 	}
 

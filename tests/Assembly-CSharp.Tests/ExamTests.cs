@@ -78,7 +78,7 @@ public static class ExamBoard
 		Player.Set(graduation, "passScene", new GameObject("Pass"));
 		Player.Set(graduation, "failScene", new GameObject("Fail"));
 		Player.Set(graduation, "classificationRenderer", new GameObject("Classification").AddComponent<SpriteRenderer>());
-		Player.Set(graduation, "classificationSprites", new[] { "Third", "2:2", "2:1", "First" }.Select(n => Sprite.Blank(n)).ToArray());
+		Player.Set(graduation, "classificationSprites", new[] { "Third", "2:2", "2:1", "First" }.Select(n => Player.BlankSprite(n)).ToArray());
 	}
 
 	private static T Part<T>(string scene, float limit, string next) where T : IntroBaseScene
@@ -104,8 +104,8 @@ public static class ExamBoard
 			var part = Part<OutroScene1>("Outro", 60f, "Outro2");
 			Player.Set(part, "skinFrameRenderer", Skin(part));
 			Player.Set(part, "frontFrameRenderer", new GameObject("Front").AddComponent<SpriteRenderer>());
-			Player.Set(part, "skinFrames", new[] { Sprite.Blank("Skin1"), Sprite.Blank("Skin2"), Sprite.Blank("Skin3") });
-			Player.Set(part, "frontFrames", new[] { Sprite.Blank("Front1"), Sprite.Blank("Front2"), Sprite.Blank("Front3") });
+			Player.Set(part, "skinFrames", new[] { Player.BlankSprite("Skin1"), Player.BlankSprite("Skin2"), Player.BlankSprite("Skin3") });
+			Player.Set(part, "frontFrames", new[] { Player.BlankSprite("Front1"), Player.BlankSprite("Front2"), Player.BlankSprite("Front3") });
 			Player.Set(part, "switchLimit", 0.5f);
 		});
 		Player.RegisterScene("Outro2", () =>

@@ -19,7 +19,7 @@ public class EyesOnThePrizeTests
 		phone.AddComponent<Rigidbody2D>().gravityScale = 0f;
 
 		var wallet = Player.Prefab("Wallet");
-		wallet.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("Wallet");
+		wallet.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite("Wallet");
 		wallet.transform.position = new Vector3(4, -2, 0);
 		Player.Set(new GameObject("Table").AddComponent<Table>(), "objects", new[] { wallet });
 
@@ -42,7 +42,7 @@ public class EyesOnThePrizeTests
 	private static GameObject Sound(string name)
 	{
 		var go = Player.Prefab(name);
-		go.AddComponent<AudioSource>().clip = new AudioClip { name = name };
+		go.AddComponent<AudioSource>().clip = Player.Clip(name, 1f);
 		return go;
 	}
 
@@ -65,8 +65,8 @@ public class EyesOnThePrizeTests
 		Player.Set(enemy, "moveSpeed", 4f);
 		Player.Set(enemy, "maxTimeBetweenSpawns", 1f);
 		Player.Set(enemy, "targets", targets);
-		Player.Set(enemy, "closedSprites", new[] { Sprite.Blank("HandClosed") });
-		Player.Set(enemy, "grabbingSprites", new[] { Sprite.Blank("HandOpen") });
+		Player.Set(enemy, "closedSprites", new[] { Player.BlankSprite("HandClosed") });
+		Player.Set(enemy, "grabbingSprites", new[] { Player.BlankSprite("HandOpen") });
 		Player.Set(enemy, "grabAudio", Sound("Grab"));
 		return arm;
 	}

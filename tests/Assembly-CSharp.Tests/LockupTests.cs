@@ -18,7 +18,7 @@ public class LockupTests
 		alarmFlare.alarmUnsetColor = Color.red;
 		var alarm = Item("Alarm", -6, 3).AddComponent<Alarm>();
 		flare.transform.parent = alarm.transform;
-		Player.Set(alarm, "alarmSet", new AudioClip { name = "AlarmSet" });
+		Player.Set(alarm, "alarmSet", Player.Clip("AlarmSet", 1f));
 
 		var door = new GameObject("FrontDoor").AddComponent<FrontDoor>();
 		var closedDoor = new GameObject("ClosedDoor");
@@ -46,7 +46,7 @@ public class LockupTests
 		Player.Set(gate, "closed", gateClosed);
 
 		var bin = Item("Bin", -6, -3).AddComponent<Bin>();
-		Player.Set(bin, "finishedSprite", Sprite.Blank("BinOut"));
+		Player.Set(bin, "finishedSprite", Player.BlankSprite("BinOut"));
 		Player.Set(bin, "ghost", new GameObject("BinGhost").AddComponent<ItemGhost>());
 		Player.Set(bin, "target", new GameObject("Kerb") { transform = { position = new Vector3(-6, 0, 0) } }.transform);
 
@@ -81,7 +81,7 @@ public class LockupTests
 	private static GameObject Item(string name, float x, float y, bool collider = true)
 	{
 		var go = new GameObject(name);
-		go.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		go.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite(name);
 		if (collider) go.AddComponent<BoxCollider2D>();
 		go.transform.position = new Vector3(x, y, 0);
 		return go;

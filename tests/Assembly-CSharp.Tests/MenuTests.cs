@@ -107,10 +107,10 @@ public class MenuTests
 		Click("Exit");
 		Assert.Contains(Player.Drawn, d => d.Text == "Are you sure you want to quit?");
 		Click("NO");
-		Assert.False(Application.QuitRequested);
+		Assert.False(Player.QuitRequested);
 		Click("Exit");
 		Click("YES");
-		Assert.True(Application.QuitRequested);
+		Assert.True(Player.QuitRequested);
 
 		Click("Begin New Course");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "IntroTutorial", 2f));

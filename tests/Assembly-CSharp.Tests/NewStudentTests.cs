@@ -21,7 +21,7 @@ public static class NewStudentScenes
 
 	private static List<CustomisationItemInspector> Items(params string[] names)
 	{
-		return names.Select(n => new CustomisationItemInspector(Sprite.Blank(n), string.Empty, true)).ToList();
+		return names.Select(n => new CustomisationItemInspector(Player.BlankSprite(n), string.Empty, true)).ToList();
 	}
 
 	private static CustomisationColor[] Colours(int locked, params Color[] colours)
@@ -54,14 +54,14 @@ public static class NewStudentScenes
 		go.tag = "CustomiseItem";
 		go.transform.parent = parent;
 		go.transform.position = position;
-		go.GetComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		go.GetComponent<SpriteRenderer>().sprite = Player.BlankSprite(name);
 		return go;
 	}
 
 	private static GameObject Sound(string name)
 	{
 		var prefab = Player.Prefab(name);
-		prefab.AddComponent<AudioSource>().clip = new AudioClip { name = name, length = 0.5f };
+		prefab.AddComponent<AudioSource>().clip = Player.Clip(name, 0.5f);
 		prefab.AddComponent<SoundEffect>();
 		return prefab;
 	}
@@ -113,13 +113,13 @@ public static class NewStudentScenes
 
 		// The tutorial hand: tap the head and the top, swipe right and left, tap a colour.
 		var hand = new GameObject("TutorialHand", typeof(SpriteRenderer));
-		hand.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("HandUp");
+		hand.GetComponent<SpriteRenderer>().sprite = Player.BlankSprite("HandUp");
 		var tutorial = hand.AddComponent<CharacterCreationTutorial>();
 		Player.Set(tutorial, "customisation", room);
 		Player.Set(tutorial, "tapObjects", new[] { head, top, bottom, skin });
 		var handScript = hand.AddComponent<TutorialHand>();
-		Player.Set(handScript, "tapUpSprite", Sprite.Blank("HandUp"));
-		Player.Set(handScript, "tapDownSprite", Sprite.Blank("HandDown"));
+		Player.Set(handScript, "tapUpSprite", Player.BlankSprite("HandUp"));
+		Player.Set(handScript, "tapDownSprite", Player.BlankSprite("HandDown"));
 		Player.Set(handScript, "moveSpeed", 20f);
 		TutorialHandAction Tap(Vector2 at) => new TutorialHandAction { HandAction = TutorialHandActions.Tap, ActionPosition = at, EndDelay = 0.3f };
 		TutorialHandAction Swipe(float x) => new TutorialHandAction { HandAction = TutorialHandActions.Swipe, ActionPosition = new Vector2(3, 0), SwipeDirection = new Vector2(x, 0), ReleaseDelay = 0.2f, EndDelay = 1f };
@@ -139,7 +139,7 @@ public static class NewStudentScenes
 		Player.Set(scene, "skinRenderer", renderers[0]);
 		Player.Set(scene, "sleeveRenderer", renderers[1]);
 		Player.Set(scene, "otherArmRenderer", renderers[2]);
-		Sprite[] Frames(string n) => Enumerable.Range(0, 3).Select(i => Sprite.Blank(n + " " + i)).ToArray();
+		Sprite[] Frames(string n) => Enumerable.Range(0, 3).Select(i => Player.BlankSprite(n + " " + i)).ToArray();
 		Player.Set(scene, "longSleeveAnimation", Frames("Long Sleeve"));
 		Player.Set(scene, "shortSleeveAnimation", Frames("Short Sleeve"));
 		Player.Set(scene, "skinAnimation", Frames("Skin"));

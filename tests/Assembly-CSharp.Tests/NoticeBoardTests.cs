@@ -61,7 +61,7 @@ public static class NoticeBoardScene
 	private static T Button<T>(string name, Transform parent, Vector3 position) where T : Component
 	{
 		var go = Go(name, parent, position);
-		go.AddComponent<SpriteRenderer>().sprite = Sprite.Blank(name);
+		go.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite(name);
 		go.AddComponent<BoxCollider2D>();
 		return (T)(Named[name] = go.AddComponent<T>());
 	}
@@ -86,7 +86,7 @@ public static class NoticeBoardScene
 	{
 		return new DynamicGameInfoItem
 		{
-			Instructions = Enumerable.Range(1, pages).Select(i => Sprite.Blank(name + " " + i)).ToArray(),
+			Instructions = Enumerable.Range(1, pages).Select(i => Player.BlankSprite(name + " " + i)).ToArray(),
 			DisplayTips = true,
 			Tips = name + " tips",
 			LongTextExplaination = name + " explained",
@@ -205,7 +205,7 @@ public static class NoticeBoardScene
 		foreach (var (field, w, h, x, y) in new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 400, 600, -1.5f, 2.25f) })
 		{
 			var poster = Go(field, safety.transform, new Vector3(x, y)).AddComponent<SpriteRenderer>();
-			poster.sprite = Sprite.Blank("Placeholder " + field, w, h);
+			poster.sprite = Player.BlankSprite("Placeholder " + field, w, h);
 			Player.Set(safety, field, Named[field] = poster);
 		}
 		var feed = Go("Safety Feed", null, Safety).AddComponent<SafetyDataDownload>();

@@ -78,7 +78,7 @@ public class RemainingPartsTests
 			{
 				var s = new SpriteSet();
 				Player.Set(s, "setName", name);
-				Player.Set(s, "sprites", Enumerable.Range(0, frames).Select(i => Sprite.Blank(name + i)).ToArray());
+				Player.Set(s, "sprites", Enumerable.Range(0, frames).Select(i => Player.BlankSprite(name + i)).ToArray());
 				return s;
 			}
 			Player.Set(set, "animSets", new[] { Make("idle", 1), Make("walk", 2) });

@@ -72,9 +72,9 @@ public static class Room
 		var hand = tutorial.AddComponent<TutorialHand>();
 		var tap = new TutorialHandAction { HandAction = TutorialHandActions.Tap, ActionPosition = NoticeBoardAt, ReleaseDelay = 0.4f, EndDelay = 1f };
 		Player.Set(hand, "actionList", new[] { new TutorialSection { RepeatType = SectionRepeatTypes.Continuous, SectionActions = new[] { tap } } });
-		Player.Set(hand, "tapUpSprite", Sprite.Blank("Hand"));
-		Player.Set(hand, "tapDownSprite", Sprite.Blank("Hand"));
-		tutorial.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Hand");
+		Player.Set(hand, "tapUpSprite", Player.BlankSprite("Hand"));
+		Player.Set(hand, "tapDownSprite", Player.BlankSprite("Hand"));
+		tutorial.GetComponent<SpriteRenderer>().sprite = Player.BlankSprite("Hand");
 		tutorial.AddComponent<TamRoomTutorial>();
 
 		var stats = new GameObject("Statistics").AddComponent<Statistics>();
@@ -179,10 +179,10 @@ public class RoomTests
 		Assert.Equal(0, skin.GetInteger("IdleState"));
 		Assert.Equal(look.CurrentValues.ColorOfSkinItem, skin.GetComponent<SpriteRenderer>().color);
 
-		skin.CurrentState = "Walk";
+		Player.SetAnimatorState(skin, "Walk");
 		Player.Step();
 		Assert.True(skin.GetBool("Walk"));
-		skin.CurrentState = "Idle";
+		Player.SetAnimatorState(skin, "Idle");
 		Assert.True(Player.RunUntil(() => !skin.GetBool("Walk"), 5f));
 		Assert.Equal(Room.Right, room.transform.position);
 		Assert.Equal(1, skin.GetInteger("IdleState"));

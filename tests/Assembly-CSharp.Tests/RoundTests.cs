@@ -48,8 +48,8 @@ public static class RoundScenes
 		Player.Set(Result, "hats", Enumerable.Range(0, 5).Select(i => Child(resultScreen, "Hat" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray());
 		Player.Set(Result, "messageText", Child(resultScreen, "Message").AddComponent<TextMesh>());
 		Player.Set(Result, "highScoreTextMesh", Child(resultScreen, "HighScore").AddComponent<TextMesh>());
-		Player.Set(Result, "activeGradCap", Sprite.Blank("GradCap"));
-		Player.Set(Result, "inactiveGradCap", Sprite.Blank("GradCapGrey"));
+		Player.Set(Result, "activeGradCap", Player.BlankSprite("GradCap"));
+		Player.Set(Result, "inactiveGradCap", Player.BlankSprite("GradCapGrey"));
 		var gameResult = Child(resultScreen, "GameResult");
 		var challengeResult = Child(resultScreen, "ChallengeResult");
 		gameResult.SetActive(false);
@@ -173,7 +173,7 @@ public class RoundTests
 		Assert.True(On(0));
 		Assert.Equal("Stay safe: Bike Lock.", Shown("TipText"));
 		Player.TapWorld(RoundScenes.Link);
-		Assert.Equal("http://www.campus.example/wellbeing/needhelpwithaproblem/studentwelfare/toptips/", Application.OpenedURLs.Last());
+		Assert.Equal("http://www.campus.example/wellbeing/needhelpwithaproblem/studentwelfare/toptips/", Player.OpenedURLs.Last());
 
 		Player.TapWorld(RoundScenes.Next);
 		Player.RunFor(4f);

@@ -12,7 +12,7 @@ public class WhackASheepTests
 		Host.MiniGameBasics();
 		var sheep = Player.Prefab("Sheep");
 		sheep.layer = LayerMask.NameToLayer("Sheep");
-		sheep.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("Sheep");
+		sheep.AddComponent<SpriteRenderer>().sprite = Player.BlankSprite("Sheep");
 		sheep.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 0.8f);
 		sheep.AddComponent<Sheep>();
 		var spawners = new System.Collections.Generic.List<SheepSpawner>();
@@ -34,9 +34,9 @@ public class WhackASheepTests
 		Player.Set(game, "scoreWorldPos", new GameObject("ScorePosition").transform);
 		Player.Set(game, "comboWorldPos", new GameObject("ComboPosition").transform);
 		var hit = Player.Prefab("HitSound");
-		hit.AddComponent<AudioSource>().clip = new AudioClip { name = "Hit", length = 0.2f };
+		hit.AddComponent<AudioSource>().clip = Player.Clip("Hit", 0.2f);
 		Player.Set(game, "hitAudioGOs", new[] { hit });
-		Player.Set(game, "baaAudioClips", new[] { new AudioClip { name = "Baa", length = 0.5f } });
+		Player.Set(game, "baaAudioClips", new[] { Player.Clip("Baa", 0.5f) });
 		Player.Set(game, "skin", new GUISkin { name = "SheepSkin" });
 		Player.Set(game, "autoFinish", true);
 		Player.Set(game, "blackScreen", new Texture2D(4, 4) { name = "Black" });

@@ -192,8 +192,7 @@ public static class NoticeBoardScene
 		Player.Set(events, "eventCards", Enumerable.Range(0, 4).Select(i =>
 		{
 			var card = Button<EventCard>("Event Card " + (i + 1), events.transform, EventsView + new Vector3(-2.4f + 1.6f * i, 0f));
-			Label("Event Name " + (i + 1), card.transform, card.transform.position);
-			return card;
+			return Player.Set(card, "eventNameText", Label("Event Name " + (i + 1), card.transform, card.transform.position));
 		}).ToArray());
 		Player.Set(control, "noticeBoardEvents", events);
 		var cooking = Button<TamRoomGameButtons>("Cooking Button", events.transform, EventsView + new Vector3(0f, -1.6f));

@@ -76,11 +76,6 @@ public class AchievementControl : MonoBehaviour
     /// false for the game's own result or for a challenge.</param>
     public AchievementEntry GetEntry(string name, bool inChallenge)
     {
-        if(name == null)
-        {
-            name = string.Empty;
-        }
-
         AchievementEntry entry = findEntry(name, inChallenge);
 
         if(entry == null)
@@ -193,31 +188,15 @@ public class AchievementControl : MonoBehaviour
 
     private List<string> getGameNames()
     {
-        List<string> gameNames = new List<string>();
         Events events = TamControl.Events;
+        List<GameEvent> games = new List<GameEvent> { events.HappinessGame, events.SleepingGame, events.StudyGame, events.CookingGame };
+        games.AddRange(events.MaintenanceEvents);
+        games.AddRange(events.SocailEvents);
 
-        if(events == null)
-        {
-            return gameNames;
-        }
-
-        List<GameEvent> games = new List<GameEvent>();
-        games.Add(events.HappinessGame);
-        games.Add(events.SleepingGame);
-        games.Add(events.StudyGame);
-        games.Add(events.CookingGame);
-        if(events.MaintenanceEvents != null)
-        {
-            games.AddRange(events.MaintenanceEvents);
-        }
-        if(events.SocailEvents != null)
-        {
-            games.AddRange(events.SocailEvents);
-        }
-
+        List<string> gameNames = new List<string>();
         foreach(GameEvent game in games)
         {
-            if(game != null && !string.IsNullOrEmpty(game.SceneToLoad) && !gameNames.Contains(game.SceneToLoad))
+            if(!gameNames.Contains(game.SceneToLoad))
             {
                 gameNames.Add(game.SceneToLoad);
             }

@@ -13,29 +13,17 @@ public class EventCard : SpriteButton {
 	public void Setup(GameEvent game)
 	{
 		gameEvent = game;
-
-		if(eventNameText == null)
-		{
-			eventNameText = GetComponentInChildren<TextMesh>();
-		}
-
-		if(eventNameText != null)
-		{
-			eventNameText.text = game != null ? game.EventName : string.Empty;
-		}
+		eventNameText.text = game != null ? game.EventName : string.Empty;
 	}
 
 	protected override void OnButtonTouched ()
 	{
 		base.OnButtonTouched();
 
-		if(gameEvent != null)
+		if(gameEvent != null && NoticeBoardControl.NBCamera.CameraTravelState == NoticeBoardCamera.TravelState.events)
 		{
-			if(NoticeBoardControl.NBCamera.CameraTravelState == NoticeBoardCamera.TravelState.events)
-			{
-				NoticeBoardControl.Control.GameFromEventsSection = true;
-				NoticeBoardMessageManager.Instance.StartMiniGameFromEventCard(gameEvent);
-			}
+			NoticeBoardControl.Control.GameFromEventsSection = true;
+			NoticeBoardMessageManager.Instance.StartMiniGameFromEventCard(gameEvent);
 		}
 	}
 }

@@ -14,13 +14,6 @@ public enum SWHPlayerStates
     PassedShortcut = 11,
 }
 
-public enum CollisionState
-{
-    NoCollision = 0,
-    CollisionOnLeft = 1,
-    CollisionOnRight = 2,
-}
-
 public enum PhoneMovementState
 {
     NotMoving = 0,

@@ -62,7 +62,7 @@ public class LWHStudent : LWHMovingObstacle
 		pavementGUIRect.y  = (Utility.DevScreenSize.y - pavementGUIRect.height) / 2;
 
 		GetComponent<LoadCustomStudent>().LoadStudentSprites("Top Down/Walking");
-		GetComponent<LoadCustomStudent>().LoadStudentAnimations("Top Down/Controllers");
+		GetComponent<LoadCustomStudent>().LoadStudentAnimations("Top Down/Controllers", string.Empty, 0);
 		base.initializeObstacle();
 	}
 

@@ -1,6 +1,0 @@
-public enum SWHBinMuggerDirection
-{
-    NotMoving = 0,
-    MovingUp = 1,
-    MovingDown = 2,
-}

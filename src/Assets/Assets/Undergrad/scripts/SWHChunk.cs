@@ -1,8 +1,0 @@
-public enum ChunkConditions
-{
-    General = 0,
-    BuildingLeft = 1,
-    BuildingRight = 2,
-    WaterLeft = 3,
-    WaterRight = 4,
-}

@@ -72,7 +72,8 @@ namespace UnityEngine
 		public string sortingLayerName = "Default";
 		public int sortingLayerID;
 		public int sortingOrder;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		/// <summary>Seen by an enabled camera: its bounds overlap the camera's view.</summary>
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy && !gameObject.isAsset && Camera.Sees(bounds); } }
 		/// <summary>World bounds: the sprite's size (or a unit square) at the object's position and scale.</summary>
 		public virtual Bounds bounds
 		{
@@ -147,6 +148,16 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
 				((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
+		}
+		internal static bool Sees(Bounds b)
+		{
+			return Player.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).Any(c => c != null && c.enabled && c.InView(b));
+		}
+		private bool InView(Bounds b)
+		{
+			Vector3 c = transform.position;
+			float h = orthographicSize, w = orthographicSize * aspect;
+			return b.max.x >= c.x - w && b.min.x <= c.x + w && b.max.y >= c.y - h && b.min.y <= c.y + h;
 		}
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }

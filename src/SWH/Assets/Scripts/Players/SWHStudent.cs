@@ -52,7 +52,6 @@ public class SWHStudent : SWHBobbingPerson
         {
             yield return null;
         }
-        SWHManager.Instance.IncreaseHeadphoneScore();
         SWHManager.Instance.RemoveState(SWHPlayerStates.ApproachingAlley);
         SWHManager.Instance.RemoveState(SWHPlayerStates.ApproachingCrossing);
         SWHManager.Instance.RemoveState(SWHPlayerStates.FollowedByRandomMugger);

@@ -105,7 +105,9 @@ namespace UnityEngine
 			clicksThisFrame.Remove(hit);
 			return true;
 		}
+		public static bool Button(Rect position, string text) { return Pressed(position, text, null, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, text, null, style); }
+		public static void Label(Rect position, string text) { Record("Label", position, text, null, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, "", image, style); }
 		public static void Box(Rect position, string text) { Record("Box", position, text, null, skin.box); }

@@ -158,6 +158,7 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public static GameObject Find(string name)
@@ -175,6 +176,7 @@ namespace UnityEngine
 			}
 			return Player.Live().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Player.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -214,6 +216,7 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
 		public Collider2D collider2D { get { return gameObject.collider2D; } }
 		public Camera camera { get { return gameObject.camera; } }
+		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
 		internal virtual void EngineAwake() { }
 		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map) { Cloner.CopyFields(source, this, map, true); }
@@ -302,4 +305,9 @@ namespace UnityEngine
 			return true;
 		}
 	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public enum TimeScope { Today, Week, AllTime }
 }

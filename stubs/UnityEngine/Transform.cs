@@ -68,6 +68,7 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Mul(parentTransform.lossyScale, localScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Mul(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)

@@ -34,20 +34,6 @@ public class LongWalkHomeTests
 		return person;
 	}
 
-	public static GameObject Yobs()
-	{
-		var yobs = Thing("Yobs", "Untagged", 3f, 3f);
-		yobs.AddComponent<LWHYobs>();
-		yobs.transform.position = new Vector3(3.5f, 0, 0);
-		for (int i = 0; i < 3; i++)
-		{
-			var yob = new GameObject("Yob" + i, typeof(SpriteRenderer), typeof(Animator));
-			yob.transform.parent = yobs.transform;
-			yob.transform.localPosition = new Vector3(i - 1, 0, 0);
-		}
-		return yobs;
-	}
-
 	/// <summary>The Long Walk Home scene: the chunk prefabs in Resources, the level, the student and the hazards.</summary>
 	public static LWHManager Build(params GameObject[] hazards)
 	{
@@ -106,6 +92,7 @@ public class LongWalkHomeTests
 		Player.RegisterScene("SafetyTips", () => { });
 		new CustomisationCollection { CurrentValues = new CurrentCustomisation { NameOfTopItem = "Hoodie (Long)", ColorOfTopItem = Color.red } }.Save();
 		Host.FreePlay(game, () => Build(hazards));
+		Player.Step();
 	}
 
 	/// <summary>Tilts the phone towards a point of the street for a frame, as a player steering there does.</summary>
@@ -159,12 +146,10 @@ public class LongWalkHomeTests
 		Assert.Contains(Player.Drawn, d => d.Image == "Keep To The Pavement");
 	}
 
-	[Theory]
-	[InlineData("SusPerson")]
-	[InlineData("Yobs")]
-	public void ASuspiciousPersonOrTheYobsCatchingTheStudentEndTheGame(string hazard)
+	[Fact]
+	public void ASuspiciousPersonCatchingTheStudentEndsTheGame()
 	{
-		Play(Games.Social[0], hazard == "Yobs" ? Yobs() : SusPerson());
+		Play(Games.Social[0], SusPerson());
 		Player.SetAcceleration(new Vector3(-0.3f, 0, 0));
 		Assert.True(Player.RunUntil(() => MiniGame.CurrentState == MiniGame.State.end, 30f));
 

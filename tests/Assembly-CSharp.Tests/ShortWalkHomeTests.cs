@@ -180,6 +180,7 @@ public class ShortWalkHomeTests
 		Random.seed = seed;
 		Player.RegisterScene("SafetyTips", () => { });
 		Host.FreePlay(Games.Social[1], () => Build(chunks));
+		Player.Step();
 	}
 
 	static readonly Vector3 Headphones = new Vector3(6.9f, 3f, 0), Phone = new Vector3(6.9f, -3f, 0);

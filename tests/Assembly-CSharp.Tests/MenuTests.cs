@@ -13,6 +13,23 @@ public class MenuTests
 		Player.Run(2);
 	}
 
+	/// <summary>The main menu of a student saved with hunger 12 on day 4 (the game started again with that save).</summary>
+	private static string SavedStudentAtTheMainMenu()
+	{
+		string data = Host.Start();
+		NewStudentScenes.SaveStudent();
+		PlayerPrefs.SetInt("CharacterCustomised", 1);
+		PlayerPrefs.SetFloat("Hunger", 12f);
+		PlayerPrefs.SetInt("Day", 4);
+		PlayerPrefs.Save();
+		Player.Reset(data);
+		Opening.Register();
+		NewStudentScenes.Register();
+		Player.LoadScene("SetUpScene");
+		Player.Run(2);
+		return data;
+	}
+
 	private static void Click(string button)
 	{
 		Player.Click(button);
@@ -47,18 +64,7 @@ public class MenuTests
 	[Fact]
 	public void ContinueStudiesLeadsIntoTheRoomWithTheSavedStudent()
 	{
-		string data = Host.Start();
-		NewStudentScenes.SaveStudent();
-		PlayerPrefs.SetInt("CharacterCustomised", 1);
-		PlayerPrefs.SetFloat("Hunger", 12f);
-		PlayerPrefs.SetInt("Day", 4);
-		PlayerPrefs.Save();
-		Player.Reset(data);
-		Opening.Register();
-		NewStudentScenes.Register();
-		Player.LoadScene("SetUpScene");
-		Player.Run(2);
-
+		SavedStudentAtTheMainMenu();
 		Click("Continue Studies");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
 		Player.Run(2);
@@ -71,17 +77,8 @@ public class MenuTests
 	[Fact]
 	public void ANewCourseWipesTheSaveOnlyOnceTheStudentAgrees()
 	{
-		string data = Host.Start();
-		NewStudentScenes.SaveStudent();
+		string data = SavedStudentAtTheMainMenu();
 		File.WriteAllText(Path.Combine(data, "Achievements.xml"), "<AchievementCollection />");
-		PlayerPrefs.SetInt("CharacterCustomised", 1);
-		PlayerPrefs.SetFloat("Hunger", 12f);
-		PlayerPrefs.Save();
-		Player.Reset(data);
-		Opening.Register();
-		NewStudentScenes.Register();
-		Player.LoadScene("SetUpScene");
-		Player.Run(2);
 
 		Click("Begin New Course");
 		Assert.Contains(Player.Drawn, d => d.Text.StartsWith("Are you sure you want to enroll?"));

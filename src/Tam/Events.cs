@@ -49,6 +49,7 @@ public class Events : MonoBehaviour
 	void Start () 
 	{		
 		examResults = new float[numberOfWeeks];
+		NewDay(TamControl.DateTime.Day);
 	}
 	
 	// Update is called once per frame

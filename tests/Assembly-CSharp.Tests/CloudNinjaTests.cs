@@ -75,9 +75,10 @@ public class CloudNinjaTests
 		Player.Set(student, "bookAnimation", student.gameObject.AddComponent<Animator>());
 	}
 
-	private static void Start()
+	private static void Start(int seed = 1)
 	{
 		Host.Start();
+		Random.seed = seed;
 		Player.RegisterScene("SafetyTips", () => Opening.MainCamera());
 		Host.FreePlay(Games.Study, BuildScene);
 		Player.Step();
@@ -145,7 +146,7 @@ public class CloudNinjaTests
 	[Fact]
 	public void SwipingAWhiteBubbleCostsALifeAndScoresNothing()
 	{
-		Start();
+		Start(3);
 		var white = Flying<Bubble>(b => b.IsPositiveBubble);
 		SwipeThrough(white);
 		Assert.Equal(2, Lives());

@@ -192,14 +192,15 @@ public class ExamTests
 	}
 
 	[Theory]
-	[InlineData(3, false)]  // day 6, 10:00
-	[InlineData(25, false)] // day 7, 8:00
-	[InlineData(26, true)]  // day 7, 9:00
-	[InlineData(28, true)]  // day 7, 11:00
-	public void TheSitButtonIsOfferedOnlyOnExamDayInsideTheExamWindow(int hoursLater, bool offered)
+	[InlineData(6, 7, 3, false)]  // day 6, 10:00
+	[InlineData(6, 7, 25, false)] // day 7, 8:00
+	[InlineData(6, 7, 26, true)]  // day 7, 9:00
+	[InlineData(6, 7, 28, true)]  // day 7, 11:00
+	[InlineData(7, 9, 0, true)]   // continued on day 7 at 9:00
+	public void TheSitButtonIsOfferedOnlyOnExamDayInsideTheExamWindow(int day, int hour, int hoursLater, bool offered)
 	{
 		Host.Start();
-		ExamBoard.Enter(day: 6, hour: 7, education: 60);
+		ExamBoard.Enter(day, hour, education: 60);
 		Assert.Equal(offered, ExamBoard.OpenExamPanel(hoursLater).activeInHierarchy);
 	}
 

@@ -387,7 +387,6 @@ public class NoticeBoardTests
 	{
 		Host.Start();
 		NoticeBoardScene.Open();
-		TamControl.Events.NewDay(1);
 		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.events);
 		var today = TamControl.Events.EventChoicesForToday;
 		Assert.Equal(4, today.Distinct().Count());

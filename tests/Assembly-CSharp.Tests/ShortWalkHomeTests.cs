@@ -210,7 +210,7 @@ public class ShortWalkHomeTests
 	[Fact]
 	public void HeadphonesOffPhoneDeclinedAndGateShutReachesHomeWithThosePoints()
 	{
-		Play(2, 6);
+		Play(2, 1);
 		WalkHome(true);
 
 		Assert.Equal("SafetyTips", Application.loadedLevelName);
@@ -234,9 +234,9 @@ public class ShortWalkHomeTests
 	}
 
 	[Theory]
-	[InlineData(1, "phone", SWHPlayerStates.BeingRung)]
-	[InlineData(2, "gate", SWHPlayerStates.FailedShortcut)]
-	[InlineData(8, "headphones", SWHPlayerStates.FailedAlley)]
+	[InlineData(4, "phone", SWHPlayerStates.BeingRung)]
+	[InlineData(3, "gate", SWHPlayerStates.FailedShortcut)]
+	[InlineData(1, "headphones", SWHPlayerStates.FailedAlley)]
 	public void LeftAloneTheRingingPhoneTheOpenShortcutOrTheAlleyBringAMugger(int seed, string ignored, SWHPlayerStates lastState)
 	{
 		Play(2, seed);

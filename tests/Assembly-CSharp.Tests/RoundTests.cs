@@ -194,7 +194,7 @@ public class RoundTests
 		Assert.False(RoundScenes.Unlocks[2].transform.FindChild("HeadItemRenderer").gameObject.activeSelf);
 
 		Player.TapWorld(RoundScenes.Next);
-		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Noticeboard", 2f));
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "NoticeBoard", 2f));
 		Player.Step();
 		Assert.Equal(5, RoundScenes.CapsShown(RoundScenes.Cards[0]));
 		Assert.Equal(0, PlayerPrefs.GetInt("BikeLockCount"));
@@ -269,7 +269,7 @@ public class RoundTests
 		Player.RunFor(1f);
 		Assert.Equal("Your High Score is 10", Shown("HighScore").Replace("  ", " "));
 		Player.TapWorld(RoundScenes.Next);
-		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "Noticeboard", 2f));
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "NoticeBoard", 2f));
 		NoticeBoardMessageManager.Instance.QueueGameEvent(bike);
 		Assert.False(NoticeBoardMessageManager.Instance.FreePlay);
 		Assert.Empty(Player.Errors);

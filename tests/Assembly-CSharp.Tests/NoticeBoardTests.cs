@@ -137,6 +137,23 @@ public static class NoticeBoardScene
 		}
 		Player.Set(levels, "gameLevels", gameLevels);
 		Player.Set(Button<NoticeBoardArrow>("Stats Help", null, Stats + new Vector3(2.5f, 1.3f)), "methodToCall", "StatHelp");
+		// stats: the boost a finished game gives, shown by its stat's bar
+		var boost = Label("Stat Boost", Go("Stat Bars", null, Stats).transform, Stats);
+		Go("Boost Particles", boost.transform, Stats).AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>();
+		var positionType = typeof(StatModifyDisplay).GetNestedType("StatPosition", System.Reflection.BindingFlags.NonPublic);
+		var positions = System.Array.CreateInstance(positionType, 4);
+		foreach (var stat in new[] { StatEnum.food, StatEnum.happiness, StatEnum.sleep, StatEnum.education })
+		{
+			var position = System.Activator.CreateInstance(positionType, true);
+			Player.Set(position, "Stat", stat);
+			Player.Set(position, "PositionOfText", new Vector2(-3f, 1f - 0.5f * (int)stat));
+			positions.SetValue(position, (int)stat - 1);
+		}
+		var display = boost.gameObject.AddComponent<StatModifyDisplay>();
+		Player.Set(display, "statPositions", positions);
+		Player.Set(display, "positiveColor", Color.green);
+		Player.Set(display, "negativeColor", Color.red);
+		Player.Set(control, "statModifyDisplay", display);
 
 		// game info
 		var info = new GameObject("GameInfo").AddComponent<DynamicGameSection>();
@@ -405,5 +422,65 @@ public class NoticeBoardTests
 		Touch("Play");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == today[1].SceneToLoad, 2f));
 		NoErrors();
+	}
+
+	/// <summary>A game of the course started from the board, ended with that score (or left with Escape), back through the safety tips.</summary>
+	private static TextMesh PlayFromTheBoard(GameEvent game, float score, bool escape = false)
+	{
+		Player.RegisterScene(game.SceneToLoad, () =>
+		{
+			Host.MiniGameBasics();
+			Player.Set(new GameObject("Game").AddComponent<PlainGame>(), "autoFinish", true);
+		});
+		NoticeBoardMessageManager.Instance.QueueGameEvent(game);
+		Application.LoadLevel(game.SceneToLoad);
+		Player.Run(3);
+		Player.SetKey(KeyCode.Escape, escape);
+		MiniGame.miniGame.Score = score;
+		if (!escape) MiniGame.CurrentState = MiniGame.State.end;
+		for (int i = 0; i < 20 && Application.loadedLevelName != "NoticeBoard"; i++)
+		{
+			Player.RunFor(1f);
+			Player.SetKey(KeyCode.Escape, false);
+			if (Application.loadedLevelName == "SafetyTips") Player.TapWorld(RoundScenes.Next);
+		}
+		Player.Step();
+		return NoticeBoardScene.Text("Stat Boost");
+	}
+
+	[Fact]
+	public void AFinishedGameBoostsItsStatOnceOnTheStatsViewAndTheBackButtonReachesTheRoom()
+	{
+		Host.Start();
+		PlayerPrefs.SetFloat("Hunger", 30);
+		NoticeBoardScene.Open();
+		Player.RegisterScene("SafetyTips", RoundScenes.BuildSafetyTips);
+
+		var boost = PlayFromTheBoard(Games.Cooking, 150);
+		Assert.Equal(NoticeBoardCamera.TravelState.stats, View);
+		Assert.Equal(("+60", Color.green), (boost.text, boost.color));
+		float hunger = TamControl.Stats.Hunger;
+		Player.RunFor(5f);
+		Assert.Equal(hunger + 60, TamControl.Stats.Hunger);
+
+		boost = PlayFromTheBoard(Games.Maintenance[0], 5);
+		var stats = (TamControl.Stats.Hunger, TamControl.Stats.Sadness, TamControl.Stats.Tiredness, TamControl.Stats.Education);
+		Assert.Equal(("+0", Color.red), (boost.text, boost.color));
+		Player.RunFor(6f);
+		Assert.Equal(stats, (TamControl.Stats.Hunger, TamControl.Stats.Sadness, TamControl.Stats.Tiredness, TamControl.Stats.Education));
+		Assert.False(boost.gameObject.activeSelf);
+
+		boost = PlayFromTheBoard(Games.Cooking, 150);
+		Player.RunFor(4f);
+		Assert.Equal(("+MAX", 100f), (boost.text, TamControl.Stats.Hunger));
+
+		boost = PlayFromTheBoard(Games.Cooking, 150, escape: true);
+		Assert.Equal(NoticeBoardCamera.TravelState.stats, View);
+		Assert.False(boost.gameObject.activeSelf);
+
+		Player.Click("BackButton");
+		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
+		// a game of no stat has no text position of its own: the display logs it and uses the first
+		Assert.All(Player.Errors, e => Assert.Equal("No entry found for stat: none", e));
 	}
 }

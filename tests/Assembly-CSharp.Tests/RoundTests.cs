@@ -251,6 +251,7 @@ public class RoundTests
 		Player.RegisterScene("SafetyTips", RoundScenes.BuildSafetyTips);
 		Player.RegisterScene("NoticeBoard", () => Opening.MainCamera());
 		Host.FreePlay(bike, () => { BikeLockScene.Build(); Player.Set(Object.FindObjectOfType<BikeLockChallenge>(), "maximumScore", 100f); });
+		var student = (TamControl.DateTime.Day, TamControl.DateTime.Time.Hour, TamControl.Stats.Hunger, TamControl.Stats.Education);
 		BikeLockScene.Pick(true);
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 10f));
 		Player.RunFor(1f);
@@ -270,6 +271,7 @@ public class RoundTests
 		Assert.Equal("Your High Score is 10", Shown("HighScore").Replace("  ", " "));
 		Player.TapWorld(RoundScenes.Next);
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "NoticeBoard", 2f));
+		Assert.Equal(student, (TamControl.DateTime.Day, TamControl.DateTime.Time.Hour, TamControl.Stats.Hunger, TamControl.Stats.Education));
 		NoticeBoardMessageManager.Instance.QueueGameEvent(bike);
 		Assert.False(NoticeBoardMessageManager.Instance.FreePlay);
 		Assert.Empty(Player.Errors);

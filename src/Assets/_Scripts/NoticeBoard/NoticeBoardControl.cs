@@ -166,6 +166,10 @@ public class NoticeBoardControl : Scene {
 
     public void ViewEndGameStats()
     {
+        if (NoticeBoardMessageManager.Instance.GameEnded && !NoticeBoardMessageManager.Instance.FreePlay)
+        {
+            statModifyDisplay.UpdateDisplay();
+        }
     }
 
 	void OnGUI()

@@ -91,6 +91,7 @@ public class MiniGame : Scene
 		maxGradRect = new Rect( 0,0, Utility.DevScreenSize.x, Utility.DevScreenSize.y );
 
 		mortarBoardsPerScore = currentGame.MortarBoardsPerScore;
+		statToModify = getStatToModify(currentGame.SceneToLoad);
 
 		CurrentState = State.game;
 
@@ -269,7 +270,12 @@ public class MiniGame : Scene
 		{
 			finish = true;
 			moveToNoticeBoard();
-			TamControl.DateTime.AddGameTime(hoursForGame);
+			if( !NoticeBoardMessageManager.Instance.FreePlay )
+			{
+				TamControl.DateTime.AddGameTime(hoursForGame);
+				float boost = statToModify == StatEnum.none ? 0 : flatRateBoost + amountOfStatToboostBy * NoticeBoardMessageManager.Instance.EndGameMessage.MortarBoards;
+				TamControl.Stats.BoostStat(statToModify, boost);
+			}
 
 			if ( NoticeBoardMessageManager.Instance.PlayingChallenge )
 			{
@@ -303,6 +309,20 @@ public class MiniGame : Scene
 				StartFadeOut( nextGame.SceneToLoad );
 			}
 		}
+	}
+
+	private StatEnum getStatToModify(string sceneName)
+	{
+		Events events = TamControl.Events;
+		if( sceneName == events.StudyGame.SceneToLoad )
+			return StatEnum.education;
+		if( sceneName == events.CookingGame.SceneToLoad )
+			return StatEnum.food;
+		if( sceneName == events.SleepingGame.SceneToLoad )
+			return StatEnum.sleep;
+		if( sceneName == events.HappinessGame.SceneToLoad )
+			return StatEnum.happiness;
+		return StatEnum.none;
 	}
 
 	protected virtual void resetGame()

@@ -470,14 +470,16 @@ public class NoticeBoardTests
 		Assert.Equal(stats, (TamControl.Stats.Hunger, TamControl.Stats.Sadness, TamControl.Stats.Tiredness, TamControl.Stats.Education));
 		Assert.False(boost.gameObject.activeSelf);
 
-		boost = PlayFromTheBoard(Games.Cooking, 150);
-		Player.RunFor(4f);
-		Assert.Equal(("+MAX", 100f), (boost.text, TamControl.Stats.Hunger));
-
 		boost = PlayFromTheBoard(Games.Cooking, 150, escape: true);
 		Assert.Equal(NoticeBoardCamera.TravelState.stats, View);
 		Assert.False(boost.gameObject.activeSelf);
 
+		boost = PlayFromTheBoard(Games.Cooking, 150);
+		Player.RunFor(4f);
+		Assert.Equal(("+MAX", 100f), (boost.text, TamControl.Stats.Hunger));
+
+		Touch("Stats Help");
+		Assert.Equal("Stats help 1", ((SpriteRenderer)NoticeBoardScene.Named["How To Play"]).sprite.name);
 		Player.Click("BackButton");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "TamRoom", 2f));
 		// a game of no stat has no text position of its own: the display logs it and uses the first

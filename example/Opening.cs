@@ -19,7 +19,7 @@ public static class Opening
 	/// <summary>The game's fixed download URLs lead to this machine (where the stand-in feed server of stubs/safety-feed may run).</summary>
 	public static void KeepDownloadsLocal(string server)
 	{
-		Player.HostMap["https://news.campus.example"] = server;
+		Player.HostMap["https://news.campus.example/safetyapp"] = server;
 		Player.HostMap["http://posters.campus.example"] = server;
 	}
 

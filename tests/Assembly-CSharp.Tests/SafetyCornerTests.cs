@@ -7,7 +7,6 @@ public sealed class SafetyFeedServer : System.IDisposable
 {
 	public readonly string Url, Folder;
 	private readonly System.Diagnostics.Process server;
-	private readonly string posterHost = Games.PosterHost;
 
 	public SafetyFeedServer()
 	{
@@ -27,7 +26,6 @@ public sealed class SafetyFeedServer : System.IDisposable
 		server.BeginOutputReadLine();
 		server.BeginErrorReadLine();
 		Url = "http://127.0.0.1:" + port;
-		Games.PosterHost = Url;
 		for (int i = 0; i < 100; i++)
 		{
 			try { new System.Net.Sockets.TcpClient("127.0.0.1", port).Dispose(); return; }
@@ -46,7 +44,6 @@ public sealed class SafetyFeedServer : System.IDisposable
 
 	public void Dispose()
 	{
-		Games.PosterHost = posterHost;
 		server.Kill();
 		server.WaitForExit();
 	}
@@ -54,7 +51,6 @@ public sealed class SafetyFeedServer : System.IDisposable
 
 public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 {
-	private const string Feed = "https://news.campus.example/safetyapp";
 	private readonly SafetyFeedServer server;
 
 	public SafetyCornerTests(SafetyFeedServer server) { this.server = server; }
@@ -84,7 +80,7 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 	public void TheSafetyViewShowsTheDownloadedPostersAtThePlaceholdersSizeAndTheFeedWrappedAndScrollable()
 	{
 		Host.Start();
-		Player.HostMap[Feed] = server.Url;
+		Opening.KeepDownloadsLocal(server.Url);
 		OpenSafetyView(true, () => NoticeBoardMessageManager.Instance.SmallPoster1 && NoticeBoardMessageManager.Instance.SmallPoster2 && NoticeBoardMessageManager.Instance.LargePoster1);
 
 		foreach (var (field, name, width, height) in new[] { ("smallPoster1", "SpritePoster1", 200, 300), ("smallPoster2", "SpritePoster2", 200, 300), ("largePoster", "LargePoster1", 400, 600) })
@@ -128,7 +124,7 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 	public void WithTheServerStoppedOrTheInternetOffTheSavedTextShows(bool internet)
 	{
 		Host.Start();
-		Player.HostMap[Feed] = Player.HostMap[server.Url] = "http://127.0.0.1:" + SafetyFeedServer.FreePort();
+		Opening.KeepDownloadsLocal("http://127.0.0.1:" + SafetyFeedServer.FreePort());
 		PlayerPrefs.SetString("savedWebData", "Saved news");
 		OpenSafetyView(internet, () => true);
 		Player.RunFor(0.5f);

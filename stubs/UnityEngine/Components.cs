@@ -195,7 +195,17 @@ namespace UnityEngine
 		public bool isPlaying { get { return playingUntil >= 0f && (loop || Time.time < playingUntil); } }
 		public void Play() { playingUntil = Time.time + (clip != null ? clip.seconds : 0f); }
 		public void Stop() { playingUntil = -1f; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		/// <summary>A one-shot object at that position playing the clip at that volume, destroyed after the clip's length.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			var source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+			Destroy(go, clip.length);
+		}
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 	}
 

@@ -138,6 +138,8 @@ public class LockupTests
 	{
 		Play();
 		Player.TapWorld(Find<Alarm>().transform.position);
+		var sound = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+		Assert.True(sound.isPlaying && sound.clip.name == "AlarmSet" && sound.volume == 50);
 		Player.TapWorld(Find<Letters>().transform.position);
 
 		Assert.True(Find<Alarm>().Complete && Found(Find<Alarm>()));

@@ -331,6 +331,8 @@ public class RoomTests
 	public void NothingIsSavedAfterTheSaveIsWiped()
 	{
 		string data = Host.Start();
+		PlayerPrefs.SetInt("CharacterCustomised", 1);
+		PlayerPrefs.Save();
 		Room.Enter();
 		Player.SetKey(KeyCode.R, true);
 		Player.Step();
@@ -340,5 +342,6 @@ public class RoomTests
 
 		Player.Reset(data);
 		Assert.False(PlayerPrefs.HasKey("Hour"));
+		Assert.False(PlayerPrefs.HasKey("CharacterCustomised"));
 	}
 }

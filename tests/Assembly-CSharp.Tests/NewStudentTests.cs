@@ -343,7 +343,7 @@ public class NewStudentTests
 		}
 		collection.Save();
 
-		Assert.Equal("Top (No)", collection.UnlockItemAndColor("Cloud Ninja").Key);
+		Assert.Equal(new System.Collections.Generic.KeyValuePair<string, Color>("Top (No)", Color.white), collection.UnlockItemAndColor("Cloud Ninja"));
 		Assert.True(NewStudentScenes.Saved().ClothesGroup.TopItemsInGroup[2].Unlocked);
 		Assert.Equal(string.Empty, collection.UnlockItemAndColor("Cloud Ninja").Key);
 	}

@@ -212,7 +212,7 @@ public class CustomisationCollection : BaseCollection
 				return colorsToChooseFrom[i];				
 			}
 		}
-		return new CustomisationColor();
+		return new CustomisationColor { ColorForItem = Color.white };
 	}
 
 	private CustomisationItem getRandomLockedItem(ref CustomisationItem[] itemsToChooseFrom)

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -92,7 +91,6 @@ namespace UnityEngine
 		private static void Write(object message)
 		{
 			Player.Log.Add(message + "");
-			if (Player.Verbose) System.Console.Error.WriteLine(message);
 		}
 	}
 

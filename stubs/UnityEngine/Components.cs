@@ -58,7 +58,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
 	}
 
 	public class Renderer : Component
@@ -83,7 +82,7 @@ namespace UnityEngine
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{
 			base.CopyFrom(source, map);
-			material = new Material { color = ((Renderer)source).material.color, mainTexture = ((Renderer)source).material.mainTexture };
+			material = new Material { color = ((Renderer)source).material.color };
 		}
 	}
 
@@ -146,9 +145,6 @@ namespace UnityEngine
 			float h = orthographicSize, w = orthographicSize * aspect;
 			return b.max.x >= c.x - w && b.min.x <= c.x + w && b.max.y >= c.y - h && b.min.y <= c.y + h;
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -188,11 +184,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		public bool playOnAwake = true;
 		private float playingUntil = -1f;
 
-		public bool isPlaying { get { return playingUntil >= 0f && (loop || Time.time < playingUntil); } }
+		public bool isPlaying { get { return playingUntil >= 0f && Time.time < playingUntil; } }
 		public void Play() { playingUntil = Time.time + (clip != null ? clip.seconds : 0f); }
 		public void Stop() { playingUntil = -1f; }
 		/// <summary>A one-shot object at that position playing the clip at that volume, destroyed after the clip's length.</summary>

@@ -29,12 +29,11 @@ namespace UnityEngine
 		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle window = new GUIStyle { name = "window" };
 		public GUIStyle[] customStyles = new GUIStyle[0];
 		/// <summary>The named style; one the skin lacks is made and kept, so a host need not list every style.</summary>
 		public GUIStyle GetStyle(string styleName)
 		{
-			foreach (var s in new[] { box, button, label, window }.Concat(customStyles))
+			foreach (var s in new[] { box, button, label }.Concat(customStyles))
 				if (s != null && string.Equals(s.name, styleName, System.StringComparison.OrdinalIgnoreCase)) return s;
 			var style = new GUIStyle { name = styleName };
 			customStyles = customStyles.Concat(new[] { style }).ToArray();
@@ -93,7 +92,7 @@ namespace UnityEngine
 
 		internal static void Record(string kind, Rect rect, string text, Texture image, GUIStyle style)
 		{
-			drawing.Add(new Player.Drawing { Kind = kind, Rect = rect, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "", Enabled = enabled });
+			drawing.Add(new Player.Drawing { Kind = kind, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "" });
 		}
 		internal static bool Pressed(Rect rect, string text, Texture image, GUIStyle style)
 		{

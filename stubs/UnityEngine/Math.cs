@@ -297,10 +297,6 @@ namespace UnityEngine
                 }
                 return new Vector3(MakePositive(ex), MakePositive(ey), MakePositive(ez));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float MakePositive(double radians)
@@ -620,12 +616,6 @@ namespace UnityEngine
             }
             return h;
         }
-
-        public override string ToString()
-        {
-            return MathFormat.F("{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
-        }
     }
 
     // Public state is only the fields r, g, b, a (XmlSerializer round-trips them).
@@ -790,9 +780,8 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+        public Vector3 center { get { return m_Center; } }
+        public Vector3 size { get { return m_Extents * 2f; } }
         public Vector3 min { get { return m_Center - m_Extents; } }
         public Vector3 max { get { return m_Center + m_Extents; } }
 
@@ -803,12 +792,12 @@ namespace UnityEngine
                 return false;
             }
             Bounds b = (Bounds)other;
-            return center.Equals(b.center) && extents.Equals(b.extents);
+            return center.Equals(b.center) && m_Extents.Equals(b.m_Extents);
         }
 
         public override int GetHashCode()
         {
-            return center.GetHashCode() ^ (extents.GetHashCode() << 2);
+            return center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
         }
 
         public override string ToString()

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (no Unity here): plain 2D physics. Box and circle colliders with world bounds,
-// point/ray/circle queries, trigger and collision messages, and rigidbodies moved by velocity and gravity each fixed step.
+// point/ray/circle queries, trigger messages, and rigidbodies moved by velocity and gravity each fixed step.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -46,20 +46,17 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float gravityScale = 1f;
-		public float mass = 1f;
 		public bool isKinematic;
-		public bool fixedAngle;
 		internal bool sleeping;
 		/// <summary>A sleeping body stands still (velocity zeroed) until woken or pushed.</summary>
-		public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
+		public void Sleep() { sleeping = true; velocity = Vector2.zero; }
 		public void WakeUp() { sleeping = false; }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
 			sleeping = false;
-			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+			velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
 		}
 	}
 
@@ -73,11 +70,6 @@ namespace UnityEngine
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
-	}
-
-	public class Collision2D
-	{
-		public Collider2D collider { get; internal set; }
 	}
 
 	public static class Physics2D
@@ -144,7 +136,7 @@ namespace UnityEngine
 			return Mathf.Abs(d.x) <= e.x && Mathf.Abs(d.y) <= e.y;
 		}
 
-		/// <summary>One fixed step: bodies move, a dynamic body stops against a solid collider, then trigger and collision messages go out.</summary>
+		/// <summary>One fixed step: bodies move, a dynamic body stops against a solid collider, then trigger messages go out.</summary>
 		internal static void Simulate()
 		{
 			var colliders = All(-1).ToList();
@@ -154,7 +146,6 @@ namespace UnityEngine
 				body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
 				Vector3 before = body.transform.position;
 				body.transform.position = before + (Vector3)(body.velocity * Time.fixedDeltaTime);
-				if (!body.fixedAngle && body.angularVelocity != 0f) body.transform.Rotate(0f, 0f, body.angularVelocity * Time.fixedDeltaTime);
 				var own = colliders.Where(c => c.attachedRigidbody == body && !c.isTrigger).ToList();
 				foreach (var other in colliders)
 				{
@@ -174,19 +165,11 @@ namespace UnityEngine
 					var a = colliders[i]; var b = colliders[j];
 					if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
 					if (a.attachedRigidbody == b.attachedRigidbody) continue;
-					if (Overlap(a, b)) now.Add((a, b));
+					if ((a.isTrigger || b.isTrigger) && Overlap(a, b)) now.Add((a, b));
 				}
-			foreach (var pair in now)
-			{
-				bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-				if (!touching.Contains(pair)) Notify(pair, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger);
-				else if (trigger) Notify(pair, "OnTriggerStay2D", true);
-			}
+			foreach (var pair in now) Notify(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
 			foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
-			{
-				bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-				if (pair.Item1 && pair.Item2) Notify(pair, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger);
-			}
+				if (pair.Item1 && pair.Item2) Notify(pair, "OnTriggerExit2D");
 			touching = now;
 		}
 		private static bool WasOverlapping(Collider2D own, Collider2D other, Vector3 before, Transform t)
@@ -197,21 +180,20 @@ namespace UnityEngine
 			t.position = now;
 			return was;
 		}
-		private static void Notify((Collider2D, Collider2D) pair, string message, bool trigger)
+		private static void Notify((Collider2D, Collider2D) pair, string message)
 		{
-			Send(pair.Item1, pair.Item2, message, trigger);
-			Send(pair.Item2, pair.Item1, message, trigger);
+			Send(pair.Item1, pair.Item2, message);
+			Send(pair.Item2, pair.Item1, message);
 		}
-		private static void Send(Collider2D to, Collider2D other, string message, bool trigger)
+		private static void Send(Collider2D to, Collider2D other, string message)
 		{
 			if (!to || !other) return;
-			object arg = trigger ? (object)other : new Collision2D { collider = other };
 			var targets = new List<GameObject> { to.gameObject };
 			var body = to.attachedRigidbody;
 			if (body != null && body.gameObject != to.gameObject) targets.Add(body.gameObject);
 			foreach (var go in targets)
 				foreach (var mb in go.GetComponents<MonoBehaviour>())
-					if (mb.enabled && !mb.destroyed) Messages.Send(mb, message, arg, false);
+					if (mb.enabled && !mb.destroyed) Messages.Send(mb, message, other, false);
 		}
 	}
 }

@@ -90,7 +90,6 @@ public static class Opening
 	public static GameObject GameControl()
 	{
 		var go = new GameObject("TamControl");
-		go.AddComponent<Settings>();
 		var events = go.AddComponent<Events>();
 		Player.Set(events, "happinessGame", Games.Happiness);
 		Player.Set(events, "sleepingGame", Games.Sleeping);

@@ -11,10 +11,6 @@ namespace utils
 public class Hint : MonoBehaviour
 {
 	[SerializeField]
-	private SpriteRenderer iconRenderer;
-	[SerializeField]
-	private GameObject foundMark;
-	[SerializeField]
 	private Color foundColor = new Color(1f, 1f, 1f, 0.4f);
 
 	// The colliders of the item this hint stands for.
@@ -23,30 +19,13 @@ public class Hint : MonoBehaviour
 
 	public void setUpHint(Sprite sprite)
 	{
-		SpriteRenderer icon = getIcon();
+		SpriteRenderer icon = GetComponent<SpriteRenderer>();
 		icon.sprite = sprite;
 		icon.color = Color.white;
-		if (foundMark != null)
-		{
-			foundMark.SetActive(false);
-		}
 	}
 
 	public void setToFound()
 	{
-		getIcon().color = foundColor;
-		if (foundMark != null)
-		{
-			foundMark.SetActive(true);
-		}
-	}
-
-	private SpriteRenderer getIcon()
-	{
-		if (iconRenderer == null)
-		{
-			iconRenderer = GetComponent<SpriteRenderer>();
-		}
-		return iconRenderer;
+		GetComponent<SpriteRenderer>().color = foundColor;
 	}
 }

@@ -45,7 +45,6 @@ public class GameEvent
 	public DynamicGameInfoItem NoticeBoardinfo { get { return noticeBoardinfo; } set { noticeBoardinfo = value; } }
 	public string SafetyTip { get { return safetyTip; } set { safetyTip = value; } }
 	public string SafetyURL { get { return safetyURL; } set { safetyURL = value; } }
-	public float Modifier { get { return modifier; } set { modifier = value; } }
 	/// <summary>When set, the game may only be played inside TimeBounds.</summary>
 	public bool TimeBound { get { return timeBound; } set { timeBound = value; } }
 	public TimeBounds TimeBounds { get { return timeBounds; } set { timeBounds = value; } }
@@ -62,7 +61,7 @@ public class GameEvent
 	/// </summary>
 	public bool GetGameAllowed()
 	{
-		if(!timeBound || timeBounds == null)
+		if(!timeBound)
 		{
 			return true;
 		}

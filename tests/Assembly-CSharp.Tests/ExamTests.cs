@@ -292,6 +292,7 @@ public class ExamTests
 		var clock = new GameObject("Clock").AddComponent<BoundsClock>();
 		var hand = new GameObject("EndHand").transform;
 		Player.Set(clock, "hoursText", new GameObject("Hours").AddComponent<TextMesh>());
+		Player.Set(clock, "startHand", new GameObject("StartHand").transform);
 		Player.Set(clock, "endHand", hand);
 		Player.Set(info, "info", new GameObject("Message").AddComponent<TextMesh>());
 		Player.Set(info, "clock", clock);

@@ -15,7 +15,7 @@ public class BoundsClock : MonoBehaviour
 
     public void Init(GameEvent game)
     {
-        if (game == null || !game.TimeBound || game.TimeBounds == null)
+        if (!game.TimeBound)
         {
             gameObject.SetActive(false);
             return;
@@ -23,10 +23,7 @@ public class BoundsClock : MonoBehaviour
 
         gameObject.SetActive(true);
         TimeBounds bounds = game.TimeBounds;
-        if (hoursText != null)
-        {
-            hoursText.text = timeText(bounds.Start) + " - " + timeText(bounds.End);
-        }
+        hoursText.text = timeText(bounds.Start) + " - " + timeText(bounds.End);
         pointHand(startHand, bounds.Start);
         pointHand(endHand, bounds.End);
     }
@@ -38,11 +35,8 @@ public class BoundsClock : MonoBehaviour
 
     private static void pointHand(Transform hand, GameTime time)
     {
-        if (hand != null)
-        {
-            // 30 degrees an hour, clockwise from twelve o'clock.
-            float hours = (time.Hour % 12) + time.Minute / 60f;
-            hand.localRotation = Quaternion.Euler(0, 0, -hours * 30f);
-        }
+        // 30 degrees an hour, clockwise from twelve o'clock.
+        float hours = (time.Hour % 12) + time.Minute / 60f;
+        hand.localRotation = Quaternion.Euler(0, 0, -hours * 30f);
     }
 }

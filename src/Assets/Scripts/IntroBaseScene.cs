@@ -14,12 +14,9 @@ public class IntroBaseScene : MonoBehaviour
 
     protected float sceneTimer;
 
-    private bool sceneUpdated;
-
     protected virtual void Start()
     {
         sceneTimer = 0;
-        sceneUpdated = false;
     }
 
     protected virtual void Update()
@@ -32,15 +29,10 @@ public class IntroBaseScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the cut-scene on to its next scene (once, however often it is called).
+    /// Moves the cut-scene on to its next scene.
     /// </summary>
     protected void updateScene()
     {
-        if (sceneUpdated)
-        {
-            return;
-        }
-        sceneUpdated = true;
         Application.LoadLevel(nextScene);
     }
 }

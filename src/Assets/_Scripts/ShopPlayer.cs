@@ -20,7 +20,6 @@ public class ShopPlayer : MonoBehaviour
     private void Start()
     {
         Direction = startDirection;
-        SwipeTurn = Vector2.zero;
     }
 
     private void Update()

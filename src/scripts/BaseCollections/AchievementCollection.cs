@@ -22,7 +22,7 @@ public class AchievementCollection : BaseCollection
 	public void Load()
 	{
 		AchievementCollection load = loadGeneric<AchievementCollection>();
-		if(load != null && load.Entries != null)
+		if(load != null)
 		{
 			Entries = load.Entries;
 		}

@@ -21,12 +21,6 @@ public class BaseCollection
 	protected void saveGeneric<T>()
 	{
 		string path = getPath(fileName + ".xml");
-		string folder = Path.GetDirectoryName(path);
-		if(!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
-		{
-			Directory.CreateDirectory(folder);
-		}
-
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
 		using(FileStream stream = new FileStream(path, FileMode.Create))
 		{
@@ -37,7 +31,7 @@ public class BaseCollection
 	/// <summary>
 	/// Reads the collection saved in this collection's file.
 	/// </summary>
-	/// <returns>The saved collection, or null when there is no (readable) file.</returns>
+	/// <returns>The saved collection, or null when there is no file.</returns>
 	protected T loadGeneric<T>() where T : class
 	{
 		string path = getPath(fileName + ".xml");
@@ -47,17 +41,9 @@ public class BaseCollection
 		}
 
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
-		try
+		using(FileStream stream = new FileStream(path, FileMode.Open))
 		{
-			using(FileStream stream = new FileStream(path, FileMode.Open))
-			{
-				return serializer.Deserialize(stream) as T;
-			}
-		}
-		catch(System.InvalidOperationException e)
-		{
-			Debug.LogWarning("Could not read " + path + ": " + e.Message);
-			return null;
+			return serializer.Deserialize(stream) as T;
 		}
 	}
 

@@ -34,7 +34,7 @@ public class AchievementControl : MonoBehaviour
         get
         {
             // a challenge does not update the achievements, so the flag of an earlier game does not count for it
-            if(NoticeBoardMessageManager.Instance != null && NoticeBoardMessageManager.Instance.PlayingChallenge)
+            if(NoticeBoardMessageManager.Instance.PlayingChallenge)
             {
                 return false;
             }

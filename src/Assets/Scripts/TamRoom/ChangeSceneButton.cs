@@ -16,15 +16,7 @@ public class ChangeSceneButton : SpriteButton
 
     protected override void OnButtonTouched()
     {
-        Scene scene = FindObjectOfType<Scene>();
-        if(scene != null)
-        {
-            scene.StartFadeOut(sceneToLoad);
-        }
-        else
-        {
-            Application.LoadLevel(sceneToLoad);
-        }
+        FindObjectOfType<Scene>().StartFadeOut(sceneToLoad);
     }
 
     #endregion Methods

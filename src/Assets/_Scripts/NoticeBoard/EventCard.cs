@@ -13,14 +13,14 @@ public class EventCard : SpriteButton {
 	public void Setup(GameEvent game)
 	{
 		gameEvent = game;
-		eventNameText.text = game != null ? game.EventName : string.Empty;
+		eventNameText.text = game.EventName;
 	}
 
 	protected override void OnButtonTouched ()
 	{
 		base.OnButtonTouched();
 
-		if(gameEvent != null && NoticeBoardControl.NBCamera.CameraTravelState == NoticeBoardCamera.TravelState.events)
+		if(NoticeBoardControl.NBCamera.CameraTravelState == NoticeBoardCamera.TravelState.events)
 		{
 			NoticeBoardControl.Control.GameFromEventsSection = true;
 			NoticeBoardMessageManager.Instance.StartMiniGameFromEventCard(gameEvent);

@@ -16,7 +16,7 @@ public class SpriteSet
 
 	public int SetLength
 	{
-		get { return sprites == null ? 0 : sprites.Length; }
+		get { return sprites.Length; }
 	}
 
 	public Sprite this[int index]

@@ -90,13 +90,13 @@ namespace UnityEngine
 			lastFrame = drawing;
 		}
 
-		internal static void Record(string kind, Rect rect, string text, Texture image, GUIStyle style)
+		internal static void Record(string kind, string text, Texture image, GUIStyle style)
 		{
 			drawing.Add(new Player.Drawing { Kind = kind, Text = text ?? "", Image = image != null ? image.name : "", Style = style != null ? style.name : "" });
 		}
-		internal static bool Pressed(Rect rect, string text, Texture image, GUIStyle style)
+		internal static bool Pressed(string text, Texture image, GUIStyle style)
 		{
-			Record("Button", rect, text, image, style);
+			Record("Button", text, image, style);
 			if (!enabled) return false;
 			string hit = clicksThisFrame.FirstOrDefault(c => (!string.IsNullOrEmpty(text) && c == text) || (image != null && c == image.name)
 				|| (string.IsNullOrEmpty(text) && style != null && c == style.name));
@@ -104,31 +104,29 @@ namespace UnityEngine
 			clicksThisFrame.Remove(hit);
 			return true;
 		}
-		public static bool Button(Rect position, string text) { return Pressed(position, text, null, skin.button); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, text, null, style); }
-		public static void Label(Rect position, string text) { Record("Label", position, text, null, skin.label); }
-		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, "", image, style); }
-		public static void Box(Rect position, string text) { Record("Box", position, text, null, skin.box); }
-		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, null, style); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", position, "", image, style); }
-		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, "", image, null); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", position, "", image, null); }
+		public static bool Button(Rect position, string text) { return Pressed(text, null, skin.button); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(text, null, style); }
+		public static void Label(Rect position, string text) { Record("Label", text, null, skin.label); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text, null, style); }
+		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", "", image, style); }
+		public static void Box(Rect position, string text) { Record("Box", text, null, skin.box); }
+		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", text, null, style); }
+		public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", "", image, style); }
+		public static void DrawTexture(Rect position, Texture image) { Record("Texture", "", image, null); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("Texture", "", image, null); }
 		public static void BeginGroup(Rect position) { }
 		public static void EndGroup() { }
 	}
 
 	public static class GUILayout
 	{
-		private static readonly Rect none = new Rect(0, 0, 0, 0);
-
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, GUI.skin.button); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(none, text, null, style); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed(none, "", image, GUI.skin.button); }
-		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, GUI.skin.label); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", none, text, null, style); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", none, "", image, GUI.skin.label); }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", none, text, null, style); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text, null, GUI.skin.button); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(text, null, style); }
+		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed("", image, GUI.skin.button); }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", text, null, GUI.skin.label); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", text, null, style); }
+		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", "", image, GUI.skin.label); }
+		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", text, null, style); }
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 		public static void BeginArea(Rect screenRect) { }

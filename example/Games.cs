@@ -3,8 +3,8 @@ using UnityEngine;
 
 public static class Games
 {
-	/// <summary>Where the notice board's posters come from (the safety corner's stand-in server).</summary>
-	public static string PosterHost = "http://posters.campus.example";
+	/// <summary>Where the notice board's posters come from (Opening.KeepDownloadsLocal leads it to this machine).</summary>
+	public const string PosterHost = "http://posters.campus.example";
 
 	public static GameEvent Make(string name, string scene, float length, params float[] capThresholds)
 	{

@@ -43,4 +43,11 @@ public static class Host
 		Player.Set(tutorial, "minigameDelayTime", tutorialDelay);
 		return tutorial;
 	}
+
+	/// <summary>The scene of the plainest timed mini-game (PlainGame), which finishes by itself after its length.</summary>
+	public static void PlainGameScene()
+	{
+		MiniGameBasics();
+		Player.Set(new GameObject("Game").AddComponent<PlainGame>(), "autoFinish", true);
+	}
 }

@@ -427,11 +427,7 @@ public class NoticeBoardTests
 	/// <summary>A game of the course started from the board, ended with that score (or left with Escape), back through the safety tips.</summary>
 	private static TextMesh PlayFromTheBoard(GameEvent game, float score, bool escape = false)
 	{
-		Player.RegisterScene(game.SceneToLoad, () =>
-		{
-			Host.MiniGameBasics();
-			Player.Set(new GameObject("Game").AddComponent<PlainGame>(), "autoFinish", true);
-		});
+		Player.RegisterScene(game.SceneToLoad, Host.PlainGameScene);
 		NoticeBoardMessageManager.Instance.QueueGameEvent(game);
 		Application.LoadLevel(game.SceneToLoad);
 		Player.Run(3);

@@ -150,11 +150,7 @@ public class RoomTests
 		PlayerPrefs.SetInt("Day", 3);
 		PlayerPrefs.SetInt("Hour", 23);
 		var game = Games.Make("Plain", "PlainGame", 1, 0, 10, 20);
-		Player.RegisterScene(game.SceneToLoad, () =>
-		{
-			Host.MiniGameBasics();
-			Player.Set(new GameObject("Game").AddComponent<PlainGame>(), "autoFinish", true);
-		});
+		Player.RegisterScene(game.SceneToLoad, Host.PlainGameScene);
 		Room.Enter().FadeIntoScene(game);
 
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "SafetyTips", 10f));

@@ -158,6 +158,20 @@ public class LongWalkHomeTests
 	}
 
 	[Fact]
+	public void YobsChaseTheStudentUntilTheLevelResets()
+	{
+		var yobs = Thing("Yobs", "Untagged", 3f, 1f);
+		yobs.AddComponent<LWHYobs>().transform.position = new Vector3(3.5f, 0, 0);
+		new GameObject("Yob", typeof(Animator)).transform.parent = yobs.transform;
+		Play(Games.Social[0], Car(), yobs);
+		var yob = Object.FindObjectOfType<LWHYobs>().GetComponentInChildren<Animator>();
+		Assert.True(Player.RunUntil(() => { SteerTo(-4.5f); return yob.GetBool("ChaseStudent"); }, 30f));
+		LWHManager.Instance.CurrentGameState = LWHMiniGameState.Resetting;
+		Player.Step();
+		Assert.False(yob.GetBool("ChaseStudent"));
+	}
+
+	[Fact]
 	public void WhenTheTimeRunsOutTheGameEnds()
 	{
 		Play(Games.Make("Long Walk Home", "LongWalkHome", 3, 0, 10, 20, 30, 40, 50), Car());

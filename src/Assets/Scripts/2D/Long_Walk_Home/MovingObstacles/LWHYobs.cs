@@ -37,8 +37,8 @@ public class LWHYobs : LWHMovingObstacle
 		Animator[] children = GetComponentsInChildren<Animator>();
 		for(int child = 0; child < children.Length; child++)
 		{
-			children[child].SetBool("ChasePlayer", false);
-			children[child].transform.eulerAngles = yobRotations[child];
+			children[child].SetBool("ChaseStudent", false);
+			children[child].transform.localEulerAngles = yobRotations[child];
 		}
 	}
 

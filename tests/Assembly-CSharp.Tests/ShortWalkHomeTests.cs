@@ -187,14 +187,14 @@ public class ShortWalkHomeTests
 
 	/// <summary>
 	/// A frame of the walk as a player plays it: taps the phone when it rings, the headphones when they flash (if the
-	/// player takes them off) and the gate of a shortcut in view. The skin's animator plays the headphones coming off.
+	/// player takes them off) and the gate of a shortcut in view, shut or not. The skin's animator plays the headphones coming off.
 	/// </summary>
 	static void Walk(bool takeOffHeadphones, bool answerPhone = true, bool shutGate = true)
 	{
 		var skin = Object.FindObjectOfType<SWHStudent>().transform.Find("Custom Student/Skin").GetComponent<Animator>();
 		Player.SetAnimatorState(skin, skin.GetBool("RemovingHeadphones") ? "FinishedRemovingHeadphones" : "Walking");
 		var states = Game.CurrentPlayerState;
-		var gate = Object.FindObjectsOfType<SWHShortcut>().FirstOrDefault(g => g.renderer.isVisible && !(bool)Player.Get(g, "closedGate"));
+		var gate = Object.FindObjectsOfType<SWHShortcut>().FirstOrDefault(g => g.renderer.isVisible);
 		if (answerPhone && states.Contains(SWHPlayerStates.BeingRung)) Player.TapWorld(Phone);
 		else if (takeOffHeadphones && new[] { SWHPlayerStates.ApproachingAlley, SWHPlayerStates.ApproachingCrossing, SWHPlayerStates.FollowedByRandomMugger }.Any(states.Contains)) Player.TapWorld(Headphones);
 		else if (shutGate && gate != null) Player.TapWorld(gate.transform.position);

@@ -50,7 +50,7 @@ public class SWHShortcut : MonoBehaviour
             {
                 mousePressedOnCollider = isMouseInCollider();
             }
-            else if (Input.GetMouseButtonUp(0) && mousePressedOnCollider && isMouseInCollider())
+            else if (!closedGate && Input.GetMouseButtonUp(0) && mousePressedOnCollider && isMouseInCollider())
             {
                 if (!SWHManager.Instance.HeadphoneRect.Contains( Utility.GetScaledMousePosition()))
                 {

@@ -35,7 +35,8 @@ public class SWHCrossingRoad : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if (spriteRenderer.isVisible && SWHManager.Instance.CurrentPlayerState.Contains(SWHPlayerStates.FailedCrossing)) {
+        if (spriteRenderer.isVisible && SWHManager.Instance.CurrentPlayerState.Contains(SWHPlayerStates.FailedCrossing) && carChangeTimer < carChangeLimit) {
+                carChangeTimer += Time.deltaTime;
                 carTransform.position += ((carTargetPosition - carStartPosition)) * Time.deltaTime / carChangeLimit;
 
                 carTransform.localScale += (new Vector3(1, 1, 1)) * (1 - carStartScale) * Time.deltaTime / carChangeLimit;

@@ -11,13 +11,13 @@ public class LWHChunk : MonoBehaviour
 
 	void Start()
 	{
-		if(ConditionsMet == null)
+		if(ConditionsMet == null || ConditionsMet.Length == 0)
 		{
 			ConditionsMet    = new ChunkConditions[1];
 			ConditionsMet[0] = ChunkConditions.General;
 		}
 
-		if(ConditionsRequired == null)
+		if(ConditionsRequired == null || ConditionsRequired.Length == 0)
 		{
 			ConditionsRequired = new ChunkConditions[1];
 			ConditionsRequired[0] = ChunkConditions.General;

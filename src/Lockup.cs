@@ -109,7 +109,7 @@ public class Lockup : TimedMiniGame
             ga.setDefaultState();
         }
 
-        theifChangePercentagePerObjective = 100 / numberOfObjectives;
+        theifChangePercentagePerObjective = 100f / objectivesInScene.Count;
 
 		theifChance = 100;
 

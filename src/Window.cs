@@ -41,7 +41,7 @@ public class Window : GameObjective {
 
 			float y = touch.DeltaTouchPosition.y;
 
-			y = Mathf.Clamp(y, -openAmount, cachePos.y + maxOpenPositionY);
+			y = Mathf.Clamp(y, -openAmount, maxOpenPositionY);
 
 			y *= Time.deltaTime * slideSpeed;
 		

@@ -67,7 +67,7 @@ public class TurnNode : MonoBehaviour {
 
     private void OnTriggerStay2D(Collider2D collider)
     {
-        if (player && player.SwipeTurn != Vector2.zero && !passedCenterOfNode(player))
+        if (player && collider.transform == player.transform && player.SwipeTurn != Vector2.zero && !passedCenterOfNode(player))
         {
             playerEnterNode(player);
         }
@@ -161,7 +161,7 @@ public class TurnNode : MonoBehaviour {
             List<Vector2> tempDirections = new List<Vector2>();
             tempDirections.AddRange(directions);
             //cannot continue from where we currently came from
-            if (tempDirections.Contains(-currentDirection))
+            if (tempDirections.Contains(-currentDirection) && tempDirections.Count > 1)
             {
                 tempDirections.Remove(-currentDirection);
             }

@@ -237,9 +237,9 @@ public class Caller : MonoBehaviour
                 GUI.DrawTexture(timerHandRect, TimerHand);
             }
         }
-        catch
+        catch (System.Exception ex)
         {
-
+            Debug.LogError(ex);
         }
 
         GUI.matrix = Matrix4x4.identity;
@@ -398,7 +398,7 @@ public class Caller : MonoBehaviour
         }
         else
         {
-            return ANDConditionMet || ORConditionMet;
+            return (ANDConditionMet && db.ANDPrerequisiteBranches.Count > 0) || (ORConditionMet && db.ORPrerequisiteBranches.Count > 0);
         }
     }
 

@@ -75,7 +75,10 @@ public class KnockKnock : TimedMiniGame
         if (currentBackground != null)
         {
             GUI.DrawTexture(BGRect, currentBackground);
-            GUI.DrawTexture(BGRect, caller.callerPortrait);
+            if (caller.callerPortrait != null)
+            {
+                GUI.DrawTexture(BGRect, caller.callerPortrait);
+            }
             GUI.DrawTexture(BGRect, currentDoorTex);
         }
         if (MiniGame.CurrentState != default(MiniGame.State))

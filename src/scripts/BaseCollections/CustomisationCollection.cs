@@ -102,12 +102,11 @@ public class CustomisationCollection : BaseCollection
 		CustomisationItem itemToUnlock = new CustomisationItem();
 		bool unlocked = false;
 		int size = 4;
-		int i = 0;
+		int i = Random.Range(0, size);
 		int doLoop = 0;
 		int doLoopLimit = 10;
 		while(!unlocked)
 		{	
-			i = Random.Range(0, size);
 			switch(i)
 			{
 				case(0):	itemToUnlock = getRandomLockedItem (ref HairGroup.ItemsInGroup);		break;
@@ -128,7 +127,7 @@ public class CustomisationCollection : BaseCollection
 					i++;
 					if(i >= size)
 					{
-						unlocked = true;
+						return new KeyValuePair<string, Color>(string.Empty, Color.white);
 					}
 				}
 				else if(doLoop == doLoopLimit)

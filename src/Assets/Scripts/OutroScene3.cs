@@ -62,7 +62,7 @@ public class OutroScene3 : IntroBaseScene {
         for (int i = 0; i < balloons.Length; i ++ )
         {
             Vector3 bob =  (bobbingBalloons[i].StartPosition - bobbingBalloons[i].LowestPosition) * Time.deltaTime;
-            bob.y *= bobbingBalloons[i].BobUp ? 1 : -1;
+            bob *= bobbingBalloons[i].BobUp ? 1 : -1;
             balloons[i].position += bob;
             if (balloons[i].position.y >= balloonTopLimit.y)
             {

@@ -141,7 +141,7 @@ public class TamPlayerRoom : Scene
 
                 for(int i = 0; i < backgroundMusics.Length; i++)
                 {
-                    if(!backgroundMusics[i].IsPlaying())
+                    if(!backgroundMusics[i].IsPlaying() && backgroundMusics[i] != backgroundMusic)
                     {
                         Destroy(backgroundMusics[i].gameObject);
                     }
@@ -149,6 +149,10 @@ public class TamPlayerRoom : Scene
                     {
                         backgroundMusic = backgroundMusics[i];
                     }
+                }
+                if(!backgroundMusic.IsPlaying())
+                {
+                    backgroundMusic.FadeMusicIn();
                 }
             }
         }

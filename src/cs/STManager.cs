@@ -89,7 +89,6 @@ public class STManager : Scene {
 		currentScreenPointer++;
 		if (currentScreenPointer >= screenGOs.Length) {
 			currentScreenPointer = screenGOs.Length - 1;
-			FadeToNextScreen();
 			return true;
 		}
 		STNewUnlocks stnu = screenGOs [currentScreenPointer].GetComponent<STNewUnlocks>();

@@ -720,7 +720,7 @@ public class NewCustomisationRoom : MonoBehaviour {
 					usingHair = !usingHair;
 					Color tempColor = currentlySelectedItem.GetComponent<SpriteRenderer>().color;
 					currentlySelectedItem.GetComponent<SpriteRenderer>().color = priorHeadColor;
-					if (currentlySelectedItem.GetComponent<SpriteRenderer>().name.Contains("(Cos)")) {
+					if (currentlySelectedItem.GetComponent<SpriteRenderer>().sprite.name.Contains("(Cos)")) {
 						currentlySelectedItem.GetComponent<SpriteRenderer>().color = new Color(1f, 1f,1f, priorHeadColor.a);
 					}
 					priorHeadColor = tempColor;
@@ -742,7 +742,7 @@ public class NewCustomisationRoom : MonoBehaviour {
 					Color tempColor = currentlySelectedItem.GetComponent<SpriteRenderer>().color;
 					currentlySelectedItem.GetComponent<SpriteRenderer>().color = priorHeadColor;
 					priorHeadColor = tempColor;
-					if (currentlySelectedItem.GetComponent<SpriteRenderer>().name.Contains("(Cos)")) {
+					if (currentlySelectedItem.GetComponent<SpriteRenderer>().sprite.name.Contains("(Cos)")) {
 						currentlySelectedItem.GetComponent<SpriteRenderer>().color = new Color(1f, 1f,1f, priorHeadColor.a);
 					}
 					usingHair = !usingHair;

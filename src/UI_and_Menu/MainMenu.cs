@@ -348,6 +348,7 @@ public class MainMenu : Scene
         if(Input.GetMouseButton(0))
         {
             Vector3 mPos = Input.mousePosition;
+            mPos.y = Screen.height - mPos.y;
             mPos = inverseScalingMatrix.MultiplyVector(mPos);
           if(swipeArea.Contains(mPos))
           {

@@ -250,7 +250,7 @@ public class CustomisationCollection : BaseCollection
 
 		if(itemsToLockChooseFrom.Count == 0)
 		{
-			return new CustomisationColor();
+			return new CustomisationColor { ColorForItem = Color.white };
 		}
 
 		int itemToChooseIndex = Random.Range(0,itemsToLockChooseFrom.Count);

@@ -371,6 +371,10 @@ public class NoticeBoardTests
 		Assert.Equal(NoticeBoardScene.Levels[0], NoticeBoardMessageManager.Instance.QueuedGameEvents);
 		Assert.Equal(new[] { "Challenge 1", "Party Door", "Whack-a-Sheep", "Cloud Ninja", "10", "13", "11" },
 			new[] { "Challenge Title", "Challenge Game 1", "Challenge Game 2", "Challenge Game 3", "Challenge Highscore 1", "Challenge Highscore 2", "Challenge Highscore 3" }.Select(t => NoticeBoardScene.Text(t).text));
+		Touch("Help");
+		Assert.False(NoticeBoardScene.Text("Challenge Title").gameObject.activeInHierarchy);
+		Touch("Help");
+		Assert.True(NoticeBoardScene.Text("Challenge Title").gameObject.activeInHierarchy);
 		Touch("Play");
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == "PartyDoor", 2f));
 		NoErrors();

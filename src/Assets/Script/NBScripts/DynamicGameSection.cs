@@ -134,6 +134,7 @@ public class DynamicGameSection : MonoBehaviour {
 			break;
 		case GameInfoStates.HowToPlay:
 			gameOverviewGO.SetActive(false);
+			challengeOverviewGO.SetActive(false);
 			howToPlayGO.SetActive(true);
 			examsGO.SetActive(false);
 
@@ -157,6 +158,7 @@ public class DynamicGameSection : MonoBehaviour {
 			break;
 		case GameInfoStates.Exam:
 			gameOverviewGO.SetActive(false);
+			challengeOverviewGO.SetActive(false);
 			howToPlayGO.SetActive(false);
 			examsGO.SetActive(true);
 		

@@ -218,7 +218,7 @@ public static class NoticeBoardScene
 
 		// safety corner
 		var safety = new GameObject("SafetyInfo").AddComponent<SafetyInfo>();
-		foreach (var (field, w, h, x, y) in new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 400, 600, -1.5f, 2.25f) })
+		foreach (var (field, w, h, x, y) in new[] { ("smallPoster1", 200, 300, -7f, 3.5f), ("smallPoster2", 200, 300, -7f, 1f), ("largePoster", 200, 250, -1.5f, 2.25f) })
 		{
 			var poster = Go(field, safety.transform, new Vector3(x, y)).AddComponent<SpriteRenderer>();
 			poster.sprite = Player.BlankSprite("Placeholder " + field, w, h);

@@ -83,7 +83,7 @@ public class SafetyCornerTests : IClassFixture<SafetyFeedServer>
 		Opening.KeepDownloadsLocal(server.Url);
 		OpenSafetyView(true, () => NoticeBoardMessageManager.Instance.SmallPoster1 && NoticeBoardMessageManager.Instance.SmallPoster2 && NoticeBoardMessageManager.Instance.LargePoster1);
 
-		foreach (var (field, name, width, height) in new[] { ("smallPoster1", "SpritePoster1", 200, 300), ("smallPoster2", "SpritePoster2", 200, 300), ("largePoster", "LargePoster1", 400, 600) })
+		foreach (var (field, name, width, height) in new[] { ("smallPoster1", "SpritePoster1", 200, 300), ("smallPoster2", "SpritePoster2", 200, 300), ("largePoster", "LargePoster1", 200, 250) })
 		{
 			var poster = (SpriteRenderer)NoticeBoardScene.Named[field];
 			Assert.Equal(name, poster.sprite.name);

@@ -53,6 +53,7 @@ public class SafetyInfo : MonoBehaviour
 
         if (sprite.texture.width == renderer.sprite.texture.width && sprite.texture.height == renderer.sprite.texture.height)
         {
+            renderer.sprite = sprite;
             return;
         }
 

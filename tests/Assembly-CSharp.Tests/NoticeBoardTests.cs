@@ -289,10 +289,12 @@ public class NoticeBoardTests
 		TamControl.Achievements.LoadAchievements();
 		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
 
-		var cards = Object.FindObjectsOfType<SpriteButton>().Where(c => c is GameLevelData || c is GameChallenge).OrderByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x).ToArray();
+		SpriteButton[] Cards() => Object.FindObjectsOfType<SpriteButton>().Where(c => c is GameLevelData || c is GameChallenge).OrderByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x).ToArray();
+		bool Locked(SpriteButton c) => c is GameChallenge ch ? ch.IsLocked : ((GameLevelData)c).IsLocked;
+		var cards = Cards();
 		Assert.Equal(new[] { "Party Door", "Whack-a-Sheep", "Cloud Ninja", "Challenge 1", "Cooking", "Lock-up", "Knock Knock", "Challenge 2" }, cards.Select(c => c.GetComponentInChildren<TextMesh>().text));
 		Assert.Equal(new[] { 3, 1, 5, 2, 4, 0, 0, 0 }, cards.Select(CapsShown));
-		Assert.Equal(new[] { false, false, false, false, false, false, true, true }, cards.Select(c => c is GameChallenge ch ? ch.IsLocked : ((GameLevelData)c).IsLocked));
+		Assert.Equal(new[] { false, false, false, false, false, false, true, true }, cards.Select(Locked));
 		var next = cards[5].GetComponent<SpriteRenderer>();
 		var alphas = Enumerable.Range(0, 40).Select(i => { Player.Step(); return next.color.a; }).ToArray();
 		Assert.True(alphas.Min() < 0.5f && alphas.Max() > 0.9f);
@@ -300,6 +302,11 @@ public class NoticeBoardTests
 		float stopped = next.color.a;
 		Player.RunFor(0.5f);
 		Assert.Equal(stopped, next.color.a);
+		// caps for a game of the second level (Cooking, played from the room) unlock no card of the first
+		foreach (var name in new[] { "PartyDoor", "WhackASheep", "CloudNinja", "Challenge 1" })
+			TamControl.Achievements.GetEntry(name).HighestRating = 0;
+		NoticeBoardScene.Load(NoticeBoardCamera.TravelState.stats);
+		Assert.Equal(new[] { false, true, true, true }, Cards().Take(4).Select(Locked));
 		NoErrors();
 	}
 

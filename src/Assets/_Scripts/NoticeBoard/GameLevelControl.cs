@@ -66,21 +66,21 @@ public class GameLevelControl : MonoBehaviour {
 	{
 	}
 
-	public void UnlockNextEvent()
+	public void UnlockNextEvent(int levelIndex)
 	{
-		GameLevel level = gameLevels[currentLevelIndex];
+		GameLevel level = gameLevels[levelIndex];
 		
 		level.CurrentGameIndex++;
 
 
 		//we looked at all the events, look for the challenge and unlock that
-		if(gameLevels[currentLevelIndex].CurrentGameIndex == gameLevels[currentLevelIndex].LevelGames.Length)
+		if(gameLevels[levelIndex].CurrentGameIndex == gameLevels[levelIndex].LevelGames.Length)
 		{
-			gameLevels[currentLevelIndex].LevelChallenge.SetLocked(false);
+			gameLevels[levelIndex].LevelChallenge.SetLocked(false);
 		}
 		else
 		{
-			GetGameFromLevel(currentLevelIndex, level.CurrentGameIndex).SetLocked(false);
+			GetGameFromLevel(levelIndex, level.CurrentGameIndex).SetLocked(false);
 		}
 
 	}
@@ -169,7 +169,7 @@ public class GameLevelControl : MonoBehaviour {
 			}
 
 			//Set the data of the level
-			TotalGradCaps += currentData.InitializeGameData(this,level.LevelGames[gm]);
+			TotalGradCaps += currentData.InitializeGameData(this,level.LevelGames[gm],levelIndex);
 			//unlock the first video
 			if(levelIndex == 0 && gm == 0)
 			{

@@ -85,7 +85,7 @@ public class GameLevelData : SpriteButton {
 		}
 	}
 
-	public int InitializeGameData(GameLevelControl levelControl, GameEvent data)
+	public int InitializeGameData(GameLevelControl levelControl, GameEvent data, int levelIndex)
 	{
 		gameLevelControl = levelControl;
 
@@ -107,7 +107,7 @@ public class GameLevelData : SpriteButton {
 
 		if(gameEvent.GradCapScore >= 1)
 		{
-			gameLevelControl.UnlockNextEvent();
+			gameLevelControl.UnlockNextEvent(levelIndex);
 		}
 
 		UpdateGradCaps();

@@ -295,6 +295,7 @@ public class NoticeBoardTests
 		Assert.Equal(new[] { "Party Door", "Whack-a-Sheep", "Cloud Ninja", "Challenge 1", "Cooking", "Lock-up", "Knock Knock", "Challenge 2" }, cards.Select(c => c.GetComponentInChildren<TextMesh>().text));
 		Assert.Equal(new[] { 3, 1, 5, 2, 4, 0, 0, 0 }, cards.Select(CapsShown));
 		Assert.Equal(new[] { false, false, false, false, false, false, true, true }, cards.Select(Locked));
+		Assert.True(((GameChallenge)cards[3]).Completed);
 		var next = cards[5].GetComponent<SpriteRenderer>();
 		var alphas = Enumerable.Range(0, 40).Select(i => { Player.Step(); return next.color.a; }).ToArray();
 		Assert.True(alphas.Min() < 0.5f && alphas.Max() > 0.9f);

@@ -121,7 +121,7 @@ public class GameChallenge : SpriteButton {
 		private set;
 	}
 
-    public bool Completed { get { return GradCapScore == PASS_CAP_SCORE; } }
+    public bool Completed { get { return GradCapScore >= PASS_CAP_SCORE; } }
 
 	public bool IsLocked {
 		get;

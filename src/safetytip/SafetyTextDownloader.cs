@@ -35,7 +35,10 @@ public class SafetyTextDownloader : MonoBehaviour
 			yield return null;
 		}
 		
-		DownloadedMessage = wwwTextDownload.text;
+		if(wwwTextDownload.error == null)
+		{
+			DownloadedMessage = wwwTextDownload.text;
+		}
 		DownloadingMessage = false;
 	}
 

@@ -75,7 +75,7 @@ public class NoticeBoardMessageManager : MonoBehaviour
 	/// </summary>
     public void StartMiniGame(GameEvent game)
     {
-        prepNoticeBoardForGame();
+        QueueGameEvent(game);
 
         Application.LoadLevel("NoticeBoard");        
 	}

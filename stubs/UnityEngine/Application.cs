@@ -155,7 +155,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A real HTTP GET, run in the background; the host's HostMap can send a URL's scheme and host elsewhere.</summary>
-	public class WWW
+	public class WWW : System.IDisposable
 	{
 		private readonly System.Threading.Tasks.Task<(byte[] data, string error)> request;
 		public string url { get; private set; }
@@ -191,5 +191,7 @@ namespace UnityEngine
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return Texture2D.FromPng(bytes, url); } }
 		private (byte[] data, string error) Wait() { request.Wait(); return request.Result; }
+		/// <summary>Unity releases the download's native buffers here; the stand-in has none to release.</summary>
+		public void Dispose() { }
 	}
 }

@@ -22,6 +22,7 @@ public class SetTextureFromURL : MonoBehaviour
         Debug.Log(pivotPoint);
 
         renderer.sprite = sprite;
+        www.Dispose();
     }
 
 

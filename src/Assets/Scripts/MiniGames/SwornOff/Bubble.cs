@@ -182,7 +182,7 @@ public class Bubble : BubbleBase
 			}
 
 			//Now we refactor the position of each bubble to our orginal position of touch...
-			Vector2 pos = (Vector2)transform.position;
+			Vector2 pos = splitPosition;
 			pos.x += initialVelocity.x;
 
 			Vector2 dir = new Vector2(transform.position.x, transform.position.y) - previousPosition;

@@ -167,7 +167,7 @@ public class CloudNinja : MiniGame
         for (int i = 0; i < hits.Length; i++)
         {
             BubbleBase bubble = hits[i].collider.GetComponent<BubbleBase>();
-            if (bubble.CheckTouch(previousSwipePosition, startPosition))
+            if (bubble.CheckTouch(startPosition, endPosition))
             {
                 KillBubble(bubble);
             }

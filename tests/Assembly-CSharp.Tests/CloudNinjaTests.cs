@@ -110,14 +110,14 @@ public class CloudNinjaTests
 		return found;
 	}
 
-	/// <summary>A quick swipe up through where the bubble is as the finger crosses it.</summary>
-	private static void SwipeThrough(BubbleBase bubble, int frames = 2)
+	/// <summary>A quick swipe up through (or from below to, or from) where the bubble is as the finger crosses it.</summary>
+	private static void SwipeThrough(BubbleBase bubble, int frames = 2, float below = 150, float above = 150)
 	{
 		Vector3 before = bubble.transform.position;
 		Player.Step();
 		Vector3 now = bubble.transform.position;
 		Vector2 at = Camera.main.WorldToScreenPoint(now + (now - before) * 1.5f);
-		Player.Swipe(at - new Vector2(0, 150), at + new Vector2(0, 150), frames);
+		Player.Swipe(at - new Vector2(0, below), at + new Vector2(0, above), frames);
 	}
 
 	[Fact]
@@ -172,11 +172,13 @@ public class CloudNinjaTests
 		Assert.Equal(GreyScore + SplitScore, MiniGame.miniGame.Score);
 
 		Assert.True(Player.RunUntil(() => grey.gameObject.activeSelf, 30f));
-		SwipeThrough(grey, 1);
+		SwipeThrough(grey, 1, 300, 0);
 		Assert.True(grey.gameObject.activeSelf);
-		SwipeThrough(grey, 1);
+		SwipeThrough(grey, 1, 0, 20);
 		Assert.False(grey.gameObject.activeSelf);
 		Assert.Equal(2 * GreyScore + SplitScore, MiniGame.miniGame.Score);
+		// The pieces fly off from where the two strokes touched the bubble, not from where the first began
+		Assert.All((SplitBubble[])Player.Get(grey, "splitBubbles"), p => Assert.InRange(p.transform.position.y - grey.transform.position.y, -0.6f, 0.6f));
 	}
 
 	[Fact]

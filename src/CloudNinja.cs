@@ -182,6 +182,9 @@ public class CloudNinja : MiniGame
             {
                 penaltyTexts[i].transform.position = screenPosition;
                 penaltyTexts[i].color = Color.red;
+                Color penaltyColor = penaltyTexts[i].renderer.material.color;
+                penaltyColor.a = 1;
+                penaltyTexts[i].renderer.material.color = penaltyColor;
                 penaltyTexts[i].text = "-LIFE";
                 penaltyTexts[i].gameObject.SetActive(true);
                 break;

@@ -147,13 +147,18 @@ public class CloudNinjaTests
 	public void SwipingAWhiteBubbleCostsALifeAndScoresNothing()
 	{
 		Start(3);
-		var white = Flying<Bubble>(b => b.IsPositiveBubble);
+		var white = Flying<Bubble>(b => b.IsPositiveBubble && b.transform.position.y > 2);
 		SwipeThrough(white);
 		Assert.Equal(2, Lives());
 		Assert.Equal(0, MiniGame.miniGame.Score);
-		Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.text == "-LIFE" && t.color == Color.red);
+		var penalty = Object.FindObjectsOfType<TextMesh>().Single(t => t.text == "-LIFE" && t.color == Color.red);
 		Player.RunFor(0.3f);
 		Assert.Equal(new Color(0.4f, 0.4f, 0.4f, 0.8f), GameObject.Find("LifeCloud2").GetComponent<SpriteRenderer>().color);
+		// Once faded and gone, the same text shows in full for the next white bubble
+		Assert.True(Player.RunUntil(() => !penalty.gameObject.activeSelf, 10f));
+		SwipeThrough(Flying<Bubble>(b => b.IsPositiveBubble));
+		Assert.True(penalty.gameObject.activeSelf);
+		Assert.InRange(penalty.renderer.material.color.a, 0.95f, 1f);
 	}
 
 	[Fact]

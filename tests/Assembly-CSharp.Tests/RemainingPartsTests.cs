@@ -112,6 +112,18 @@ public class RemainingPartsTests
 		Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Crate(Clone)");
 		Player.RunFor(2.2f);
 		Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Crate(Clone)"));
+		// With a 50% spread each wait stays between half and one and a half of the base time
+		var control = Object.FindObjectOfType<TimedSpawnControl>();
+		Player.Set(control, "useSpread", true);
+		Player.Set(control, "percentSpread", 50f);
+		Player.Set(control, "minimumTime", 0.1f);
+		Player.Set(control, "maximumTime", 10f);
+		for (int i = 0, n = 3; i < 20; i++, n++)
+		{
+			float from = Time.time;
+			Assert.True(Player.RunUntil(() => Object.FindObjectsOfType<Transform>().Count(t => t.name == "Crate(Clone)") > n, 2f));
+			Assert.InRange(Time.time - from, 0.45f, 1.55f);
+		}
 	}
 
 	[Fact]

@@ -52,7 +52,7 @@ public class TimedSpawnControl : MonoBehaviour {
 		if(useSpread){
 	
 			float percent = percentSpread / 100f;
-			newTime = timeThisTime += Random.Range((-timeThisTime)*percent, (timeThisTime)*percent);
+			newTime = timeThisTime + Random.Range((-timeThisTime)*percent, (timeThisTime)*percent);
 		}
 		else{
 			newTime = currentTime;

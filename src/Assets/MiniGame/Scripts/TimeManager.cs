@@ -21,6 +21,9 @@ public class TimeManager : MonoBehaviour {
 			if(newHour == 0){
 				newHour = 12;
 			}
+			else if(newHour == 12){
+				newHour = 24;
+			}
 			if(newHour > 12){
 				newHour -= 12;
 				timeOfDay = TimeOfDay.pm;

@@ -95,6 +95,7 @@ public class Food : MonoBehaviour
             || transform.position.x <= -20 || transform.position.x >= 20)
         {
             Reset();
+            return;
         }
 
         if (beingRemoved)

@@ -193,7 +193,7 @@ public class Food : MonoBehaviour
 
     public void SetSelected(bool value)
     {
-        isSelected = !isSelected;
+        isSelected = value;
     }
 
     public void Grab()

@@ -257,6 +257,7 @@ public class CookingGame : TimedMiniGame
             {
                 selectedIngredients[i].GetComponent<Food>().SetSelected(false);
                 selectedIngredients.RemoveAt(i);
+                --i;
             }
         }
 

@@ -160,6 +160,7 @@ public class CookingGame : TimedMiniGame
             {
                 Instantiate(comboSFX);
                 listSmokeSFXs.RemoveAt(i);
+                i--;
             }
         }
         #endregion

@@ -290,8 +290,8 @@ public class SpawnControl : MonoBehaviour
             defaultChance -= baseValue;
             defaultChance += diminishValue;
 
-            // Reset a negative spawn chance to the minimum
-            if (defaultChance < 0)
+            // Raise a spawn chance below the minimum to the minimum
+            if (defaultChance < MIN_SPAWN_CHANCE)
             {
                 defaultChance = MIN_SPAWN_CHANCE;
             }

@@ -129,6 +129,7 @@ public class StartEndMessage : MonoBehaviour
 		color.a = 0;
 		state = MessageState.start;
 		transform.position = startPosCache;
+		upAmount = 0;
 	}
 	
 	public void OnFinish()

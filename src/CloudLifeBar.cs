@@ -43,14 +43,14 @@ public class CloudLifeBar : MonoBehaviour
         {
             lowLifeTimer.Tick(true);
             float timerPos = lowLifeTimer.GetDecimalPercentage();
-            float timerMid = lowLifeTimer.TimerLength / 2;
+            float timerMid = 0.5f;
             Color cloudColor = cloudLifeSprites[2].color;
             Color fromColor = new Color (0.8f, 0.8f, 0.8f, 0.8f);
             float lerpVal = 0.0f;
 
             if (timerPos >= timerMid)
             {
-                lerpVal = 0.5f - (timerPos - 0.5f);
+                lerpVal = (1.0f - timerPos) / 0.5f;
             }
             else
             {

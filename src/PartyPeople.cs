@@ -118,6 +118,8 @@ public class PartyPeople : TimedMiniGame {
             foreach (Touch t in Input.touches)
             {
                 n++;
+                if (n >= touchPositions.Length)
+                    break;
 				touchPositions[n].transform.position = new Vector2(Camera.main.ScreenToWorldPoint(new Vector3(t.position.x, t.position.y)).x, Camera.main.ScreenToWorldPoint(new Vector3(t.position.x, t.position.y)).y);
 
                 touchPositions[n].fingerID = t.fingerId;

@@ -85,14 +85,13 @@ public class MenuNinja : MonoBehaviour
                 {
                     nearest = score;
                     result = i;
-                    break;
                 }
             }
         }
 
         if (result != -1)
         {
-            jumpForce = score * 60.0f;
+            jumpForce = nearest * 60.0f;
 
             JumpToBlock();
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Vector2 offset;
 		public Vector2 center { get { return offset; } set { offset = value; } }
-		public Bounds bounds { get { return new Bounds(WorldCenter, (Vector3)(Extents * 2f)); } }
+		public Bounds bounds { get { return new Bounds(WorldCenter, Extents * 2f); } }
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 		internal Vector2 WorldCenter { get { return transform.TransformPoint(offset); } }
 		internal abstract Vector2 Extents { get; }

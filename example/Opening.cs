@@ -20,7 +20,7 @@ public static class Opening
 	public static void KeepDownloadsLocal(string server)
 	{
 		Player.HostMap["https://news.campus.example/safetyapp"] = server;
-		Player.HostMap["http://posters.campus.example"] = server;
+		Player.HostMap[Games.PosterHost] = server;
 	}
 
 	public static GameObject MainCamera()

@@ -22,7 +22,6 @@ public class SplashScreen : MonoBehaviour
 
     private void Start()
     {
-        Vector2 devSize = Utility.DevScreenSize;
         logoRectangle = new Rect(Utility.ScreenDifference.x / 2, Utility.ScreenDifference.y / 2,
                                  Utility.DevScreenSize.x - Utility.ScreenDifference.x,
                                  Utility.DevScreenSize.y - Utility.ScreenDifference.y);

@@ -262,7 +262,7 @@ public class NoticeBoardCamera : MonoBehaviour {
 	}
 
 
-	void lerpToPoint(Vector3 gameInfoLocation, bool zoomingIn)
+	void lerpToPoint(Vector3 location, bool zoomingIn)
 	{
 		float targetSize = zoomOrthoSize;
 		if(!zoomingIn)
@@ -270,11 +270,11 @@ public class NoticeBoardCamera : MonoBehaviour {
 			targetSize = maxOrthoSize;
 		}
 
-		transform.position = Vector3.Lerp(transform.position, gameInfoLocation, Time.smoothDeltaTime * autoMoveSpeed);
+		transform.position = Vector3.Lerp(transform.position, location, Time.smoothDeltaTime * autoMoveSpeed);
 		
 		camera.orthographicSize = Mathf.Lerp(camera.orthographicSize,targetSize,Time.smoothDeltaTime * autoZoomSpeed);
 		
-		checkDistance(gameInfoLocation, targetSize);
+		checkDistance(location, targetSize);
 	}
 	
 	void checkDistance(Vector3 finalPos, float targetOrthoSize)

@@ -59,19 +59,19 @@ public class NoticeBoardControl : Scene {
 		GameInfoSection = dynamicGameInfo;
 
         BackgroundMusic[] music = GameObject.FindObjectsOfType<BackgroundMusic>();
-        int numberCount = 0;
+        int noticeBoardMusicCount = 0;
         if (music.Length > 1){
             for (int i = 0; i < music.Length; i++)
             {
 
                 if (music[i].name.Contains("Noticeboard"))
                 {
-                    numberCount++;
+                    noticeBoardMusicCount++;
                 }
             }
 
             //if there are more than one music... but only one is notice board
-            if (numberCount == 1)
+            if (noticeBoardMusicCount == 1)
             {
                 for (int i = 0; i < music.Length; i++)
                 {

@@ -76,8 +76,8 @@ public class STNewUnlocks : MonoBehaviour {
 		if (gameunlock.Key == string.Empty) {
 			return false;
 		}
-		string x = "Customised Student/Student Room/Idle/Idle 1/";
-			HeadItemRenderer.sprite = Resources.Load<Sprite>(x + gameunlock.Key.Replace("_0", string.Empty));
+		string itemPath = "Customised Student/Student Room/Idle/Idle 1/";
+			HeadItemRenderer.sprite = Resources.Load<Sprite>(itemPath + gameunlock.Key.Replace("_0", string.Empty));
 		if (HeadItemRenderer != null) {
 			HeadItemRenderer.color = gameunlock.Value;
 		}
@@ -100,7 +100,7 @@ public class STNewUnlocks : MonoBehaviour {
 		if (costumePairs == null || costumePairs.Length == 0 ) {
 			return false;
 		}
-		string x = "Customised Student/Student Room/Idle/Idle 1/";
+		string itemPath = "Customised Student/Student Room/Idle/Idle 1/";
 		for(int i = 0; i < costumePairs.Length; i++)
 		{
 			if(costumePairs[i].Value == string.Empty)
@@ -123,13 +123,13 @@ public class STNewUnlocks : MonoBehaviour {
 				switch(costumePairs[i].Key)
 				{
 				case "Head":
-					HeadItemRenderer.sprite = Resources.Load<Sprite>(x + costumePairs[i].Value.Replace("_0", string.Empty));
+					HeadItemRenderer.sprite = Resources.Load<Sprite>(itemPath + costumePairs[i].Value.Replace("_0", string.Empty));
 					break;
 				case "Top":
-					TopItemRenderer.sprite = Resources.Load<Sprite>(x + costumePairs[i].Value.Replace("_0", string.Empty));
+					TopItemRenderer.sprite = Resources.Load<Sprite>(itemPath + costumePairs[i].Value.Replace("_0", string.Empty));
 					break;
 				case "Bottom":
-					BottomItemRenderer.sprite = Resources.Load<Sprite>(x + costumePairs[i].Value.Replace("_0", string.Empty));
+					BottomItemRenderer.sprite = Resources.Load<Sprite>(itemPath + costumePairs[i].Value.Replace("_0", string.Empty));
 					break;
 				}
 			}

@@ -20,9 +20,7 @@ public class Rubbish : DragableObject, iGameObjective
 	void Update () {
 
 		
-		bool t = true;
-		bool b = destroyAnimationFlag;
-		if (b == false) {
+		if (destroyAnimationFlag == false) {
 
 			if(UpdateDragging())
 			{
@@ -30,7 +28,7 @@ public class Rubbish : DragableObject, iGameObjective
 				destroyAnimationFlag = true;
 			}
 		
-		} else if (b == t) {
+		} else {
 			ghost.hideSprite();
 
 			destroyTime -= Time.deltaTime;

@@ -157,7 +157,7 @@ public class SWHManager : TimedMiniGame {
     // Use this for initialization
     void Start () {
         
-        normalScrollSpeed = 3;
+        normalScrollSpeed = NORMAL_SCROLL_SPEED;
 
         transformComponent = GetComponent<Transform>();
 

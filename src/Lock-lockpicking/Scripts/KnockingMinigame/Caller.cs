@@ -211,7 +211,7 @@ public class Caller : MonoBehaviour
             }
             else
             {
-                countDownRectSlider.width = (sliderOrigonal.width * ((float)TimedMiniGame.currentTimedGame.levelOverTimer.GetPercentage() / 100));
+                countDownRectSlider.width = (sliderOrigonal.width * (TimedMiniGame.currentTimedGame.levelOverTimer.GetPercentage() / 100));
 
                 GUILayout.BeginArea(dialogueRect);
                 GUILayout.Label(visitorsDialogue, "VisitorDialogue");
@@ -233,7 +233,7 @@ public class Caller : MonoBehaviour
                 GUILayout.EndArea();
 
                 GUI.DrawTexture(timerBackgroundRect, TimerBackground);
-                GUIUtility.RotateAroundPivot(-360 * ((float)TimedMiniGame.currentTimedGame.levelOverTimer.GetPercentage() / 100), rotatePivotPoint);
+                GUIUtility.RotateAroundPivot(-360 * (TimedMiniGame.currentTimedGame.levelOverTimer.GetPercentage() / 100), rotatePivotPoint);
                 GUI.DrawTexture(timerHandRect, TimerHand);
             }
         }

@@ -118,7 +118,6 @@ public class BikeLockChallenge : TimedMiniGame
 				{
 					float temp = timer.GetTicker() * 100; //round the ticker to two decimals
 					temp = (int)temp;
-					temp = (int)temp;
 					temp = temp / 100;
 					sguiText = "Thief used " + enemyChoice + ". Choose a defence! " + temp; //Letting player know whats happening
 				}

@@ -81,7 +81,7 @@ public class KnockKnock : TimedMiniGame
             }
             GUI.DrawTexture(BGRect, currentDoorTex);
         }
-        if (MiniGame.CurrentState != default(MiniGame.State))
+        if (MiniGame.CurrentState != MiniGame.State.titleCard)
         {
             caller.OnMyGUI();
         }

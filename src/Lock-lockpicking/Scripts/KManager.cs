@@ -50,7 +50,7 @@ public class KManager : TimedMiniGame
         if (collidedWithKeyhole)
         {
             moveToKeyhole = true;
-            moveToKeyholeTranslate = new Vector3(moveToKeyholeTranslate.x = keyholePosition.x - transformReference.position.x,
+            moveToKeyholeTranslate = new Vector3(keyholePosition.x - transformReference.position.x,
                 keyholePosition.y - transformReference.position.y,
                 keyholePosition.z - transformReference.position.z);
             moveToKeyholeTranslate /= moveToKeyholeLimit; 

@@ -65,8 +65,7 @@ public class LWHYobs : LWHMovingObstacle
 			chaseDistance   = studentPosition - transform.position ;
 			foreach(Transform child in transform)
 			{
-				Transform childTransform = child.transform;
-				childTransform.eulerAngles = new Vector3(0, 0, Mathf.Atan2(studentPosition.y - child.transform.position.y, studentPosition.x - child.transform.position.x) * Mathf.Rad2Deg) ;
+				child.transform.eulerAngles = new Vector3(0, 0, Mathf.Atan2(studentPosition.y - child.transform.position.y, studentPosition.x - child.transform.position.x) * Mathf.Rad2Deg) ;
 				 child.GetComponent<Animator>().SetBool("ChaseStudent", true);
 			}
 

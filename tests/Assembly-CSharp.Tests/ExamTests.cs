@@ -1,4 +1,4 @@
-// Issue 8: exams on the notice board, graduation and the outro.
+// Exams on the notice board, graduation and the outro.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 4: the student's room (stats, clock, buttons, settings) and the credits.
+// The student's room (stats, clock, buttons, settings) and the credits.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -87,7 +87,7 @@ public static class RoundScenes
 	public static GameLevelData[] Cards;
 	public static GameChallenge Challenge;
 
-	/// <summary>A notice board of one level: three game cards and the level's challenge (the board's own scripts are another issue's).</summary>
+	/// <summary>A notice board of one level: three game cards and the level's challenge.</summary>
 	public static System.Action NoticeBoard(string challengeName, float[] modifiers, params GameEvent[] games)
 	{
 		return () =>

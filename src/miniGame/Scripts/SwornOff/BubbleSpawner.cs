@@ -81,7 +81,7 @@ public class BubbleSpawner : MonoBehaviour
 		bubble.transform.position = transform.position;
 
 		//Initialize the bubble, which will start the flight to it's calculated location...
-		((Bubble)bubble).Initialize();
+		bubble.Initialize();
 		bubble.gameObject.SetActive(true);
 	}
 

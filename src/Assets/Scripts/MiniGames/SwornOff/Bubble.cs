@@ -80,7 +80,7 @@ public class Bubble : BubbleBase
 			//Need to instance the prefab, which is not ideal but a one off...
 			temp = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/CloudNinja/Bubbles/SplitBubble"));
 			splitBubbles[i] = temp.GetComponent<SplitBubble>();
-			splitBubbles[i].GetComponent<SpriteRenderer>().sprite = ((BubbleBase)this).GetComponent<SpriteRenderer>().sprite;
+			splitBubbles[i].GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
 			splitBubbles[i].gameObject.AddComponent<PolygonCollider2D>();
 		}
 	}

@@ -90,9 +90,9 @@ public class BubbleSpawnControl : MonoBehaviour
 		int index = 0;
 		GameObject temp = null;
 
-		for(int i = 0; i < 5; i ++)
+		for(int i = 0; i < MAX_WHITE_BUBBLES + MAX_GREY_BUBBLES; i ++)
 		{
-			if(i < 2)
+			if(i < MAX_WHITE_BUBBLES)
 			{
 				//First, instance half white bubbles...
 				for(int j = 0; j < prefabs.Length; j ++)

@@ -17,7 +17,7 @@ public class GeneralSpawner : MonoBehaviour
     public void Spawn(GameObject objectToBeSpawned, Vector2 gravRange )
     {
         GameObject spawnObject =  (GameObject)Instantiate(objectToBeSpawned, transform.position, Quaternion.identity);
-        spawnObject.transform.Rotate(Vector3.forward, (float)Random.Range(0, 360));
+        spawnObject.transform.Rotate(Vector3.forward, Random.Range(0, 360));
         try
         {
             spawnObject.GetComponent<Rigidbody2D>().gravityScale = Random.Range(gravRange.x, gravRange.y);

@@ -183,7 +183,7 @@ public class CookingGame : TimedMiniGame
                     // Check if it's above the yellow line
                     if (bowlObjects[i].transform.position.y >= 4)
                     {
-                        if (bowlObjects[i].rigidbody2D.velocity.magnitude < MEAL_CHECK_TIME)
+                        if (bowlObjects[i].rigidbody2D.velocity.magnitude < 0.2f)
                         {
                             ++overflowCount;
                         }

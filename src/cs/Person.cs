@@ -42,8 +42,8 @@ public class Person : MonoBehaviour
 	void Start ()
 	{
 		//Randomly mark a person as a friend
-		int number = 2 + (int)(3 * TimedMiniGame.currentTimedGame.levelOverTimer.GetDecimalPercentage());
-		if (Random.Range (0, number) == 0) {
+		int thugOdds = 2 + (int)(3 * TimedMiniGame.currentTimedGame.levelOverTimer.GetDecimalPercentage());
+		if (Random.Range (0, thugOdds) == 0) {
 			friend = false;
 		} else {
 			friend = true;
@@ -58,20 +58,20 @@ public class Person : MonoBehaviour
 		people.SetInteger("PersonNumber", personNumber);
 
 		if (!friend) {
-			int number2 = Random.Range (0, weapons.Length);
+			int weaponIndex = Random.Range (0, weapons.Length);
 			
 			if(weapons.Length != 0)
 			{
-				weapons [number2].gameObject.SetActive (true);
-				weaponRenderer = weapons[number2].gameObject.GetComponent<SpriteRenderer> ();
+				weapons [weaponIndex].gameObject.SetActive (true);
+				weaponRenderer = weapons[weaponIndex].gameObject.GetComponent<SpriteRenderer> ();
 			}
 
 		} else {
-			int number2 = Random.Range(-1, accessories.Length);
-			if(number2 != -1)
+			int accessoryIndex = Random.Range(-1, accessories.Length);
+			if(accessoryIndex != -1)
 			{
-				accessories[number2].gameObject.SetActive(true);
-				weaponRenderer = accessories[number2].gameObject.GetComponent<SpriteRenderer>(); 
+				accessories[accessoryIndex].gameObject.SetActive(true);
+				weaponRenderer = accessories[accessoryIndex].gameObject.GetComponent<SpriteRenderer>(); 
 			}
 		}
 

@@ -218,7 +218,7 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
 		internal virtual void EngineAwake() { }
-		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map) { Cloner.CopyFields(source, this, map, true); }
+		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map) { Cloner.CopyFields(source, this, map); }
 	}
 
 	public class Behaviour : Component

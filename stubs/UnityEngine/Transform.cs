@@ -111,7 +111,7 @@ namespace UnityEngine
 				return map[original];
 			}
 			var clone = (Object)System.Activator.CreateInstance(original.GetType(), true);
-			CopyFields(original, clone, new Dictionary<Object, Object>(), true);
+			CopyFields(original, clone, new Dictionary<Object, Object>());
 			clone.name = original.name + "(Clone)";
 			return clone;
 		}
@@ -175,7 +175,7 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void CopyFields(object source, object target, Dictionary<Object, Object> map, bool engine)
+		internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
 		{
 			for (var t = source.GetType(); t != null && t != typeof(object); t = t.BaseType)
 			{
@@ -217,7 +217,7 @@ namespace UnityEngine
 			if (type.IsDefined(typeof(System.SerializableAttribute), false) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null) != null)
 			{
 				var copy = System.Activator.CreateInstance(type, true);
-				CopyFields(value, copy, map, engine);
+				CopyFields(value, copy, map);
 				return copy;
 			}
 			return engine ? value : null;

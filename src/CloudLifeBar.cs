@@ -50,11 +50,11 @@ public class CloudLifeBar : MonoBehaviour
 
             if (timerPos >= timerMid)
             {
-                lerpVal = (1.0f - timerPos) / 0.5f;
+                lerpVal = (1.0f - timerPos) / timerMid;
             }
             else
             {
-                lerpVal = timerPos / 0.5f;
+                lerpVal = timerPos / timerMid;
             }
 
             cloudColor = Color.Lerp(fromColor, new Color(0.2f, 0.2f, 0.2f, 0.1f), lerpVal);
